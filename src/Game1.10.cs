@@ -8,11 +8,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using FarseerPhysics.Dynamics;
-using FarseerPhysics.Factories;
-using FarseerPhysics.Dynamics.Joints;
-using FarseerPhysics.Collision;
-using FarseerPhysics.Dynamics.Contacts;
 using ProjectMercury;
 using ProjectMercury.Renderers;
 using System.Xml.Serialization;
@@ -253,6 +248,19 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         }
     }
     /// <summary>
+    /// The tokens of one map in the profile: a level per stage, each with its token flags.
+    /// </summary>
+    [Serializable]
+    public struct SavingTokenStur
+    {
+        public SavingLevelStur[] Levels;
+        [Serializable]
+        public struct SavingLevelStur
+        {
+            public bool[] Tokens;
+        }
+    }
+    /// <summary>
     /// class for saving the profile data
     /// </summary>
     [Serializable]
@@ -327,7 +335,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                             }
                             parent.Soundsystem.MusicVolume = Level._Music_Volume;
                             parent.Soundsystem.EffectSystem.EffectVolume = Level._Effect_Volume;
-                            parent.RumbleLevel = (Single)Level._Rumble_Level;
+                            parent.RumbleLevel = Level._Rumble_Level;
                             parent.Menus.ShowGarageTutorial = Level.ShowenGarage;
                             byte y;
                             int T;

@@ -19,7 +19,6 @@ using System.Xml.Serialization;
 using Vector2 = Microsoft.Xna.Framework.Vector2;
 using System.Threading;
 using ProjectMercury.Emitters;
-using The_Gravity_Effect_2_The_Rise_Of_The.Soundsystem;
 #endregion
 
 namespace The_Gravity_Effect_2_The_Rise_Of_The
@@ -92,12 +91,12 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                         float panposition = ((float)740 - FirePosition.X) / (float)840;
                                         // Play is only called when the instance is not already
                                         // playing, so a running loop is not restarted every pass.
-                                        if ((EffectSystem.Fire as SoundEffectInstance).State != SoundState.Playing)
+                                        if ((Soundsystem.EffectSystem.Fire as SoundEffectInstance).State != SoundState.Playing)
                                         {
-                                            EffectSystem.Fire.Play();
+                                            Soundsystem.EffectSystem.Fire.Play();
                                         }
-                                        (EffectSystem.Fire as SoundEffectInstance).Pan = -panposition;
-                                        (EffectSystem.Fire as SoundEffectInstance).Volume = Math.Abs(panposition / 2f);
+                                        (Soundsystem.EffectSystem.Fire as SoundEffectInstance).Pan = -panposition;
+                                        (Soundsystem.EffectSystem.Fire as SoundEffectInstance).Volume = Math.Abs(panposition / 2f);
                                         // Set after the first on-screen fire so later fires in
                                         // this pass do not change pan or volume again.
                                         hasbeenfire = true;
@@ -111,9 +110,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 // rather than stopped. The next Play then resumes it.
                 if (!hasbeenfire)
                 {
-                    if ((EffectSystem.Fire as SoundEffectInstance).State != SoundState.Paused)
+                    if ((Soundsystem.EffectSystem.Fire as SoundEffectInstance).State != SoundState.Paused)
                     {
-                        (EffectSystem.Fire as SoundEffectInstance).Pause();
+                        (Soundsystem.EffectSystem.Fire as SoundEffectInstance).Pause();
                     }
                 }
                 #endregion

@@ -195,7 +195,6 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
                 if ((kb.IsKeyDown(Keys.Q) == true) && DebugMode)
                 {
-                    Threadone.Abort();
                     this.Exit();
                 }
 

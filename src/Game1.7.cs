@@ -1,12 +1,9 @@
 using System;
-using FarseerPhysics.Dynamics.Joints;
 using Level_Saving_And_Loading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using FarseerPhysics.Dynamics;
 using Microsoft.Xna.Framework.Content;
-using FarseerPhysics.Factories;
 using ProjectMercury;
 using ProjectMercury.Emitters;
 using ProjectMercury.Renderers;

@@ -576,11 +576,11 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             PresentationParameters pp = GraphicsDevice.PresentationParameters;
             Post_Proccessing_Render_Target = new RenderTarget2D(
                 GraphicsDevice,
-                pp.BackBufferWidth, pp.BackBufferHeight, 1, GraphicsDevice.DisplayMode.Format);
+                pp.BackBufferWidth, pp.BackBufferHeight, false, GraphicsDevice.DisplayMode.Format, DepthFormat.None);
 
             Night_Proccessing_Render_Target = new RenderTarget2D(
                GraphicsDevice,
-               pp.BackBufferWidth, pp.BackBufferHeight, 1, GraphicsDevice.DisplayMode.Format);
+               pp.BackBufferWidth, pp.BackBufferHeight, false, GraphicsDevice.DisplayMode.Format, DepthFormat.None);
 
             #endregion
 
@@ -593,7 +593,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
             // The physics thread starts only after every resource and the player exist, since it
             // may read them straight away.
+            // A background thread, so it ends with the game.
             Threadone = new Thread(PhysicsThread);
+            Threadone.IsBackground = true;
             Threadone.Start();
 
 
@@ -711,9 +713,6 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
         protected override void UnloadContent()
         {
-            // The physics thread is stopped by abort, since nothing shown signals it to leave its
-            // loop; it can be cut off in the middle of any step.
-            Threadone.Abort();
         }
         
         

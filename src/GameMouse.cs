@@ -33,6 +33,12 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             // Snapshots the previous frame's buttons and wheel value, so it must run before any
             // new state is read; otherwise the click edge checks compare a frame with itself.
             GetLastState();
+            mouse = Mouse.GetState();
+            pos = new Vector2(mouse.X, mouse.Y);
+            Lbutton = mouse.LeftButton;
+            Rbutton = mouse.RightButton;
+            MButton = mouse.MiddleButton;
+            SWheelState = mouse.ScrollWheelValue;
             SWheelUp = false; SWheelDown = false;
             // The wheel flags are set only by comparing the stored wheel value with its last
             // value, and both flags are cleared first so a still wheel reports neither.

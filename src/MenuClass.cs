@@ -320,7 +320,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             {
                 // Alpha rises as timer / 5, so 0 ms gives 0 and 999 ms gives 199, ending close to
                 // the held value of 200.
-                Parent.guiBatch.Draw(Screens[_Current_Bg_Scr], Vector2.Zero, new Color(255, 255, 255, (Byte)(_Bg_Scr_Timer / 5)));
+                Parent.guiBatch.Draw(Screens[_Current_Bg_Scr], Vector2.Zero, new Color(255, 255, 255, (int)(Byte)(_Bg_Scr_Timer / 5)));
             }
             else if (_Bg_Scr_Timer > 5000)
             {
@@ -343,7 +343,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 else
                 {
                     // Fades out as a mirror of the fade-in: at 5500 ms, (6000 - 5500) / 5 = 100.
-                    Parent.guiBatch.Draw(Screens[_Current_Bg_Scr], Vector2.Zero, new Color(255, 255, 255, (Byte)((6000 - _Bg_Scr_Timer) / 5)));
+                    Parent.guiBatch.Draw(Screens[_Current_Bg_Scr], Vector2.Zero, new Color(255, 255, 255, (int)(Byte)((6000 - _Bg_Scr_Timer) / 5)));
                 }
             }
             else
@@ -907,12 +907,12 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 Opacity = 0;
             }
 
-            Parent.guiBatch.Draw(Parent.TexturePack.Gui_Speed_Run_Backdrop, new Vector2(500, 200), new Color(255, 255, 255, (Byte)Opacity));
+            Parent.guiBatch.Draw(Parent.TexturePack.Gui_Speed_Run_Backdrop, new Vector2(500, 200), new Color(255, 255, 255, (int)(Byte)Opacity));
 
             if (DifStages != "games")
             {
-                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Tokens", new Vector2(522, 202), new Color(0, 0, 0, (Byte)Opacity));
-                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Tokens", new Vector2(520, 200), new Color(255, 255, 255, (Byte)Opacity));
+                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Tokens", new Vector2(522, 202), new Color(0, 0, 0, (int)(Byte)Opacity));
+                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Tokens", new Vector2(520, 200), new Color(255, 255, 255, (int)(Byte)Opacity));
             }
             // Turns the difficulty name into the index used by Maps and the medal and
             // personal-best tables: easy 0, normal 1, hard 2, wacky 3, games 4.
@@ -931,17 +931,17 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             // than scores.
             if (DifStages != "games" || Menus.Current_Option == 3)
             {
-                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Name", new Vector2(702, 202), new Color(0, 0, 0, (Byte)Opacity));
-                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Best Times", new Vector2(992, 202), new Color(0, 0, 0, (Byte)Opacity));
-                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Name", new Vector2(700, 200), new Color(255, 255, 255, (Byte)Opacity));
-                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Best Times", new Vector2(990, 200), new Color(255, 255, 255, (Byte)Opacity));
+                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Name", new Vector2(702, 202), new Color(0, 0, 0, (int)(Byte)Opacity));
+                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Best Times", new Vector2(992, 202), new Color(0, 0, 0, (int)(Byte)Opacity));
+                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Name", new Vector2(700, 200), new Color(255, 255, 255, (int)(Byte)Opacity));
+                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Best Times", new Vector2(990, 200), new Color(255, 255, 255, (int)(Byte)Opacity));
             }
             else
             {
-                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Name", new Vector2(702, 202), new Color(0, 0, 0, (Byte)Opacity));
-                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Best Score", new Vector2(992, 202), new Color(0, 0, 0, (Byte)Opacity));
-                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Name", new Vector2(700, 200), new Color(255, 255, 255, (Byte)Opacity));
-                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Best Score", new Vector2(990, 200), new Color(255, 255, 255, (Byte)Opacity));
+                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Name", new Vector2(702, 202), new Color(0, 0, 0, (int)(Byte)Opacity));
+                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Best Score", new Vector2(992, 202), new Color(0, 0, 0, (int)(Byte)Opacity));
+                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Name", new Vector2(700, 200), new Color(255, 255, 255, (int)(Byte)Opacity));
+                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Best Score", new Vector2(990, 200), new Color(255, 255, 255, (int)(Byte)Opacity));
             }
 
             if (Opacity == 255)
@@ -1443,11 +1443,11 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             // first.
             if (CurrentBikeSelected < 12)
             {
-                Parent.guiBatch.Draw(RightArrow, new Vector2(950, 450), new Color(255, 255, 255, OpacicTimer));
+                Parent.guiBatch.Draw(RightArrow, new Vector2(950, 450), new Color(255, 255, 255, (int)OpacicTimer));
             }
             if (CurrentBikeSelected > 0)
             {
-                Parent.guiBatch.Draw(RightArrow, new Vector2(270, 450), null, new Color(255, 255, 255, OpacicTimer), 0, Vector2.Zero, 1, SpriteEffects.FlipHorizontally, 0f);
+                Parent.guiBatch.Draw(RightArrow, new Vector2(270, 450), null, new Color(255, 255, 255, (int)OpacicTimer), 0, Vector2.Zero, 1, SpriteEffects.FlipHorizontally, 0f);
             }
 
             // Only owned bikes show the coloured icon. The three layers are base, second colour
@@ -1757,7 +1757,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 _Opacity = 0;
             }
 
-            Parent.guiBatch.Draw(Gui_Press_A_To_Start, new Vector2(300, 400), new Color(255, 255, 255, (Byte)_Opacity));
+            Parent.guiBatch.Draw(Gui_Press_A_To_Start, new Vector2(300, 400), new Color(255, 255, 255, (int)(Byte)_Opacity));
         }
 
         /// <summary>
@@ -1828,11 +1828,11 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             {
                 // Copies the post-processed frame into textures of their own, so the summary and
                 // slideshow keep this image after the next frame is rendered.
-                gettext = new Texture2D(Parent.GraphicsDevice, Parent.Post_Proccessing_Texture.Width, Parent.Post_Proccessing_Texture.Height, Parent.Post_Proccessing_Texture.LevelCount, Parent.Post_Proccessing_Texture.TextureUsage, Parent.Post_Proccessing_Texture.Format);
+                gettext = new Texture2D(Parent.GraphicsDevice, Parent.Post_Proccessing_Texture.Width, Parent.Post_Proccessing_Texture.Height, Parent.Post_Proccessing_Texture.LevelCount > 1, Parent.Post_Proccessing_Texture.Format);
                 uint[] _imageIntArray = new uint[Parent.Post_Proccessing_Texture.Width * Parent.Post_Proccessing_Texture.Height];
                 Parent.Post_Proccessing_Texture.GetData(_imageIntArray);
                 gettext.SetData(_imageIntArray);
-                Screens[_Next_Bg_To_Add_To] = new Texture2D(Parent.GraphicsDevice, Parent.Post_Proccessing_Texture.Width, Parent.Post_Proccessing_Texture.Height, Parent.Post_Proccessing_Texture.LevelCount, Parent.Post_Proccessing_Texture.TextureUsage, Parent.Post_Proccessing_Texture.Format);
+                Screens[_Next_Bg_To_Add_To] = new Texture2D(Parent.GraphicsDevice, Parent.Post_Proccessing_Texture.Width, Parent.Post_Proccessing_Texture.Height, Parent.Post_Proccessing_Texture.LevelCount > 1, Parent.Post_Proccessing_Texture.Format);
                 Screens[_Next_Bg_To_Add_To].SetData(_imageIntArray);
 
                 // Screenshots fill the slideshow slots from 4 upward and wrap to 0 after 9, so

@@ -286,6 +286,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         }
         public void Update()
         {
+            engine.Update();
             EffectSystem.UpdateEffectSystem();
             if (play)
             {

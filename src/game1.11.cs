@@ -845,7 +845,7 @@ namespace Level_Saving_And_Loading
         Game1 parent;
         public GetDeviceClass(ContentManager Content, string path, Game1 theparent) //constructor
         {
-            if (DeviceFlag == null)
+            if (DeviceFlag == null && path != null)
             {
                 DeviceFlag = Content.Load<Texture2D>(path);
             }

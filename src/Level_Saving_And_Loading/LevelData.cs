@@ -72,7 +72,7 @@ namespace Level_Saving_And_Loading
                 }
                 else
                 {
-                    filePath = Path.Combine(StorageContainer.TitleLocation, file);
+                    filePath = Path.Combine(StorageContainer.TitleLocation, file.Replace('\\', '/'));
                 }
                 // The simulator is cleared and the inactivity controller rebuilt before any body
                 // is created, so new bodies go into an empty world.
@@ -84,7 +84,7 @@ namespace Level_Saving_And_Loading
                 // rather than failing.
                 if (!File.Exists(filePath))
                 {
-                    filePath = Path.Combine(StorageContainer.TitleLocation, Default_File_Loc);
+                    filePath = Path.Combine(StorageContainer.TitleLocation, Default_File_Loc.Replace('\\', '/'));
                 }
                 parent.storageloc = StorageContainer.TitleLocation;
 
