@@ -148,19 +148,6 @@ namespace FarseerGames.FarseerPhysics
             }
         }
 
-        public void Remove(Controller controller)
-        {
-            if (controller == null)
-            {
-                return;
-            }
-            lock (sync)
-            {
-                controller.inSimulation = false;
-                controllers = Without(controllers, controller);
-            }
-        }
-
         public void Clear()
         {
             lock (sync)

@@ -1,6 +1,8 @@
 extern alias GameAssembly;
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using The_Gravity_Effect_2_The_Rise_Of_The;
@@ -16,6 +18,13 @@ namespace Game.Tests
     /// </summary>
     public sealed class GameDriver : IDisposable
     {
+        // MonoGame's own loop runs the work other threads queue for the UI thread (the physics
+        // thread loads levels and makes their textures); RunOneFrame does not, so Frames does.
+        static readonly Type threading = typeof(Microsoft.Xna.Framework.Game).Assembly.GetType("Microsoft.Xna.Framework.Threading");
+        static readonly MethodInfo runQueued = threading.GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Static);
+        static readonly MethodInfo setKeys = typeof(Keyboard).GetMethod("SetKeys", BindingFlags.NonPublic | BindingFlags.Static);
+        static readonly FieldInfo windowMouse = typeof(GameWindow).GetField("MouseState", BindingFlags.NonPublic | BindingFlags.Instance);
+
         public readonly Game1 Game;
         public readonly string SaveDir;
 
@@ -24,6 +33,8 @@ namespace Game.Tests
             SaveDir = saveDir ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("GAME_SAVE_DIR", SaveDir);
             Release();
+            Keys();
+            threading.GetField("_mainThreadId", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Environment.CurrentManagedThreadId);
             Game = new Game1();
             Frames(2);
         }
@@ -33,6 +44,7 @@ namespace Game.Tests
             for (int i = 0; i < count; i++)
             {
                 Game.RunOneFrame();
+                runQueued.Invoke(null, null);
             }
         }
 
@@ -45,7 +57,7 @@ namespace Game.Tests
                 {
                     return;
                 }
-                Game.RunOneFrame();
+                Frames(1);
             }
             throw new TimeoutException("condition not reached in " + limit + " frames");
         }
@@ -57,6 +69,27 @@ namespace Game.Tests
                 (buttons & Buttons.DPadDown) != 0 ? ButtonState.Pressed : ButtonState.Released,
                 (buttons & Buttons.DPadLeft) != 0 ? ButtonState.Pressed : ButtonState.Released,
                 (buttons & Buttons.DPadRight) != 0 ? ButtonState.Pressed : ButtonState.Released)));
+        }
+
+        /// <summary>The keys held from now on, as the keyboard reports them to the game.</summary>
+        public static void Keys(params Keys[] keys)
+        {
+            setKeys.Invoke(null, new object[] { new List<Keys>(keys) });
+        }
+
+        /// <summary>Taps keys together for one frame, then lets go for one.</summary>
+        public void Tap(params Keys[] keys)
+        {
+            Keys(keys);
+            Frames(1);
+            Keys();
+            Frames(1);
+        }
+
+        /// <summary>The mouse as the game window reports it from now on.</summary>
+        public void Mouse(int x, int y, ButtonState left = ButtonState.Released, ButtonState right = ButtonState.Released, int wheel = 0)
+        {
+            windowMouse.SetValue(Game.Window, new MouseState(x, y, wheel, left, ButtonState.Released, right, ButtonState.Released, ButtonState.Released));
         }
 
         public static void Release()
@@ -78,6 +111,7 @@ namespace Game.Tests
         public void Dispose()
         {
             Release();
+            Keys();
         }
     }
 }
