@@ -48,18 +48,19 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Steps frames until the condition holds, failing after the limit.</summary>
-        public void Until(Func<bool> condition, int limit = 600)
+        /// <summary>Steps frames until the condition holds, failing after a minute. The limit is
+        /// in time, not frames: the game's physics thread takes its turn between frames.</summary>
+        public void Until(Func<bool> condition)
         {
-            for (int i = 0; i < limit; i++)
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition())
             {
-                if (condition())
+                if (clock.Elapsed.TotalSeconds > 60)
                 {
-                    return;
+                    throw new TimeoutException("condition not reached in a minute");
                 }
                 Frames(1);
             }
-            throw new TimeoutException("condition not reached in " + limit + " frames");
         }
 
         public static void Hold(Buttons buttons, Vector2 leftStick = default, float rightTrigger = 0, float leftTrigger = 0)
@@ -69,6 +70,44 @@ namespace Game.Tests
                 (buttons & Buttons.DPadDown) != 0 ? ButtonState.Pressed : ButtonState.Released,
                 (buttons & Buttons.DPadLeft) != 0 ? ButtonState.Pressed : ButtonState.Released,
                 (buttons & Buttons.DPadRight) != 0 ? ButtonState.Pressed : ButtonState.Released)));
+        }
+
+        /// <summary>From the title screen to the main menu, signed in and with the storage device.</summary>
+        public void MainMenu()
+        {
+            Until(() => Game.Menus.CurrentMenu == "splashscreen");
+            Tap(Microsoft.Xna.Framework.Input.Keys.Enter);
+            Until(() => Game.Menus.CurrentMenu == "mainmenu" && Game.DeviceHander.GotDevice == 2 && !Microsoft.Xna.Framework.GamerServices.Guide.IsVisible);
+        }
+
+        /// <summary>From the main menu through Play, Race and Easy Levels to Stage n, until the race runs.</summary>
+        public void RaceEasyStage(int n)
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                Tap(Microsoft.Xna.Framework.Input.Keys.Enter);
+            }
+            Until(() => Game.Menus.CurrentMenu == "timetriallevelselect");
+            for (int i = 1; i < n; i++)
+            {
+                Tap(Microsoft.Xna.Framework.Input.Keys.Down);
+            }
+            Tap(Microsoft.Xna.Framework.Input.Keys.Enter);
+            Until(() => Game.GameMode && !Game._Thread_Physics_LoadMapRequest && !Game._Thread_Phyiscs_Prossesing_Load);
+        }
+
+        /// <summary>Steps through the controls tutorial with A until it closes.</summary>
+        public void SkipTutorial()
+        {
+            Until(() =>
+            {
+                if (!Game._Showing_Tutorial)
+                {
+                    return true;
+                }
+                Tap(Microsoft.Xna.Framework.Input.Keys.A);
+                return false;
+            });
         }
 
         /// <summary>The keys held from now on, as the keyboard reports them to the game.</summary>
