@@ -8,8 +8,6 @@ using System.Threading;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Storage;
 
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Game.Tests")]
-
 namespace Microsoft.Xna.Framework.GamerServices
 {
     public abstract class Gamer
