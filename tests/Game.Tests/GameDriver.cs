@@ -44,7 +44,15 @@ namespace Game.Tests
             for (int i = 0; i < count; i++)
             {
                 Game.RunOneFrame();
+                // The game's update runs only after its physics thread has ended the last pass;
+                // waiting for that keeps each frame's input from being passed over.
+                var clock = System.Diagnostics.Stopwatch.StartNew();
                 runQueued.Invoke(null, null);
+                while (Game._Can_Load && clock.ElapsedMilliseconds < 5000)
+                {
+                    System.Threading.Thread.Sleep(1);
+                    runQueued.Invoke(null, null);
+                }
             }
         }
 
@@ -57,7 +65,7 @@ namespace Game.Tests
             {
                 if (clock.Elapsed.TotalSeconds > 60)
                 {
-                    throw new TimeoutException("condition not reached in a minute");
+                    throw new TimeoutException("condition not reached in a minute; " + $"canload {Game._Can_Load} mode {Game.GameMode} menu {Game.InGameMenu} msg {Game.MessageBoxHander.Is_Showing_Msg} tut {Game._Showing_Tutorial_Number} {Game._Showing_Tutorial} req {Game._Thread_Physics_LoadMapRequest} load {Game._Thread_Phyiscs_Prossesing_Load} thread {Game.Threadone.ThreadState}");
                 }
                 Frames(1);
             }
