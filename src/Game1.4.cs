@@ -193,7 +193,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
 
 
-                if ((kb.IsKeyDown(Keys.Q) == true) && DebugMode && !Guide.IsVisible)
+                if ((kb.IsKeyDown(Keys.Q) == true) && DebugMode)
                 {
                     this.Exit();
                 }
@@ -360,9 +360,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
 
 
-            // Keys typed into an open Guide keyboard prompt stay in the keyboard state here, so
-            // admin mode, like the rest of Update, waits while the Guide is visible.
-            if (DebugMode && !Guide.IsVisible)
+            if (DebugMode)
             {
                 // As with the debug toggle, B must be newly pressed so that holding the keys
                 // toggles admin mode only once.

@@ -22,7 +22,7 @@ namespace Game.Tests
         // thread loads levels and makes their textures); RunOneFrame does not, so Frames does.
         static readonly Type threading = typeof(Microsoft.Xna.Framework.Game).Assembly.GetType("Microsoft.Xna.Framework.Threading");
         static readonly MethodInfo runQueued = threading.GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Static);
-        static readonly MethodInfo setKeys = typeof(Keyboard).GetMethod("SetKeys", BindingFlags.NonPublic | BindingFlags.Static);
+        static readonly MethodInfo setKeys = typeof(Keys).Assembly.GetType("Microsoft.Xna.Framework.Input.Keyboard").GetMethod("SetKeys", BindingFlags.NonPublic | BindingFlags.Static);
         static readonly FieldInfo windowMouse = typeof(GameWindow).GetField("MouseState", BindingFlags.NonPublic | BindingFlags.Instance);
 
         public readonly Game1 Game;
@@ -32,6 +32,8 @@ namespace Game.Tests
         {
             SaveDir = saveDir ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("GAME_SAVE_DIR", SaveDir);
+            // As in a fresh process, nobody is signed in when the game starts.
+            Microsoft.Xna.Framework.GamerServices.SignedInGamer.SignOut();
             Release();
             Keys();
             threading.GetField("_mainThreadId", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Environment.CurrentManagedThreadId);
@@ -65,7 +67,7 @@ namespace Game.Tests
             {
                 if (clock.Elapsed.TotalSeconds > 60)
                 {
-                    throw new TimeoutException("condition not reached in a minute; " + $"canload {Game._Can_Load} mode {Game.GameMode} menu {Game.InGameMenu} msg {Game.MessageBoxHander.Is_Showing_Msg} tut {Game._Showing_Tutorial_Number} {Game._Showing_Tutorial} req {Game._Thread_Physics_LoadMapRequest} load {Game._Thread_Phyiscs_Prossesing_Load} thread {Game.Threadone.ThreadState}");
+                    throw new TimeoutException("condition not reached in a minute; " + $"menu {Game.Menus.CurrentMenu} {Game.Menus.Menus.Current_Option} canload {Game._Can_Load} mode {Game.GameMode} menu {Game.InGameMenu} msg {Game.MessageBoxHander.Is_Showing_Msg} tut {Game._Showing_Tutorial_Number} {Game._Showing_Tutorial} req {Game._Thread_Physics_LoadMapRequest} load {Game._Thread_Phyiscs_Prossesing_Load} thread {Game.Threadone.ThreadState}");
                 }
                 Frames(1);
             }
@@ -84,38 +86,43 @@ namespace Game.Tests
         public void MainMenu()
         {
             Until(() => Game.Menus.CurrentMenu == "splashscreen");
-            Tap(Microsoft.Xna.Framework.Input.Keys.Enter);
-            Until(() => Game.Menus.CurrentMenu == "mainmenu" && Game.DeviceHander.GotDevice == 2 && !Microsoft.Xna.Framework.GamerServices.Guide.IsVisible);
+            TapUntil(Microsoft.Xna.Framework.Input.Keys.Enter, () => Game.Menus.CurrentMenu == "mainmenu");
+            // The profile handler reports the sign-in (Game1.OnSignIn, which clears any race or
+            // load under way) only after the first second of game time.
+            Until(() => Game.Menus.CurrentMenu == "mainmenu" && Game.DeviceHander.GotDevice == 2 && !Microsoft.Xna.Framework.GamerServices.Guide.IsVisible
+                && Game.GloableTimeSpan.TotalGameTime.TotalSeconds > 1.5);
         }
 
         /// <summary>From the main menu through Play, Race and Easy Levels to Stage n, until the race runs.</summary>
         public void RaceEasyStage(int n)
         {
-            for (int i = 0; i < 3; i++)
+            foreach (string menu in new[] { "play", "timetrial", "timetriallevelselect" })
             {
-                Tap(Microsoft.Xna.Framework.Input.Keys.Enter);
+                TapUntil(Microsoft.Xna.Framework.Input.Keys.Enter, () => Game.Menus.CurrentMenu == menu);
             }
-            Until(() => Game.Menus.CurrentMenu == "timetriallevelselect");
-            for (int i = 1; i < n; i++)
-            {
-                Tap(Microsoft.Xna.Framework.Input.Keys.Down);
-            }
-            Tap(Microsoft.Xna.Framework.Input.Keys.Enter);
+            TapUntil(Microsoft.Xna.Framework.Input.Keys.Down, () => Game.Menus.Menus.Current_Option == n - 1);
+            TapUntil(Microsoft.Xna.Framework.Input.Keys.Enter, () => Game.GameMode || Game._Thread_Physics_LoadMapRequest);
             Until(() => Game.GameMode && !Game._Thread_Physics_LoadMapRequest && !Game._Thread_Phyiscs_Prossesing_Load);
+        }
+
+        /// <summary>Taps the key until the condition holds, checking before each tap.</summary>
+        public void TapUntil(Microsoft.Xna.Framework.Input.Keys key, Func<bool> condition)
+        {
+            Until(() =>
+            {
+                if (condition())
+                {
+                    return true;
+                }
+                Tap(key);
+                return false;
+            });
         }
 
         /// <summary>Steps through the controls tutorial with A until it closes.</summary>
         public void SkipTutorial()
         {
-            Until(() =>
-            {
-                if (!Game._Showing_Tutorial)
-                {
-                    return true;
-                }
-                Tap(Microsoft.Xna.Framework.Input.Keys.A);
-                return false;
-            });
+            TapUntil(Microsoft.Xna.Framework.Input.Keys.A, () => !Game._Showing_Tutorial);
         }
 
         /// <summary>The keys held from now on, as the keyboard reports them to the game.</summary>
