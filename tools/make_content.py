@@ -570,6 +570,9 @@ def write_effects(content_dir):
 CUES = ['Cool Blast', 'B-Roll (ska)', 'Delay Rock', 'Ether Disco', 'Intended Force', 'Pulse Rock', 'Riptide']
 _NONE = 0xFFFFFFFF
 _VOL_0DB = 0xB4
+# MonoGame reads 0xB4 as a volume of 1.004; a finished XACT wave above 1.0 makes the next change of
+# SoundEffect.MasterVolume throw (Options > Sound Effect), so the cues sit just under 0 dB.
+_VOL_SOUND = 0xB3
 _RATE = 22050
 
 
@@ -606,7 +609,7 @@ def _xsb():
     head += b'Sound Bank'.ljust(64, b'\0') + b'Wave Bank'.ljust(64, b'\0')
     cues = b''.join(struct.pack('<BI', 0, sounds_off + 12 * i) for i in range(n))
     # simple sound: flags, category 2 (Music), volume, pitch, priority, filter, track 0, wave bank 0
-    sounds = struct.pack('<BHBhBHHB', 0, 2, _VOL_0DB, 0, 0, 0, 0, 0) * n
+    sounds = struct.pack('<BHBhBHHB', 0, 2, _VOL_SOUND, 0, 0, 0, 0, 0) * n
     return head + cues + sounds + names
 
 
