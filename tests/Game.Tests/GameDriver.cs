@@ -89,7 +89,7 @@ namespace Game.Tests
             TapUntil(Microsoft.Xna.Framework.Input.Keys.Enter, () => Game.Menus.CurrentMenu == "mainmenu");
             // The profile handler reports the sign-in (Game1.OnSignIn, which clears any race or
             // load under way) only after the first second of game time.
-            Until(() => Game.Menus.CurrentMenu == "mainmenu" && Game.DeviceHander.GotDevice == 2 && !Microsoft.Xna.Framework.GamerServices.Guide.IsVisible
+            Until(() => Game.Menus.CurrentMenu == "mainmenu" && Game.DeviceHander.GotDevice == 2 && !Game.loadreq && !Microsoft.Xna.Framework.GamerServices.Guide.IsVisible
                 && Game.GloableTimeSpan.TotalGameTime.TotalSeconds > 1.5);
         }
 

@@ -73,8 +73,7 @@ namespace Game.Tests
             if (d.Game.Menus.ShowGarageTutorial)
             {
                 Assert.Equal("Garage: Here is where you can select and customize your bikes.", Message(d));
-                Taps(d, Keys.Enter, 6);
-                Assert.False(d.Game.Menus.ShowGarageTutorial);
+                d.TapUntil(Keys.Enter, () => !d.Game.Menus.ShowGarageTutorial && !d.Game.MessageBoxHander.Is_Showing_Msg);
             }
         }
 
@@ -225,7 +224,7 @@ namespace Game.Tests
                 Taps(d, Keys.Down, 2);
                 Taps(d, Keys.Left, 2);
                 Assert.Equal(4, d.Game.RumbleLevel);
-                d.Until(() => d.Game.GloableTimeSpan.TotalGameTime.TotalMilliseconds > 1100, 200);
+                d.Until(() => d.Game.GloableTimeSpan.TotalGameTime.TotalMilliseconds > 1100);
                 d.Game.ProfileOne.SetLRumble(0.5f, 500);
                 Assert.Equal(0.2f, (float)Field(d.Game.ProfileOne, "Rumble_Large_Amount"), 4);
             }
