@@ -188,15 +188,15 @@ namespace Microsoft.Xna.Framework.GamerServices
             get { return signInPaneUpdates > 0 || prompt != null; }
         }
 
-        // Signs the profile in at once. The pane stays "visible" until the second component update
-        // after this, so the game's next frame sees the sign-in while the guide is up.
+        // Signs the profile in at once. The pane stays "visible" for half a second of updates, so
+        // the game sees the sign-in while the guide is up even on frames its update skips.
         public static void ShowSignIn(int paneCount, bool onlineOnly)
         {
             if (!onlineOnly)
             {
                 SignedInGamer.SignIn();
             }
-            signInPaneUpdates = 2;
+            signInPaneUpdates = 30;
         }
 
         public static void ShowMarketplace(PlayerIndex player)
@@ -230,7 +230,7 @@ namespace Microsoft.Xna.Framework.GamerServices
             p.Text = defaultText ?? "";
             p.Callback = callback;
             p.Result = new GuideResult(state);
-            p.WindowTitle = window != null ? window.Title : null;
+            p.WindowTitle = window != null ? window.Title ?? "" : null;
             prompt = p;
             ShowPrompt(p);
             return p.Result;
