@@ -1695,6 +1695,14 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     }
                 }
             }
+            // E opens the level editor on a new, empty level, as the editor menu's Clear Level does,
+            // with the saved platform presets.
+            if (Parent.kb.IsKeyDown(Keys.E) && Parent.lastkb.IsKeyUp(Keys.E))
+            {
+                Parent.LevelEditorMode = true;
+                Parent.LevelSavingLoading.Load("", false, false);
+                Parent.Platform_Presents_File_Handler.Load("presents.dat", Parent.DeviceHander.MainDevice);
+            }
             // When a purchase completes in trial mode, the next frame removes the leftover
             // Purchase button.
             if (CurrentMenu == "mainmenu" && Menus.Number_Of_Options == 4 && !Guide.IsTrialMode)

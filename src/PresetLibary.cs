@@ -113,8 +113,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             parent = TheParent;
         }
         /// <summary>
-        /// Reads presets from the title location, even though a presets container is opened when a
-        /// device is given.
+        /// Reads presets from the presets container when a device is given, else from the title
+        /// location.
         /// </summary>
         public void Load(string file, StorageDevice device)
         {
@@ -126,7 +126,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 {
                     container = device.OpenContainer("presets");
                 }
-                filePath = Path.Combine(StorageContainer.TitleLocation, file);
+                filePath = Path.Combine(container != null ? container.Path : StorageContainer.TitleLocation, file);
                 parent.storageloc = StorageContainer.TitleLocation;
                 if (File.Exists(filePath))
                 {
