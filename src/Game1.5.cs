@@ -91,7 +91,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                    
                     
                     // Saving waits for the message box to confirm. WaitForUsrConfermation holds
-                    // the request across frames until Confirm is set; a cancel leaves the flag on.
+                    // the request across frames until Confirm or Cancel is set.
                     if (WaitForUsrConfermation == true)
                     {
                         if (MessageBoxHander.Confirm == true)
@@ -103,6 +103,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
                             WaitForUsrConfermation = false;
                         }
+                        if (MessageBoxHander.Cancel == true)
+                            WaitForUsrConfermation = false;
                     }
 
 
@@ -186,7 +188,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                             // The container is opened before touching the file and disposed after,
                             // whether the file was found or not.
                             container = DeviceHander.MainDevice.OpenContainer("Levels");
-                            string filename = Path.Combine("", filenames[filenumberselected]);
+                            string filename = Path.Combine(container.Path, filenames[filenumberselected]);
 
                             if (File.Exists(filename) == true)
                             {

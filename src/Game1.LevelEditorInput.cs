@@ -76,7 +76,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                             // Only files ending in .map are listed.
                             filenames = Directory.GetFiles(container.Path, "*.map");
                             for (int i = 0; i < filenames.Length; i++)
-                                filenames[i] = filenames[i].Substring(6);
+                                filenames[i] = Path.GetFileName(filenames[i]);
                             // The container is disposed before a file is chosen; the chosen name
                             // is used later by LevelSavingLoading.Load.
                             container.Dispose();
@@ -111,11 +111,6 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 if (filenumberselected >= 0)
                 {
                     leveleditorcurrentfilename = filenames[filenumberselected];
-                    // This overwrites the value set on the line above. The first 4 characters of
-                    // the shortened name are kept apart in xboxsubstring and the remainder becomes
-                    // the editable level name, e.g. "abcdmylevel" gives "abcd" and "mylevel".
-                    leveleditorcurrentfilename = filenames[filenumberselected].Substring(4);
-                    xboxsubstring = filenames[filenumberselected].Substring(0, 4);
                 }
             }
             // Ctrl+N loads an empty name to clear the level, then forgets the file name so the
@@ -427,9 +422,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         if ((GameObjects[i] != null) && GameObjects[i].Selected)
                         {
                             fini = false;
-                            // Without a pad, Shift gives coarse mass steps. With a pad connected,
-                            // the step scales with stick tilt, e.g. 0.5 × 0.6 = 0.3 per frame.
-                            if (!Pad1.IsConnected)
+                            // With the key held, Shift gives coarse mass steps. Otherwise the
+                            // step scales with stick tilt, e.g. 0.5 × 0.6 = 0.3 per frame.
+                            if (kb.IsKeyDown(Keys.Right))
                             {
                                 if (kb.IsKeyDown(Keys.LeftShift))
                                     GameObjects[i].body.Mass += 50;
@@ -448,7 +443,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                             if ((GameGravityFields[i] != null) && (GameGravityFields[i].Selected))
                             {
                                 fini = false;
-                                if (!Pad1.IsConnected)
+                                if (kb.IsKeyDown(Keys.Right))
                                 {
                                     if (GameGravityFields[i].rect.Width < 8000)
                                         GameGravityFields[i].rect.Width += 10;
@@ -457,10 +452,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                     if (GameGravityFields[i].rect.Width < 8000)
                                         GameGravityFields[i].rect.Width += (int)(10f * Pad1.ThumbSticks.Right.X);
                             }
-                    // Ctrl+Right and Ctrl+Left change a selected region's idnumber by one per
-                    // press instead of resizing it. This is only reachable if nothing earlier in
-                    // the group is selected.
-                    if (fini && kb.IsKeyDown(Keys.LeftControl))
+                    // Right Ctrl+Right and Right Ctrl+Left change a selected region's idnumber by
+                    // one per press instead of resizing it (Left Ctrl skips this whole block). This
+                    // is only reachable if nothing earlier in the group is selected.
+                    if (fini && kb.IsKeyDown(Keys.RightControl))
                         for (int i = 0; i < RegionPointer; i++)
                             if ((GameRegions[i] != null) && GameRegions[i].Selected)
                             {
@@ -489,7 +484,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                             // it below 1 or to zero and below.
                             if (GameObjects[i].body.Mass > 1)
                             {
-                                if (!Pad1.IsConnected)
+                                if (kb.IsKeyDown(Keys.Left))
                                 {
                                     if (kb.IsKeyDown(Keys.LeftShift))
                                         GameObjects[i].body.Mass -= 5;
@@ -508,13 +503,13 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                 fini = false;
                                 if (GameGravityFields[i].rect.Width > 10)
                                 {
-                                    if (!Pad1.IsConnected)
+                                    if (kb.IsKeyDown(Keys.Left))
                                         GameGravityFields[i].rect.Width -= 10;
                                     else
                                         GameGravityFields[i].rect.Width -= (int)(10f * -Pad1.ThumbSticks.Right.X);
                                 }
                             }
-                    if (fini && kb.IsKeyDown(Keys.LeftControl))
+                    if (fini && kb.IsKeyDown(Keys.RightControl))
                         for (int i = 0; i < RegionPointer; i++)
                             if ((GameRegions[i] != null) && GameRegions[i].Selected)
                             {
