@@ -23,7 +23,6 @@ namespace Game.Tests
         static readonly Type threading = typeof(Microsoft.Xna.Framework.Game).Assembly.GetType("Microsoft.Xna.Framework.Threading");
         static readonly MethodInfo runQueued = threading.GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Static);
         static readonly MethodInfo setKeys = typeof(Keys).Assembly.GetType("Microsoft.Xna.Framework.Input.Keyboard").GetMethod("SetKeys", BindingFlags.NonPublic | BindingFlags.Static);
-        static readonly FieldInfo windowMouse = typeof(GameWindow).GetField("MouseState", BindingFlags.NonPublic | BindingFlags.Instance);
 
         public readonly Game1 Game;
         public readonly string SaveDir;
@@ -138,12 +137,6 @@ namespace Game.Tests
             Frames(1);
             Keys();
             Frames(1);
-        }
-
-        /// <summary>The mouse as the game window reports it from now on.</summary>
-        public void Mouse(int x, int y, ButtonState left = ButtonState.Released, ButtonState right = ButtonState.Released, int wheel = 0)
-        {
-            windowMouse.SetValue(Game.Window, new MouseState(x, y, wheel, left, ButtonState.Released, right, ButtonState.Released, ButtonState.Released));
         }
 
         public static void Release()
