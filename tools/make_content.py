@@ -291,6 +291,10 @@ GROUND = 600  # top of the first ground block
 # Easy stages: ground top offset for each 512x384 block (from x = -512 on), and the finish x.
 STAGES = [([0] * 6, 1800), ([0] * 7, 2400), ([0, 0, 0, 64, 64, 64], 2000),
           ([0, 0, 32, 32, 64, 64], 2200), ([0, 0, 0, 128, 128, 128, 128], 2500)]
+# On every stage, soon after the start: a token the bike rides through, then a checkpoint (type-0
+# region).
+TOKEN = (400, GROUND - 50)
+CHECKPOINT = (500, GROUND - 400, 200, 400)
 
 
 def vec(tag, v):
@@ -305,14 +309,19 @@ def b64(tag, values):
     return f"<{tag}>{base64.b64encode(bytes(values)).decode()}</{tag}>"
 
 
-def level_xml(start, blocks=(), finish=None):
-    """blocks: (left, top) of static 512x384 platforms (imgid 2); finish: x,y,w,h of a type-5 region."""
+def level_xml(start, blocks=(), finish=None, token=None, checkpoint=None):
+    """blocks: (left, top) of static 512x384 platforms (imgid 2); finish / checkpoint: x,y,w,h of a
+    type-5 / type-0 region; token: the centre of a token (id 0)."""
+    regions = [(r, t) for r, t in ((checkpoint, 0), (finish, 5)) if r]
     x = ['<?xml version="1.0" encoding="utf-8"?>',
          '<Datuma xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance" '
          'xmlns:xsd="http://www.w3.org/2001/XMLSchema">',
          vec("StartLocPlayerOne", start), vec("Camera_Min", NO_CLAMP[0]), vec("Camera_Max", NO_CLAMP[1]),
          "<Day_System>0</Day_System>", f"<NumberOfObjects>{len(blocks)}</NumberOfObjects>",
-         f"<NumberOfRegions>{1 if finish else 0}</NumberOfRegions>"]
+         f"<NumberOfRegions>{len(regions)}</NumberOfRegions>"]
+    if token:
+        x += ["<NumberOfTokens>1</NumberOfTokens>", "<Token_Pos>" + vec("Vector2", token) + "</Token_Pos>",
+              b64("Token_Id", [0])]
     if blocks:
         k = len(blocks)
         corners = "".join(vec("Vector2", p) for p in ((0, 0), (512, 0), (512, 384), (0, 384)))
@@ -325,10 +334,12 @@ def level_xml(start, blocks=(), finish=None):
               "<obj_Points>" + ("<pointd><pointdata>" + corners + "</pointdata>"
                                 + b64("ImgTiles", [0] * 48) + "</pointd>") * k + "</obj_Points>",
               arr("obj_Points_Pointer", "int", [4] * k)]
-    if finish:
-        x += ["<regionpos><Rectangle><X>{}</X><Y>{}</Y><Width>{}</Width><Height>{}</Height></Rectangle>"
-              "</regionpos>".format(*finish), b64("thetype", [5]), b64("idnumber", [0]),
-              arr("region_width", "int", [finish[2]]), arr("region_height", "int", [finish[3]])]
+    if regions:
+        x += ["<regionpos>" + "".join("<Rectangle><X>{}</X><Y>{}</Y><Width>{}</Width><Height>{}</Height>"
+                                      "</Rectangle>".format(*r) for r, t in regions) + "</regionpos>",
+              b64("thetype", [t for r, t in regions]), b64("idnumber", [0] * len(regions)),
+              arr("region_width", "int", [r[2] for r, t in regions]),
+              arr("region_height", "int", [r[3] for r, t in regions])]
     x += ["<FileVersion>1</FileVersion>", "</Datuma>", ""]
     return "\n".join(x)
 
@@ -340,7 +351,7 @@ def write_levels():
         blocks = [(-512 + 512 * i, GROUND + dy) for i, dy in enumerate(steps)]
         top = GROUND + steps[(fx + 512) // 512]
         with open(out_path(f"levels/easy/easylevel{n:02}", ".map"), "w", newline="\n") as f:
-            f.write(level_xml(START, blocks, (fx, top - 400, 200, 400)))
+            f.write(level_xml(START, blocks, (fx, top - 400, 200, 400), TOKEN, CHECKPOINT))
     print(f"levels: {1 + len(STAGES)}")
 
 
