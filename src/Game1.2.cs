@@ -516,6 +516,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             Player1._Is_Boosting_Timer = 0;
 
             _Thread_CreateLevelStart = false;
+            // A new level start drops the checkpoint too, also when a level load captures it.
+            GotCheckPoint = false;
             Game_Time_Trial_Mode_Timer = TimeSpan.Zero;
                     // Null slots below the pointer get zeroed cache entries, so a later restore
                     // never reads stale values for them.

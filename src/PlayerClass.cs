@@ -998,8 +998,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     }
                 }
 
-                // If no checkpoint was passed, RespawnPos stays at zero and the whole level
-                // restarts.
+                // If no checkpoint was passed, RespawnPos stays at zero: the rider goes back to the
+                // last type-0 checkpoint snapshot if one was taken, else the whole level restarts.
                 if (RespawnPos != Vector2.Zero)
                 {
                     // Dying again at the same checkpoint restores the token state saved when that
@@ -1052,6 +1052,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     Frame_body.Rotation = 0;
                     Frame_body.IsStatic = true;
                     Last_Check_Point = CheckPoint;
+                }
+                else if (Parent.GotCheckPoint)
+                {
+                    Parent.LoadCheckPointLoc();
                 }
                 else
                 {
