@@ -141,11 +141,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 else if (Type == 0)
                 {
                     Parent.CreateCheckPoint();
-                    // The snapshot follows the rider through the region; the message shows once.
-                    if (!Activated)
-                    {
-                        Parent.OutputHandler.WriteMsg("Checkpoint", ref time, Color.Yellow, true);
-                    }
+                    Parent.OutputHandler.WriteMsg("Checkpoint", ref time, Color.Yellow, true);
                 }
                 Activated = true;
             }
