@@ -278,6 +278,15 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                 Player1.Frame_body.LinearVelocity = Vector2.Zero;
                                 Player1.Frame_body.ClearForce();
                                 Player1.Frame_body.ClearImpulse();
+                                // The whole bike is stilled: the forces and torques its update kept
+                                // adding while the physics was paused would throw it on arrival.
+                                foreach (Geom geom in physicsSimulator.GeomList)
+                                {
+                                    if (geom.Tag == "bike" || geom.Tag == "wheel1" || geom.Tag == "wheel2" || geom.Tag == "shock" || geom.Tag == "rider")
+                                    {
+                                        geom.Body.ResetDynamics();
+                                    }
+                                }
                             }
                         }
 
@@ -421,6 +430,33 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                             {
                                 GameMode_Distance = 0;
                                 LoadLevelStart(true);
+                            }
+                        }
+                        // Handling Teleporters: a fresh X inside a linked teleporter (where the X
+                        // prompt shows) glides the frame to the same place in the linked one, or
+                        // runs the teleporter's mode code.
+                        if (!BeginTeleporting && ((kb.IsKeyDown(Keys.X) && lastkb.IsKeyUp(Keys.X)) || (Pad1.Buttons.X == ButtonState.Pressed && LastPad1.Buttons.X == ButtonState.Released)))
+                        {
+                            for (int i = 0; i < TeleporterPointer; i++)
+                            {
+                                if (GameTeleporters[i] != null && GameTeleporters[i].Rect.Contains((int)Player1.Frame_body.Position.X, (int)Player1.Frame_body.Position.Y) && GameTeleporters[i].LinkToTeliporter != -1 && GameTeleporters[i].LinkToTeliporter != i)
+                                {
+                                    NewTeleportingPos = Player1.Frame_body.Position;
+                                    if (GameTeleporters[i].LinkToTeliporter >= 0)
+                                    {
+                                        GameTeleporters[i].Teleport(ref NewTeleportingPos);
+                                        // Only the frame glides below; the other parts of the bike
+                                        // go at once, so their joints do not fling them back.
+                                        foreach (Geom geom in physicsSimulator.GeomList)
+                                        {
+                                            if (geom.Tag == "wheel1" || geom.Tag == "wheel2" || geom.Tag == "shock" || geom.Tag == "rider")
+                                            {
+                                                geom.Body.Position += NewTeleportingPos - Player1.Frame_body.Position;
+                                            }
+                                        }
+                                    }
+                                    GameTeleporters[i].Teleport();
+                                }
                             }
                         }
 
