@@ -676,12 +676,12 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             }
         }
         /// <summary>
-        /// Collision callback for a rolling stone. Hitting a geom tagged "player" costs 5 ×
+        /// Collision callback for a rolling stone. Hitting a geom tagged "rider" costs 5 ×
         /// Difficulty damage. Returning true lets the physics engine resolve the contact as usual.
         /// </summary>
         public bool RollingStondColEvent(Geom geom1, Geom geom2, ContactList list)
         {
-            if (geom2.Tag == "player")
+            if (geom2.Tag == "rider")
             {
                 Player1.Give_Damage(5 * Difficulty, false);
             }
