@@ -109,6 +109,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             center.Y = Convert.ToInt64(center.Y);
             body = BodyFactory.Instance.CreatePolygonBody(parent.physicsSimulator, verts, mass );
             Col = GeomFactory.Instance.CreatePolygonGeom(parent.physicsSimulator, body, verts, 0);
+            Col.OnCollision += ObjectColEvent;
             body.Rotation = 0;
             body.RotationalDragCoefficient = 1;
 
