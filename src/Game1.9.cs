@@ -494,7 +494,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         }
                     }
                 }
-                guiBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, ScalingMatrix);
+                guiBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, ScalingMatrix);
                 Game_NightShader.Begin();
                 Game_NightShader.CurrentTechnique.Passes[0].Begin();
                 // Shader positions are in 0..1 screen units, so the sun at (640, 360) becomes
