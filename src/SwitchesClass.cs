@@ -25,7 +25,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         public bool Pan;
         public int gravityfieldid = -1;
         public float timer = 1000;
-        float _Time_Left;
+        float _Time_Since_Press;
         bool _Pressed;
         Game1 parent;
 
@@ -65,7 +65,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         public void Reset()
         {
             _Pressed = false;
-            _Time_Left = timer;
+            _Time_Since_Press = 0;
         }
 
         public void Update(ref GameTime time, ref GameObjectsClass[] objects, ref GravityFieldClass[] fields)
@@ -74,12 +74,12 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             {
                 _Pressed = false;
                 Activated = true;
-                _Time_Left = timer;
+                _Time_Since_Press = 0;
             }
             else if (Activated && !StayOn)
             {
-                _Time_Left -= (float)time.ElapsedGameTime.TotalMilliseconds;
-                if (_Time_Left <= 0)
+                _Time_Since_Press += (float)time.ElapsedGameTime.TotalMilliseconds;
+                if (_Time_Since_Press >= timer)
                 {
                     Activated = false;
                 }

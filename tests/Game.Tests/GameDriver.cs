@@ -44,10 +44,6 @@ namespace Game.Tests
         {
             for (int i = 0; i < count; i++)
             {
-                // The game skips its logic for a frame while its physics thread is still on the
-                // last frame's pass (_Can_Load), which a busy machine makes common; the pass may
-                // wait on work it queued for this thread.
-                System.Threading.SpinWait.SpinUntil(() => runQueued.Invoke(null, null) == null && !Game._Can_Load, 1000);
                 Game.RunOneFrame();
                 // The game's update runs only after its physics thread has ended the last pass;
                 // waiting for that keeps each frame's input from being passed over.
