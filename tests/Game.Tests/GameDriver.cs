@@ -72,6 +72,19 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Steps frames until the condition holds, failing after that many frames.</summary>
+        public void Until(Func<bool> condition, int frames)
+        {
+            for (int i = 0; !condition(); i++)
+            {
+                if (i == frames)
+                {
+                    throw new TimeoutException("condition not reached in " + frames + " frames");
+                }
+                Frames(1);
+            }
+        }
+
         public static void Hold(Buttons buttons, Vector2 leftStick = default, float rightTrigger = 0, float leftTrigger = 0)
         {
             Pad.SetState(PlayerIndex.One, new GamePadState(new GamePadThumbSticks(leftStick, Vector2.Zero), new GamePadTriggers(leftTrigger, rightTrigger), new GamePadButtons(buttons), new GamePadDPad(

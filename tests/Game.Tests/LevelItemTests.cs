@@ -250,12 +250,12 @@ namespace Game.Tests
         {
             using (var driver = Race((ref Datuma l) =>
             {
-                l.NumberOfRegions = 2;
-                l.regionpos = Add(l.regionpos, 1, new Rectangle(-400, 300, 300, 300));
-                l.thetype = Add(l.thetype, 1, (byte)4);
-                l.idnumber = Add(l.idnumber, 1, (byte)0);
-                l.region_width = Add(l.region_width, 1, 300);
-                l.region_height = Add(l.region_height, 1, 300);
+                int n = l.NumberOfRegions++;
+                l.regionpos = Add(l.regionpos, n, new Rectangle(-400, 300, 300, 300));
+                l.thetype = Add(l.thetype, n, (byte)4);
+                l.idnumber = Add(l.idnumber, n, (byte)0);
+                l.region_width = Add(l.region_width, n, 300);
+                l.region_height = Add(l.region_height, n, 300);
             }))
             {
                 GameDriver.Keys(Keys.Back);
