@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
@@ -22,7 +21,7 @@ namespace Game.Tests
             {
                 using (var driver = new GameDriver())
                 {
-                    Tap(driver, Keys.Enter);
+                    driver.Tap(Keys.Enter);
                     driver.Until(() => driver.Game.Menus.CurrentMenu == "mainmenu" && driver.Game.DeviceHander.GotDevice == 2);
                     Assert.Equal(tag, Gamer.SignedInGamers[PlayerIndex.One].Gamertag);
                     test(driver);
@@ -74,19 +73,11 @@ namespace Game.Tests
             return Array.FindAll(pixels, p => p.R > 150 && p.G < 60 && p.B < 60).Length;
         }
 
-        // Update reads the menus and the debug keys only once the physics thread has taken the
-        // last frame; under load a one-frame tap can otherwise fall between.
-        static void Tap(GameDriver driver, params Keys[] keys)
-        {
-            SpinWait.SpinUntil(() => !driver.Game._Can_Load, 5000);
-            driver.Tap(keys);
-        }
-
         // One more frame after it closes, as a player's hand gives, so the game reads the keys
         // again before the next press.
         static void CloseMessage(GameDriver driver)
         {
-            Tap(driver, Keys.Enter);
+            driver.Tap(Keys.Enter);
             driver.Until(() => !driver.Game.MessageBoxHander.Is_Showing_Msg);
             driver.Frames(1);
         }
@@ -96,8 +87,8 @@ namespace Game.Tests
         static void OpenAdmin(GameDriver driver)
         {
             driver.Game.GloableScores.SetNewScore(PlayerIndex.One, -4321, "easy1");
-            Tap(driver, Keys.A, Keys.N, Keys.P);
-            Tap(driver, Keys.R, Keys.M, Keys.B);
+            driver.Tap(Keys.A, Keys.N, Keys.P);
+            driver.Tap(Keys.R, Keys.M, Keys.B);
             Assert.True(driver.Game.AdminMode);
             Assert.Equal("Admin Mode", driver.Game.MessageBoxHander.Title);
             CloseMessage(driver);
@@ -109,13 +100,13 @@ namespace Game.Tests
             AsGamer("devuser1", driver =>
             {
                 Assert.Equal(0, RedPixels(driver));
-                Tap(driver, Keys.A, Keys.N, Keys.P);
+                driver.Tap(Keys.A, Keys.N, Keys.P);
                 Assert.True(driver.Game.DebugMode);
                 driver.Frames(70);
                 Assert.True(RedPixels(driver) > 20);
                 bool exiting = false;
                 driver.Game.Exiting += (s, e) => exiting = true;
-                Tap(driver, Keys.Q);
+                driver.Tap(Keys.Q);
                 Assert.True(exiting);
             });
         }
@@ -129,19 +120,19 @@ namespace Game.Tests
                 OpenAdmin(driver);
                 bool exiting = false;
                 game.Exiting += (s, e) => exiting = true;
-                Tap(driver, Keys.Enter);
+                driver.Tap(Keys.Enter);
                 Assert.False(Guide.IsVisible);
                 Guide.IsTrialMode = false;
                 try
                 {
                     // A slip put right with Backspace: the q and the Backspace belong to the prompt.
-                    Tap(driver, Keys.Enter);
+                    driver.Tap(Keys.Enter);
                     Type(driver, "devq\buser1");
-                    Tap(driver, Keys.Right);
-                    Tap(driver, Keys.Enter);
+                    driver.Tap(Keys.Right);
+                    driver.Tap(Keys.Enter);
                     Type(driver, "4321");
-                    Tap(driver, Keys.Right);
-                    Tap(driver, Keys.Enter);
+                    driver.Tap(Keys.Right);
+                    driver.Tap(Keys.Enter);
                     Type(driver, "easy1");
                 }
                 finally
@@ -153,10 +144,10 @@ namespace Game.Tests
                 Assert.Equal("easy1", Field<string>(game, "LevelToRemove"));
                 Assert.False(game.MessageBoxHander.Is_Showing_Msg);
                 Assert.False(exiting);
-                Tap(driver, Keys.D);
+                driver.Tap(Keys.D);
                 Assert.Equal("", Field<string>(game, "GamerTagToRemove"));
                 CloseMessage(driver);
-                Tap(driver, Keys.Back);
+                driver.Tap(Keys.Back);
                 Assert.False(game.AdminMode);
                 Assert.False(game.DebugMode);
             });
@@ -169,9 +160,9 @@ namespace Game.Tests
         {
             AsGamer(tag, driver =>
             {
-                Tap(driver, Keys.A, Keys.N, Keys.P);
+                driver.Tap(Keys.A, Keys.N, Keys.P);
                 Assert.Equal(debug, driver.Game.DebugMode);
-                Tap(driver, Keys.R, Keys.M, Keys.B);
+                driver.Tap(Keys.R, Keys.M, Keys.B);
                 Assert.False(driver.Game.AdminMode);
                 Assert.False(driver.Game.MessageBoxHander.Is_Showing_Msg);
             });
@@ -196,7 +187,7 @@ namespace Game.Tests
                     FieldOf(game, "GamerTagToRemove").SetValue(game, c.Tag);
                     FieldOf(game, "ScoreToRemover").SetValue(game, c.Score);
                     FieldOf(game, "LevelToRemove").SetValue(game, c.Level);
-                    Tap(driver, Keys.D);
+                    driver.Tap(Keys.D);
                     Assert.Equal(c.Says, Field<string>(game.MessageBoxHander, "Description"));
                     CloseMessage(driver);
                 }

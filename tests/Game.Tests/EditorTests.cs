@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
-using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
@@ -20,7 +19,6 @@ namespace Game.Tests
         const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
         static int pointerX, pointerY, pointerButtons;
         static readonly Assembly monoGame = typeof(Microsoft.Xna.Framework.Game).Assembly;
-        static readonly MethodInfo runQueued = monoGame.GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", Any);
         static readonly FieldInfo scrollY = typeof(Microsoft.Xna.Framework.Input.Mouse).GetField("ScrollY", Any);
 
         static EditorTests()
@@ -40,15 +38,9 @@ namespace Game.Tests
             pointerButtons = (left ? 1 : 0) | (right ? 4 : 0);
         }
 
-        // The game skips its update logic until the physics thread has had its turn, losing any
-        // press in that frame, so each step waits for that turn first.
         static void Step(GameDriver d, int frames = 1)
         {
-            for (int i = 0; i < frames; i++)
-            {
-                SpinWait.SpinUntil(() => { runQueued.Invoke(null, null); return !d.Game._Can_Load; }, 2000);
-                d.Frames(1);
-            }
+            d.Frames(frames);
         }
 
         static void Press(GameDriver d, params Keys[] keys)

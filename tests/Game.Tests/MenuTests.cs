@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
@@ -41,11 +40,8 @@ namespace Game.Tests
             Tap(d, Keys.Enter);
         }
 
-        // A frame the game skips (physics pass not done) still becomes the previous keys and
-        // loses a press, so each frame here waits for the pass.
         static void Step(GameDriver d, params Keys[] keys)
         {
-            SpinWait.SpinUntil(() => !d.Game._Can_Load, 2000);
             GameDriver.Keys(keys);
             d.Frames(1);
         }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -13,22 +12,13 @@ namespace Game.Tests
         // checkpoint (type-0 region) over x 500..700; stage 2 finishes at x 2400.
         const float StartX = 175;
 
-        // An update that finds the physics thread still busy skips the game's logic, but not the
-        // keeping of the last input, so input given then is lost: wait for the thread first.
-        static void Ready(GameDriver d)
-        {
-            d.Until(() => SpinWait.SpinUntil(() => !d.Game._Can_Load, 100));
-        }
-
         static void Hit(GameDriver d, params Keys[] keys)
         {
-            Ready(d);
             d.Tap(keys);
         }
 
         static void Hit(GameDriver d, Buttons buttons, Vector2 stick = default, float rightTrigger = 0, float leftTrigger = 0)
         {
-            Ready(d);
             GameDriver.Hold(buttons, stick, rightTrigger, leftTrigger);
             d.Frames(1);
             GameDriver.Release();
@@ -38,7 +28,6 @@ namespace Game.Tests
         // Holds keys from now on, from an update that runs the game's logic.
         static void Ride(GameDriver d, params Keys[] keys)
         {
-            Ready(d);
             GameDriver.Keys(keys);
         }
 
@@ -107,8 +96,7 @@ namespace Game.Tests
                 Hit(d, Buttons.Back);
                 Assert.False(g._Showing_Tutorial);
 
-                Ready(d);
-                GameDriver.Hold(0, rightTrigger: 1);
+                    GameDriver.Hold(0, rightTrigger: 1);
                 d.Until(() => !g.GameMode);
                 GameDriver.Release();
                 d.Frames(12);
