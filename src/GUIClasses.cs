@@ -348,9 +348,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
         public bool OnCol(Geom geom1, Geom geom2, ContactList contact)
         {
-            // Touching counts only while the player is on the bike and the frame body is not
-            // static.
-            if (!Parent.Player1._Off_Bike && !Parent.Player1.Frame_body.IsStatic)
+            // Touching counts only when the other geometry is part of the bike or its rider, while
+            // the player is on the bike and the frame body is not static.
+            if (!Parent.Player1._Off_Bike && !Parent.Player1.Frame_body.IsStatic && (geom2.Tag == "bike" || geom2.Tag == "wheel1" || geom2.Tag == "wheel2" || geom2.Tag == "shock" || geom2.Tag == "rider"))
             {
                 // The particle burst and pickup sound play only on the first collection. Later
                 // touches just set Collected again.

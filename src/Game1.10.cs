@@ -95,6 +95,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                     GamerTagToRemove = "";
                                     ScoreToRemover = 0;
                                     LevelToRemove = "";
+                                    NoScoreExist = false;
+                                    NoLevelExist = false;
                                 }
                                 else
                                 {
@@ -124,8 +126,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     MessageBoxHander.NewMsg("Error", "Some fields are blank.", "Please fill in all blank fields.");
                 }
                 // Only one error shows at a time: the blank-fields or missing-player message comes
-                // first, then score, then level. If the entry matched but both flags stayed true,
-                // the score error still shows.
+                // first, then score, then level. A matched entry shows none.
                 if (!MessageBoxHander.Is_Showing_Msg)
                 {
                     if (NoScoreExist)
@@ -286,7 +287,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         /// <param name="device">the selected storage device</param>
         public void Load(string file, StorageDevice device)
         {
-            if (file != null)
+            // Without a storage device there is nothing to read.
+            if (file != null && device != null)
             {
                 // Combine paths to the given file.
                 StorageContainer container = null;

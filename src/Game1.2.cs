@@ -96,7 +96,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                             Soundsystem.EffectSystem.Fire.Play();
                                         }
                                         (Soundsystem.EffectSystem.Fire as SoundEffectInstance).Pan = -panposition;
-                                        (Soundsystem.EffectSystem.Fire as SoundEffectInstance).Volume = Math.Abs(panposition / 2f);
+                                        // Loudest where the pan factor is 0 and silent where it
+                                        // reaches 1, at the left edge of the padded area.
+                                        (Soundsystem.EffectSystem.Fire as SoundEffectInstance).Volume = (1 - Math.Abs(panposition)) / 2f;
                                         // Set after the first on-screen fire so later fires in
                                         // this pass do not change pan or volume again.
                                         hasbeenfire = true;
@@ -755,14 +757,14 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             // MaxObjects. The shape and joint are chosen from the category selected in
             // Buttons[0].cursel.
             bool foundspace = false;
+            // Snaps the position to a 4-unit grid. For example, X = 103 becomes 103 / 4 =
+            // 25.75, which rounds to 26, which gives 104.
+            pos /= 4;
+            pos.X = Convert.ToInt32(pos.X);
+            pos.Y = Convert.ToInt32(pos.Y);
+            pos *= 4;
             for (int i = 0; i < ObjectPointer; i++)
             {
-                // Snaps the position to a 4-unit grid. For example, X = 103 becomes 103 / 4 =
-                // 25.75, which rounds to 26, which gives 104.
-                pos /= 4;
-                pos.X = Convert.ToInt32(pos.X);
-                pos.Y = Convert.ToInt32(pos.Y);
-                pos *= 4;
                 if (GameObjects[i] == null)
                 {
                     if (ButtonHandler.Buttons[0].cursel == 8)

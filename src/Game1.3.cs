@@ -162,6 +162,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 {
                     if (GameTokens[i].Selected)
                     {
+                        physicsSimulator.Remove(GameTokens[i].body);
+                        physicsSimulator.Remove(GameTokens[i].col);
                         GameTokens[i] = null;
                     }
                 }
@@ -451,24 +453,20 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         }
 
                         //Switch Selection
-                        if (!foundobj)
+                        // Some types are scanned from the highest index down, so the most
+                        // recently added item, which is likely drawn on top, wins when items
+                        // overlap.
+                        for (int i = SwitchPointer - 1; i >= 0; i--)
                         {
-
-                            // Some types are scanned from the highest index down, so the most
-                            // recently added item, which is likely drawn on top, wins when items
-                            // overlap.
-                            for (int i = SwitchPointer - 1; i >= 0; i--)
+                            if (GameSwitchs[i] != null)
                             {
-                                if (GameSwitchs[i] != null)
-                                {
-                                    if (kb.IsKeyUp(Keys.LeftShift) && Pad1.Buttons.LeftShoulder == ButtonState.Released)
-                                        GameSwitchs[i].Selected = false;
+                                if (kb.IsKeyUp(Keys.LeftShift) && Pad1.Buttons.LeftShoulder == ButtonState.Released)
+                                    GameSwitchs[i].Selected = false;
 
-                                    if (!foundobj && GameSwitchs[i].Col.Collide(gameMouse.RealGamePos))
-                                    {
-                                        GameSwitchs[i].Selected = true;
-                                        foundobj = true;
-                                    }
+                                if (!foundobj && GameSwitchs[i].Col.Collide(gameMouse.RealGamePos))
+                                {
+                                    GameSwitchs[i].Selected = true;
+                                    foundobj = true;
                                 }
                             }
                         }
@@ -665,8 +663,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                             {
                                 // The offset is the mouse movement since clickLoc, which is set on
                                 // the right click and then reset every frame while the button is
-                                // held.
-                                GameObjects[i].body.Position += gameMouse.RealGamePos - clickLoc;
+                                // held. Without LeftShift it is the change of the mouse's 4-unit
+                                // grid cell, so slow drags of under 2 units a frame still add up.
+                                GameObjects[i].body.Position += kb.IsKeyUp(Keys.LeftShift) ? new Vector2(Convert.ToInt32(gameMouse.RealGamePos.X / 4) - Convert.ToInt32(clickLoc.X / 4), Convert.ToInt32(gameMouse.RealGamePos.Y / 4) - Convert.ToInt32(clickLoc.Y / 4)) * 4 : gameMouse.RealGamePos - clickLoc;
                                 if (kb.IsKeyUp(Keys.LeftShift))
                                 {
                                     // Without LeftShift the drop position is snapped to a 4-unit

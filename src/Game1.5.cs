@@ -147,11 +147,14 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
 
                     // The stick counts as one step only when it crosses -0.5 this frame, so
-                    // holding it down does not scroll on its own. There is no upper clamp here on
-                    // filenumberselected.
+                    // holding it down does not scroll on its own. The choice stops at the last
+                    // listed file.
                     if ((kb.IsKeyDown(Keys.Down) & lastkb.IsKeyUp(Keys.Down)) || (Pad1.ThumbSticks.Left.Y < -.5 && LastPad1.ThumbSticks.Left.Y > -.5))
                     {
-                        filenumberselected = filenumberselected + 1;
+                        if (filenumberselected < filenames.Length - 1)
+                        {
+                            filenumberselected = filenumberselected + 1;
+                        }
                     }
 
                     if ((kb.IsKeyDown(Keys.Up) & lastkb.IsKeyUp(Keys.Up)) || (Pad1.ThumbSticks.Left.Y > .5 && LastPad1.ThumbSticks.Left.Y < .5))

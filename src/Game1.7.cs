@@ -262,8 +262,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     Shaders._Engine_Overload_Shader.CurrentTechnique.Passes[0].Begin();
                     spriteBatch.Draw(Post_Proccessing_Texture, Vector2.Zero, Color.White);
                     spriteBatch.End();
-                    Shaders._Engine_Overload_Shader.End();
                     Shaders._Engine_Overload_Shader.CurrentTechnique.Passes[0].End();
+                    Shaders._Engine_Overload_Shader.End();
                 }
             }
             else

@@ -334,7 +334,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                     gameBatch.DrawString(FontPack.DebugFont, "Region Type: Die", new Microsoft.Xna.Framework.Vector2(GameRegions[i].Rect.X + 10, GameRegions[i].Rect.Y - 100) - camera.pos, Color.White);
                                 else if (GameRegions[i].Type == 5)
                                     gameBatch.DrawString(FontPack.DebugFont, "Region Type: Compleate Game", new Microsoft.Xna.Framework.Vector2(GameRegions[i].Rect.X + 10, GameRegions[i].Rect.Y - 100) - camera.pos, Color.White);
-                                else if (GameRegions[i].Type == 5)
+                                else if (GameRegions[i].Type == 6)
                                     gameBatch.DrawString(FontPack.DebugFont, "Region Type: RespornLoc", new Microsoft.Xna.Framework.Vector2(GameRegions[i].Rect.X + 10, GameRegions[i].Rect.Y - 100) - camera.pos, Color.White);
                             }
                             else

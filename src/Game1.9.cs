@@ -477,7 +477,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 Point position = Point.Zero;
                 // Lights up to 300 px off any screen edge are kept, covering the 1280x720 view
                 // plus a margin so glows entering from off-screen are not cut.
-                Rectangle screen = new Rectangle(-300, -300, 1880, 1120);
+                Rectangle screen = new Rectangle(-300, -300, 1880, 1320);
                 for (int light = 0; light < LightPointer; light++)
                 {
                     if (GameLights[light] != null)
@@ -530,8 +530,11 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
         public void GetScore(IAsyncResult result)
         {
-            // Input is parsed as a double and then cast, so "12.9" is stored as 12.
-            ScoreToRemover = (long)Convert.ToDouble(Guide.EndShowKeyboardInput(result));
+            // Input is parsed as a double and then cast, so "12.9" is stored as 12; text that is
+            // not a number gives 0, the unset score.
+            double score;
+            double.TryParse(Guide.EndShowKeyboardInput(result), out score);
+            ScoreToRemover = (long)score;
         }
 
         public void GetLevelid(IAsyncResult result)

@@ -480,14 +480,14 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         if ((GameObjects[i] != null) && GameObjects[i].Selected)
                         {
                             fini = false;
-                            // Mass is only lowered while above 1. A Shift step of 5 can still take
-                            // it below 1 or to zero and below.
+                            // Mass is only lowered while above 1, and a Shift step of 5 stops at
+                            // 1.
                             if (GameObjects[i].body.Mass > 1)
                             {
                                 if (kb.IsKeyDown(Keys.Left))
                                 {
                                     if (kb.IsKeyDown(Keys.LeftShift))
-                                        GameObjects[i].body.Mass -= 5;
+                                        GameObjects[i].body.Mass = Math.Max(1, GameObjects[i].body.Mass - 5);
                                     else
                                         GameObjects[i].body.Mass -= 0.5f;
                                 }

@@ -1744,12 +1744,12 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             if (!IncressOpacity)
             {
                 OpacicTimer -= 4;
-                if (OpacicTimer == 0) { IncressOpacity = !IncressOpacity; }
+                if (OpacicTimer < 4) { IncressOpacity = !IncressOpacity; }
             }
             else
             {
                 OpacicTimer += 4;
-                if (OpacicTimer == (255 - 4)) { IncressOpacity = !IncressOpacity; }
+                if (OpacicTimer >= (255 - 4)) { IncressOpacity = !IncressOpacity; }
             }
 
             // The value is clamped for drawing so the alpha stays within 0-251 and very low values
@@ -1835,7 +1835,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             else
             {
                 // Copies the post-processed frame into textures of their own, so the summary and
-                // slideshow keep this image after the next frame is rendered.
+                // slideshow keep this image after the next frame is rendered. The previous race's
+                // summary image is released first.
+                if (gettext != null) gettext.Dispose();
                 gettext = new Texture2D(Parent.GraphicsDevice, Parent.Post_Proccessing_Texture.Width, Parent.Post_Proccessing_Texture.Height, Parent.Post_Proccessing_Texture.LevelCount > 1, Parent.Post_Proccessing_Texture.Format);
                 uint[] _imageIntArray = new uint[Parent.Post_Proccessing_Texture.Width * Parent.Post_Proccessing_Texture.Height];
                 Parent.Post_Proccessing_Texture.GetData(_imageIntArray);
@@ -1963,7 +1965,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
             Tokens_Collected();
             Int32 _Temp1 = 0;
-            for (Int32 i1 = 0; i1 < 11; i1++)
+            for (Int32 i1 = 0; i1 < 13; i1++)
             {
                 if (_Total_Tokens_Collected >= Parent._BikeSet[i1]._Tokens_Req)
                 {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -174,16 +175,13 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 // offset shortens its display time.
                 if (Msg.TimerOffset != float.PositiveInfinity)
                 {
-                    // Expiry is checked in queue order, but Dequeue always removes the head. A
-                    // timed message behind an infinite one can therefore remove the infinite one.
+                    // Expiry is checked in queue order, and the expired message is taken out
+                    // wherever it sits in the queue.
                     if (Msg.Timer + MessageDisplay + Msg.TimerOffset < time.TotalGameTime.TotalMilliseconds)
                     {
-                        if (Msgs.Count > 0)
-                            Msgs.Dequeue(); 
-                        else
-                            break;
-                        // Dequeuing inside foreach changes the queue, so the loop must end here.
-                        // At most one message expires per Update.
+                        MsgClass expired = Msg;
+                        Msgs = new Queue<MsgClass>(Msgs.Where(m => !m.Equals(expired)));
+                        // The loop ends here, so at most one message expires per Update.
                         break;
                     }
                 }

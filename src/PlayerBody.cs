@@ -213,7 +213,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             _Botom_Arm_Angle = new Vector2(1.1415927f, 3.1415927f);
 
             BuildPart(_Leg_Top_Texture, ref _Left_leg_Top_Center, ref _Left_Leg_Top, ref _Left_Leg_Top_Col,
-                new Vector2(100, 132) + pos);
+                new Vector2(100, 136) + pos);
 
 
             // The hip pivot at y 118 is shared by both thighs; the top limb may swing from −2 to 1

@@ -212,6 +212,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 {
                     Parent.physicsSimulator.Remove(rj4);
                 }
+                if (rj5 != null) { Parent.physicsSimulator.Remove(rj5); }
+                if (Rider_To_Bike_J1 != null) { Parent.physicsSimulator.Remove(Rider_To_Bike_J1); }
                 if (sp1 != null)
                 {
                     Parent.physicsSimulator.Remove(sp1);
@@ -394,7 +396,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             aj3.TargetAngle = 1;
             aj4 = JointFactory.Instance.CreateAngleJoint(Parent.physicsSimulator, Rider._Torso_Body, Rider._Right_Leg_Top);
             aj4.TargetAngle = -2;
-            aj5 = JointFactory.Instance.CreateAngleJoint(Parent.physicsSimulator, Rider._Left_Leg_Top, Rider._Right_Leg_Bottom);
+            aj5 = JointFactory.Instance.CreateAngleJoint(Parent.physicsSimulator, Rider._Right_Leg_Top, Rider._Right_Leg_Bottom);
             aj5.TargetAngle = 1;
             aj6 = JointFactory.Instance.CreateAngleJoint(Parent.physicsSimulator, Rider._Torso_Body, Rider._Head);
             aj6.TargetAngle = 0;
@@ -916,8 +918,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 Rider._Left_Arm_Bottom.Mass = 10;
                 Rider._Right_Leg_Top.Mass = 10;
                 Rider._Right_Leg_Bottom.Mass = 10;
-                Rider._Left_Arm_Bottom.Mass = 10;
-                Rider._Left_Arm_Top.Mass = 10;
+                Rider._Left_Leg_Bottom.Mass = 10;
+                Rider._Left_Leg_Top.Mass = 10;
             }
             else
             {
@@ -929,8 +931,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 Rider._Left_Arm_Bottom.Mass = 3;
                 Rider._Right_Leg_Top.Mass = 3;
                 Rider._Right_Leg_Bottom.Mass = 3;
-                Rider._Left_Arm_Bottom.Mass = 3;
-                Rider._Left_Arm_Top.Mass = 3;
+                Rider._Left_Leg_Bottom.Mass = 3;
+                Rider._Left_Leg_Top.Mass = 3;
             }
             if (Frame_body.IsStatic == true)
             {

@@ -140,8 +140,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                             data = (Presets_Struct)textureslueSerializer.Deserialize(fileStream);
                             for (int i = 0; i < data.numberofpc; i++)
                             {
-                                // Slots saved with imgid -1 are skipped and keep whatever they
-                                // already held.
+                                // Slots saved with imgid -1 come back empty.
                                 if (data.pc[i].imgid != -1)
                                 {
                                     parent.Platform_Presents[i] = new EnginPlatformPresetClass(data.pc[i].Points, data.pc[i].Number_Of_Points, (byte)data.pc[i].imgid, data.pc[i].Tiles, data.pc[i].Tiles_Layer);
@@ -150,6 +149,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                     parent.Platform_Presents[i].Hurt = data.pc[i].Hurt;
                                     parent.Platform_Presents[i].imgid = data.pc[i].imgid;
                                     parent.Platform_Presents[i].IsOneWay = data.pc[i].IsOneWay;
+                                }
+                                else
+                                {
+                                    parent.Platform_Presents[i] = null;
                                 }
                             }
                             parent.Platform_Presents_Pointer = data.numberofpc;

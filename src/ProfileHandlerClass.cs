@@ -49,11 +49,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 this.Rumble_Large_Time = time; // sent the amount to rumble
 
                 // The current small amount is sent with the new large amount, so setting one motor
-                // leaves the other running.
-                GamePad.SetVibration(this.Controler, this.Rumble_Small_Amount, this.Rumble_Large_Amount); // activate it
+                // leaves the other running. The left motor is the large one.
+                GamePad.SetVibration(this.Controler, this.Rumble_Large_Amount, this.Rumble_Small_Amount); // activate it
+                this.Rubmle_Large_Overidable = true;
             }
-            
-            this.Rubmle_Large_Overidable = true;
         }
 
         public void SetLRumble(float amount, float time, bool Overridabe)
@@ -63,7 +62,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 this.Rumble_Large_Amount = amount * (this.parent.RumbleLevel / 10f);
                 this.Rumble_Large_Time = time; // sent the amount to rumble
 
-                GamePad.SetVibration(this.Controler, this.Rumble_Small_Amount, this.Rumble_Large_Amount); // activate it
+                GamePad.SetVibration(this.Controler, this.Rumble_Large_Amount, this.Rumble_Small_Amount); // activate it
             }
             
             // Passing false locks the large motor against later calls until its timer runs out or
@@ -78,9 +77,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 this.Rumble_Small_Amount = amount * (this.parent.RumbleLevel / 10f); // sent the amount to rumble
                 this.Rumble_Small_Time = time;
 
-                GamePad.SetVibration(this.Controler, this.Rumble_Small_Amount, this.Rumble_Large_Amount); // activate it
+                GamePad.SetVibration(this.Controler, this.Rumble_Large_Amount, this.Rumble_Small_Amount); // activate it
+                this.Rubmle_Small_Overidable = true;
             }
-            this.Rubmle_Small_Overidable = true;
         }
 
         public void SetSRumble(float amount, float time, bool Overridabe)
@@ -90,7 +89,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 this.Rumble_Small_Amount = amount * (this.parent.RumbleLevel / 10f); // sent the amount to rumble
                 this.Rumble_Small_Time = time;
 
-                GamePad.SetVibration(this.Controler, this.Rumble_Small_Amount, this.Rumble_Large_Amount); // activate it
+                GamePad.SetVibration(this.Controler, this.Rumble_Large_Amount, this.Rumble_Small_Amount); // activate it
             }
             // Passing false locks the small motor in the same way as the large one.
             this.Rubmle_Small_Overidable = Overridabe;
@@ -238,14 +237,14 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             if (this.Rumble_Large_Time < 0)
             {
                 this.Rumble_Large_Amount = 0;
-                GamePad.SetVibration(this.Controler, this.Rumble_Small_Amount, this.Rumble_Large_Amount);
+                GamePad.SetVibration(this.Controler, this.Rumble_Large_Amount, this.Rumble_Small_Amount);
                 this.Rubmle_Large_Overidable = true;
             }
 
             if (this.Rumble_Small_Time < 0)
             {
                 this.Rumble_Small_Amount = 0;
-                GamePad.SetVibration(this.Controler, this.Rumble_Small_Amount, this.Rumble_Large_Amount);
+                GamePad.SetVibration(this.Controler, this.Rumble_Large_Amount, this.Rumble_Small_Amount);
                 this.Rubmle_Small_Overidable = true;
             }
         }

@@ -128,7 +128,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     }
 
                 }
-                else if (Type == 2)
+                else if (Type == 2 && !Activated)
                 {
                     if (this.idnumber < Parent.ObjectPointer)
                     {

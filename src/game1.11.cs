@@ -308,12 +308,12 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         if (vol*div > 1) { vol = 1; div = 1; }
                         // Contacts with the player never play a sound. Metal and wood boxes get
                         // their own sounds, and every other tagged contact gets the generic bang.
-                        if (geom1.Tag != null && geom1.Tag.ToString() == "mettlebox" && geom2.Tag.ToString() != "player")
+                        if (geom1.Tag != null && geom1.Tag.ToString() == "mettlebox" && (geom2.Tag == null || geom2.Tag.ToString() != "player"))
                         {
                             parent.Soundsystem.EffectSystem.MettleHit1.Play(vol * div * (parent.Soundsystem.EffectSystem.EffectVolume / 10), Pan * -1, hpan);
                         }
                         else
-                            if (geom1.Tag != null && geom1.Tag.ToString() == "woodbox" && geom2.Tag.ToString() != "player")
+                            if (geom1.Tag != null && geom1.Tag.ToString() == "woodbox" && (geom2.Tag == null || geom2.Tag.ToString() != "player"))
                             {
                                 parent.Soundsystem.EffectSystem.WoodHit1.Play(vol * div * (parent.Soundsystem.EffectSystem.EffectVolume / 10), Pan * -1, hpan);
                             }
@@ -593,7 +593,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             {
                 if (!ConfirmBox)
                 {
-                    sb.Draw(ConfirmIcon, Location, Color.White); //just draw the border
+                    sb.Draw(ContinuIcon, Location, Color.White); //just draw the continue border
                     sb.DrawString(font, Title, new Vector2(440, 220), Color.White); //draw the title inside the new border (the border is also drawn smaller)
                     if (Description != null) //the description
                     {
@@ -610,7 +610,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 }
                 else
                 {
-                    sb.Draw(this.ContinuIcon, Location, Color.White); //draw the continue border
+                    sb.Draw(this.ConfirmIcon, Location, Color.White); //draw the confirm border
                     sb.DrawString(font, Title, new Vector2(440, 220), Color.White); //draw the title inside the new border (the border is also drawn smaller)
                     if (Description != null) //draw description
                     {
@@ -744,7 +744,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     parent.LoadLevelStart(true);
                 }
             else
-            if ((LinkToTeliporter != -1) && (LinkToTeliporter < parent.TeleporterPointer) && parent.GameTeleporters[LinkToTeliporter] != null)
+            if ((LinkToTeliporter >= 0) && (LinkToTeliporter < parent.TeleporterPointer) && parent.GameTeleporters[LinkToTeliporter] != null)
             {               
                 Vector2 TPTo = Vector2.Zero; 
                 // Moves pos by the offset between the two teleporters' top-left corners, so the
@@ -899,8 +899,8 @@ namespace Level_Saving_And_Loading
                     {
                         if (!MainDevice.IsConnected)
                         {
-                            getdevice(ref time, curindex);
                             GetDeviceRequest = false;
+                            getdevice(ref time, curindex);
                         }
                     }
                 }

@@ -64,10 +64,10 @@ namespace Level_Saving_And_Loading
                 {
                     container = device.OpenContainer("Levels");
                 }
-                if (ld == true)
+                // When ld is true but device is null, there is no container and the file is looked
+                // for under the title location.
+                if (ld == true && container != null)
                 {
-                    // When ld is true but device is null, container is still null here, so
-                    // container.Path throws.
                     filePath = Path.Combine(container.Path, file);
                 }
                 else
@@ -137,6 +137,10 @@ namespace Level_Saving_And_Loading
                                     parent.GameTokens[i].Id = (byte)i;
                                 }
                             }
+                            else
+                            {
+                                parent.GameTokens[i] = null;
+                            }
                         }
                         for (int i = 0; i < Level.NumberOfLights; i++)
                         {
@@ -146,6 +150,10 @@ namespace Level_Saving_And_Loading
                             {
                                 parent.GameLights[i] = new LightClass(parent , Level.light_Pos[i], Level.lightBrightness[i]);
                                 parent.GameLights[i].IsPointLight = Level.light_IsPointLight[i];
+                            }
+                            else
+                            {
+                                parent.GameLights[i] = null;
                             }
                         }
                         PercentCompleate = 10;
@@ -513,7 +521,7 @@ namespace Level_Saving_And_Loading
         public void SaveLevel(string file , StorageDevice device)
         {
             parent._Thread_Physics_SaveMapRequest  = false;
-            StorageContainer container = device.OpenContainer("Levels");
+            using StorageContainer container = device.OpenContainer("Levels");
             string filepath = Path.Combine(container.Path, file);
             if (container.StorageDevice.FreeSpace > 204800)
             {
@@ -540,7 +548,6 @@ namespace Level_Saving_And_Loading
             {
                 parent.MessageBoxHander.NewMsg("Error", "There is not enough free space", "to save the file");
             }
-            container.Dispose();
         }
     }
 }

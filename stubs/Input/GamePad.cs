@@ -1,6 +1,6 @@
 // Stand-in for Microsoft.Xna.Framework.Input.GamePad (the Xbox 360 pad, which these machines may
 // lack): a connected pad's real state is passed on from MonoGame; otherwise each index reads as a
-// connected, idle pad whose state a test can set.
+// connected, idle pad whose state a test can set. The motor speeds last set are kept for a test to read.
 extern alias MonoGame;
 
 using Microsoft.Xna.Framework;
@@ -13,6 +13,8 @@ namespace Microsoft.Xna.Framework.Input
         {
             Idle(), Idle(), Idle(), Idle()
         };
+        // The motor speeds last sent to each index, left (large) in X and right (small) in Y.
+        static readonly Vector2[] vibration = new Vector2[4];
 
         public static GamePadState GetState(PlayerIndex playerIndex)
         {
@@ -26,12 +28,18 @@ namespace Microsoft.Xna.Framework.Input
 
         public static bool SetVibration(PlayerIndex playerIndex, float leftMotor, float rightMotor)
         {
+            vibration[(int)playerIndex] = new Vector2(leftMotor, rightMotor);
             return MonoGame::Microsoft.Xna.Framework.Input.GamePad.SetVibration(playerIndex, leftMotor, rightMotor);
         }
 
         internal static void SetState(PlayerIndex playerIndex, GamePadState state)
         {
             standIn[(int)playerIndex] = state;
+        }
+
+        internal static Vector2 Vibration(PlayerIndex playerIndex)
+        {
+            return vibration[(int)playerIndex];
         }
 
         static GamePadState Idle()

@@ -129,6 +129,10 @@ namespace Game.Tests
                     driver.Tap(Keys.Enter);
                     Type(driver, "devq\buser1");
                     driver.Tap(Keys.Right);
+                    // A score that is not a number is read as 0, the unset score.
+                    driver.Tap(Keys.Enter);
+                    Type(driver, "x");
+                    Assert.Equal(0L, Field<long>(game, "ScoreToRemover"));
                     driver.Tap(Keys.Enter);
                     Type(driver, "4321");
                     driver.Tap(Keys.Right);

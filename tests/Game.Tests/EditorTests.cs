@@ -162,16 +162,32 @@ namespace Game.Tests
             }
             Assert.Equal(new Vector2(440, 420), g.GameObjects[0].body.Position);
             Assert.Equal(new Vector2(840, 520), g.GameObjects[1].body.Position);
+            // A slow drag, a unit a frame, moves the selection as far as the mouse.
+            for (int x = 840; x <= 848; x++)
+            {
+                Pointer(x, 520, false, true);
+                Step(d);
+            }
+            Pointer(848, 520);
+            Step(d);
+            Assert.Equal(new Vector2(848, 520), g.GameObjects[1].body.Position);
         });
 
         [Fact]
         public void DeleteThenADeletesTheSelection() => Edit((d, g) =>
         {
             Place(d, 9, 500, 400);
+            Place(d, 11, 800, 400);
+            var token = g.GameTokens[0].col;
             Click(d, 500, 400);
+            GameDriver.Keys(Keys.LeftShift);
+            Click(d, 800, 400);
+            GameDriver.Keys();
             Press(d, Keys.Delete);
             Press(d, Keys.A);
             Assert.Null(g.GameRollingStones[0]);
+            Assert.Null(g.GameTokens[0]);
+            Assert.DoesNotContain(token, g.physicsSimulator.GeomList);
         });
 
         [Fact]
@@ -190,6 +206,11 @@ namespace Game.Tests
             Assert.True(g.GameObjects[0].body.Mass > mass);
             Assert.True(g.GameGravityFields[0].rect.Width > 100);
             Assert.Equal(1, g.GameRegions[0].idnumber);
+            // Shift+Left takes the mass down in steps of 5 and stops at 1.
+            Click(d, 400, 400);
+            for (int i = 0; i * 5 < mass + 10; i++)
+                Press(d, Keys.LeftShift, Keys.Left);
+            Assert.Equal(1f, g.GameObjects[0].body.Mass);
         });
 
         [Fact]
@@ -282,7 +303,7 @@ namespace Game.Tests
             Assert.True(g.MessageBoxHander.Is_Showing_Msg && !g.GameMode);
             Press(d, Keys.Enter);
             Step(d, 2);
-            Place(d, 0, 500, 550);
+            Place(d, 0, 500, 548);
             Place(d, 5, 500, 300);
             Press(d, Keys.T);
             Idle(d);
@@ -291,7 +312,7 @@ namespace Game.Tests
             Press(d, Keys.X);
             Idle(d);
             Assert.True(g.LevelEditorMode && !g.GameMode && !g.InGameMenu);
-            Assert.Equal(new Vector2(500, 550), g.GameObjects[0].body.Position);
+            Assert.Equal(new Vector2(500, 548), g.GameObjects[0].body.Position);
         });
 
         [Fact]
@@ -325,6 +346,11 @@ namespace Game.Tests
             Idle(d);
             Assert.Equal(1, g.ObjectPointer);
             Assert.Equal(Path.GetFileName(Levels(d).Single()), Get<string>(g, "leveleditorcurrentfilename"));
+            // With no storage device the level falls back to the empty one.
+            g.LevelSavingLoading.Load("levelx.map", true, false);
+            g.LevelSavingLoading.LoadLevel("levelx.map", null);
+            Assert.False(g._Thread_Physics_LoadMapRequest);
+            Assert.Equal(0, g.ObjectPointer);
         });
 
         [Fact]

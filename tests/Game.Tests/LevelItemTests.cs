@@ -25,21 +25,13 @@ namespace Game.Tests
             // The profile handler signs in (which drops pending loads) only after a second of game
             // time; a gamer left signed in by an earlier game gets the device and profile before that.
             driver.Until(() => driver.Game.Menus.CurrentMenu == "mainmenu" && driver.Game.DeviceHander.GotDevice == 2 && !driver.Game.loadreq && driver.Game.GloableTimeSpan.TotalGameTime.TotalSeconds > 1.2);
-            var xml = new XmlSerializer(typeof(Datuma));
             Datuma level;
             using (var file = File.OpenRead(Path.Combine(AppContext.BaseDirectory, "Content", "levels", "easy", "easylevel01.map")))
             {
-                level = (Datuma)xml.Deserialize(file);
+                level = (Datuma)new XmlSerializer(typeof(Datuma)).Deserialize(file);
             }
             edit(ref level);
-            string path = Path.Combine(driver.SaveDir, "items.map");
-            Directory.CreateDirectory(driver.SaveDir);
-            using (var file = File.Create(path))
-            {
-                xml.Serialize(file, level);
-            }
-            driver.Game.LevelSavingLoading.Load(path, false, false);
-            driver.Until(() => driver.Game.GameMode && !driver.Game._Thread_Physics_LoadMapRequest && !driver.Game._Thread_Phyiscs_Prossesing_Load);
+            Load(driver, level);
             // The first race's tutorial steps on with A and holds the riding controls until it closes.
             for (int i = 0; i < 10; i++)
             {
@@ -47,6 +39,19 @@ namespace Game.Tests
             }
             Assert.False(driver.Game._Showing_Tutorial);
             return driver;
+        }
+
+        // Writes the level as a level file and races it.
+        static void Load(GameDriver driver, Datuma level)
+        {
+            string path = Path.Combine(driver.SaveDir, "items.map");
+            Directory.CreateDirectory(driver.SaveDir);
+            using (var file = File.Create(path))
+            {
+                new XmlSerializer(typeof(Datuma)).Serialize(file, level);
+            }
+            driver.Game.LevelSavingLoading.Load(path, false, false);
+            driver.Until(() => driver.Game.GameMode && !driver.Game._Thread_Physics_LoadMapRequest && !driver.Game._Thread_Phyiscs_Prossesing_Load);
         }
 
         static T[] Add<T>(T[] items, int count, T item)
@@ -72,6 +77,16 @@ namespace Game.Tests
             l.obj_OneWay = Add(l.obj_OneWay, n, oneWay);
             l.obj_startpoint = Add(l.obj_startpoint, n, from);
             l.obj_endpoint = Add(l.obj_endpoint, n, to);
+        }
+
+        static void Region(ref Datuma l, Rectangle rect, byte type, byte id)
+        {
+            int n = l.NumberOfRegions++;
+            l.regionpos = Add(l.regionpos, n, rect);
+            l.thetype = Add(l.thetype, n, type);
+            l.idnumber = Add(l.idnumber, n, id);
+            l.region_width = Add(l.region_width, n, rect.Width);
+            l.region_height = Add(l.region_height, n, rect.Height);
         }
 
         static void Stone(ref Datuma l, Vector2 pos)
@@ -136,6 +151,90 @@ namespace Game.Tests
                 Assert.False(driver.Game.GameMode);
                 Assert.False(driver.Game.BeginTeleporting);
                 Assert.Equal("mainmenu", driver.Game.Menus.CurrentMenu);
+            }
+        }
+
+        [Fact]
+        public void AStoneOnTheTokenLeavesItForTheBike()
+        {
+            // The stage's token is at (400, 550); the bike reverses away from it.
+            using (var driver = Race((ref Datuma l) => Stone(ref l, new Vector2(400, 380))))
+            {
+                var stone = driver.Game.GameRollingStones[0].body;
+                GameDriver.Keys(Keys.Back);
+                driver.Until(() => stone.Position.Y > 530, 200);
+                driver.Frames(10);
+                GameDriver.Keys();
+                Assert.False(driver.Game.Player1._Off_Bike);
+                Assert.False(driver.Game.GameTokens[0].Collected);
+            }
+        }
+
+        [Fact]
+        public void FireSoundIsLoudestInTheMiddleOfTheScreen()
+        {
+            using (var driver = Race((ref Datuma l) =>
+            {
+                l.NumberOfBackdrops = 1;
+                l.layer = new[] { 1f };
+                l.backdroppos = new[] { new Vector2(700, 400) };
+                l.backdropimgid = new[] { 13 };
+                l.backdroprotation = new[] { 0f };
+            }))
+            {
+                var game = driver.Game;
+                Func<float, float> volumeAt = x =>
+                {
+                    game.GameBackDrops[0].Pos = game.camera.pos + new Vector2(x, 360);
+                    driver.Frames(2);
+                    return game.Soundsystem.EffectSystem.Fire.Volume;
+                };
+                Assert.True(volumeAt(740) > volumeAt(-90) + 0.4f);
+            }
+        }
+
+        [Fact]
+        public void ScriptRegionSwitchesItsObjectOnceOnEntry()
+        {
+            using (var driver = Race((ref Datuma l) =>
+            {
+                Platform(ref l, new Vector2(3000, 300));
+                Region(ref l, new Rectangle(0, 300, 1000, 300), 2, 6);
+            }))
+            {
+                var platform = driver.Game.GameObjects[6].body;
+                Assert.True(platform.Enabled);
+                GameDriver.Keys(Keys.Up);
+                driver.Until(() => !platform.Enabled, 60);
+                for (int i = 0; i < 5; i++)
+                {
+                    driver.Frames(1);
+                    Assert.False(platform.Enabled);
+                }
+            }
+        }
+
+        [Fact]
+        public void EmptyTokenAndLightSlotsOfTheNextLevelStayEmpty()
+        {
+            Datuma next = default;
+            using (var driver = Race((ref Datuma l) =>
+            {
+                l.NumberOfLights = 1;
+                l.light_Pos = new[] { new Vector2(300, 400) };
+                l.lightBrightness = new[] { 0.8f };
+                l.light_IsPointLight = new[] { true };
+                next = l;
+            }))
+            {
+                var game = driver.Game;
+                Assert.NotNull(game.GameTokens[0]);
+                Assert.NotNull(game.GameLights[0]);
+                next.Token_Pos[0] = new Vector2(float.NegativeInfinity, float.NegativeInfinity);
+                next.lightBrightness[0] = 0;
+                Load(driver, next);
+                Assert.Null(game.GameTokens[0]);
+                Assert.Null(game.GameLights[0]);
             }
         }
 
@@ -248,15 +347,7 @@ namespace Game.Tests
         [Fact]
         public void DeathRegionKillsAndFinishRegionEndsTheRace()
         {
-            using (var driver = Race((ref Datuma l) =>
-            {
-                int n = l.NumberOfRegions++;
-                l.regionpos = Add(l.regionpos, n, new Rectangle(-400, 300, 300, 300));
-                l.thetype = Add(l.thetype, n, (byte)4);
-                l.idnumber = Add(l.idnumber, n, (byte)0);
-                l.region_width = Add(l.region_width, n, 300);
-                l.region_height = Add(l.region_height, n, 300);
-            }))
+            using (var driver = Race((ref Datuma l) => Region(ref l, new Rectangle(-400, 300, 300, 300), 4, 0)))
             {
                 GameDriver.Keys(Keys.Back);
                 driver.Until(Died(driver), 400);

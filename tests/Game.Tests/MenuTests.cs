@@ -1,3 +1,4 @@
+extern alias GameAssembly;
 using System;
 using System.Reflection;
 using Microsoft.Xna.Framework;
@@ -6,6 +7,7 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
+using Pad = GameAssembly::Microsoft.Xna.Framework.Input.GamePad;
 
 namespace Game.Tests
 {
@@ -161,6 +163,9 @@ namespace Game.Tests
                 Assert.Equal(1, d.Game.Menus.CurrentBike);
                 d.Game.ProflieSaving.Save(Gamer.SignedInGamers[PlayerIndex.One].Gamertag + ".sav", true, d.Game.DeviceHander.MainDevice);
                 dir = d.SaveDir;
+                // With no storage device there is nothing to read.
+                d.Game.ProflieSaving.Load(Gamer.SignedInGamers[PlayerIndex.One].Gamertag + ".sav", null);
+                Assert.Equal(1, d.Game.Menus.CurrentBike);
             }
             using (var d = new GameDriver(dir))
             {
@@ -223,6 +228,8 @@ namespace Game.Tests
                 d.Until(() => d.Game.GloableTimeSpan.TotalGameTime.TotalMilliseconds > 1100);
                 d.Game.ProfileOne.SetLRumble(0.5f, 500);
                 Assert.Equal(0.2f, (float)Field(d.Game.ProfileOne, "Rumble_Large_Amount"), 4);
+                // The large motor is the pad's left one.
+                Assert.Equal(new Vector2(0.2f, 0), Pad.Vibration(PlayerIndex.One));
             }
         }
 
@@ -327,6 +334,13 @@ namespace Game.Tests
                 object platform = Field(d.Game, "Platform", typeof(Microsoft.Xna.Framework.Game));
                 Pick(d, 2);
                 Assert.Equal("Are You Sure?: Are you sure you wish to exit? ", Message(d));
+                // A yes/no question is drawn in the confirm border.
+                var frame = (RenderTarget2D)Field(d.Game, "Post_Proccessing_Render_Target");
+                var shown = new Color[1];
+                var border = new Color[1];
+                d.Game.MessageBoxHander.ConfirmIcon.GetData(0, new Rectangle(10, 250, 1, 1), border, 0, 1);
+                frame.GetData(0, new Rectangle(410, 450, 1, 1), shown, 0, 1);
+                Assert.Equal(border[0], shown[0]);
                 Tap(d, Keys.B);
                 Assert.Null(Message(d));
                 Assert.Equal(0, (int)Field(platform, "_isExiting"));

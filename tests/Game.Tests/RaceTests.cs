@@ -1,7 +1,11 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
+using The_Gravity_Effect_2_The_Rise_Of_The;
 using Xunit;
 
 namespace Game.Tests
@@ -220,6 +224,24 @@ namespace Game.Tests
                 Settle(d);
                 Assert.Equal(StartX, X(d));
             }
+        }
+
+        [Fact]
+        public void AnExpiredMessageLeavesAndTheMessagesBeforeItStay()
+        {
+            var output = new OutputMSGClass(null, Vector2.Zero);
+            var time = new GameTime(TimeSpan.Zero, TimeSpan.Zero);
+            output.WriteMsg("kept", ref time, Color.White, float.PositiveInfinity);
+            output.WriteMsg("older", ref time, Color.White, 10000f);
+            output.WriteMsg("expires", ref time, Color.White);
+            for (int i = 0; i < 3; i++)
+            {
+                output.Update(ref time);
+            }
+            time = new GameTime(TimeSpan.FromSeconds(16), TimeSpan.Zero);
+            output.Update(ref time);
+            var shown = (IEnumerable)typeof(OutputMSGClass).GetField("Msgs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(output);
+            Assert.Equal(new[] { "kept", "older" }, shown.Cast<object>().Select(m => (string)m.GetType().GetField("Msg").GetValue(m)));
         }
 
         [Fact]
