@@ -167,7 +167,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 #region GravityField emmiters
                 // Exactly ten gravity-field emitters are updated. GravityFieldEmiters must hold at
                 // least ten entries.
-                for (int i = 0; i < 10; i++)
+                for (int i = 0; i < MaxGravityFieldEmitters; i++)
                 {
                     BuildEmiters.GravityFieldEmiters[i].Update((float)GloableTimeSpan.TotalGameTime.TotalSeconds, (float)GloableTimeSpan.ElapsedGameTime.TotalSeconds);
                 }
@@ -718,7 +718,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     break;
                 }
             }
-            if (!foundspace && LightPointer < 30)
+            if (!foundspace && LightPointer < MaxLights)
             {
                 GameLights[LightPointer] = new LightClass(this, gameMouse.RealGamePos, 0.1f);
                 LightPointer++;
@@ -739,7 +739,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     break;
                 }
             }
-            if (!foundspace && tokenpointer < 20)
+            if (!foundspace && tokenpointer < MaxTokens)
             {
                 GameTokens[tokenpointer] = new TokenClass(gameMouse.RealGamePos, this);
                 tokenpointer++;
@@ -937,7 +937,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     break;
                 }
             }
-            if (!foundspace && rollingstonepointer < 20)
+            if (!foundspace && rollingstonepointer < MaxRollingStones)
             {
                 GameRollingStones[rollingstonepointer] = new RollingStoneClass(this, gameMouse.RealGamePos);
                 rollingstonepointer++;
@@ -956,7 +956,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     break;
                 }
             }
-            if (!foundspace && SolderPointer < 20)
+            if (!foundspace && SolderPointer < MaxSolders)
             {
                 GameSolders[SolderPointer] = new EnimyPlayerClass(this, gameMouse.RealGamePos);
                 SolderPointer++;
