@@ -88,17 +88,17 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                         // Pan factor derived from screen X. At X = 740 it is 0. At
                                         // X = -100 it is 840/840 = 1. At X = 1379 it is -639/840,
                                         // about -0.76.
-                                        float panposition = ((float)740 - FirePosition.X) / (float)840;
+                                        float panposition = (740f - FirePosition.X) / 840f;
                                         // Play is only called when the instance is not already
                                         // playing, so a running loop is not restarted every pass.
-                                        if ((Soundsystem.EffectSystem.Fire as SoundEffectInstance).State != SoundState.Playing)
+                                        if (Soundsystem.EffectSystem.Fire.State != SoundState.Playing)
                                         {
                                             Soundsystem.EffectSystem.Fire.Play();
                                         }
-                                        (Soundsystem.EffectSystem.Fire as SoundEffectInstance).Pan = -panposition;
+                                        Soundsystem.EffectSystem.Fire.Pan = -panposition;
                                         // Loudest where the pan factor is 0 and silent where it
                                         // reaches 1, at the left edge of the padded area.
-                                        (Soundsystem.EffectSystem.Fire as SoundEffectInstance).Volume = (1 - Math.Abs(panposition)) / 2f;
+                                        Soundsystem.EffectSystem.Fire.Volume = (1 - Math.Abs(panposition)) / 2f;
                                         // Set after the first on-screen fire so later fires in
                                         // this pass do not change pan or volume again.
                                         hasbeenfire = true;
@@ -112,9 +112,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 // rather than stopped. The next Play then resumes it.
                 if (!hasbeenfire)
                 {
-                    if ((Soundsystem.EffectSystem.Fire as SoundEffectInstance).State != SoundState.Paused)
+                    if (Soundsystem.EffectSystem.Fire.State != SoundState.Paused)
                     {
-                        (Soundsystem.EffectSystem.Fire as SoundEffectInstance).Pause();
+                        Soundsystem.EffectSystem.Fire.Pause();
                     }
                 }
                 #endregion
