@@ -133,7 +133,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         public Texture2D PadLockIcon;
         public Texture2D TickIcon;
         public string Storage_Loc;
-        public Thread Threadone;
+        public Thread PhysicsWorkerThread;
         public float viewtimer;
         public Texture2D Gui_Game_Menu;
         public byte TheCurrentCampaignLevel;
@@ -594,9 +594,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             // The physics thread starts only after every resource and the player exist, since it
             // may read them straight away.
             // A background thread, so it ends with the game.
-            Threadone = new Thread(PhysicsThread);
-            Threadone.IsBackground = true;
-            Threadone.Start();
+            PhysicsWorkerThread = new Thread(PhysicsThread);
+            PhysicsWorkerThread.IsBackground = true;
+            PhysicsWorkerThread.Start();
 
 
             // Sign-in and sign-out handlers are attached after the physics thread is running, so a

@@ -66,7 +66,7 @@ namespace Game.Tests
             {
                 if (clock.Elapsed.TotalSeconds > 60)
                 {
-                    throw new TimeoutException("condition not reached in a minute; " + $"menu {Game.Menus.CurrentMenu} {Game.Menus.Menus.Current_Option} canload {Game._Can_Load} mode {Game.GameMode} menu {Game.InGameMenu} msg {Game.MessageBoxHander.Is_Showing_Msg} tut {Game._Showing_Tutorial_Number} {Game._Showing_Tutorial} req {Game._Thread_Physics_LoadMapRequest} load {Game._Thread_Phyiscs_Prossesing_Load} thread {Game.Threadone.ThreadState}");
+                    throw new TimeoutException("condition not reached in a minute; " + $"menu {Game.Menus.CurrentMenu} {Game.Menus.Menus.Current_Option} canload {Game._Can_Load} mode {Game.GameMode} menu {Game.InGameMenu} msg {Game.MessageBoxHander.Is_Showing_Msg} tut {Game._Showing_Tutorial_Number} {Game._Showing_Tutorial} req {Game._Thread_Physics_LoadMapRequest} load {Game._Thread_Phyiscs_Prossesing_Load} thread {Game.PhysicsWorkerThread.ThreadState}");
                 }
                 Frames(1);
             }
