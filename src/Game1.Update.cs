@@ -463,18 +463,18 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 {
 
 
-                    StorageContainer StorageDevice =
+                    StorageContainer container =
                        DeviceHander.MainDevice.OpenContainer("Levels");
 
 
-                    string path = Path.Combine(StorageDevice.Path, temp);
+                    string path = Path.Combine(container.Path, temp);
 
                     if (File.Exists(path))
                     {
 
                         // The container is closed before the confirmation prompt, because the
                         // answer arrives in a later frame.
-                        StorageDevice.Dispose();
+                        container.Dispose();
 
                         MessageBoxHander.NewMsgConfirm("File Already Exists!",
                             "Do you wish to override?");
@@ -489,7 +489,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     }// END OF FILE EXISTS
                     else
                     {
-                        StorageDevice.Dispose();
+                        container.Dispose();
 
                         LevelSavingLoading.Save(temp);
                         SaveCompleate = true;
