@@ -350,7 +350,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 {
                     MovementMatrix *= Matrix.CreateRotationZ(0);
                 }
-                MovementMatrix *= Matrix.CreateTranslation(new Vector3((float)(ViewPort.Width / 2), (float)(ViewPort.Height / 2), 0));
+                MovementMatrix *= Matrix.CreateTranslation(new Vector3(ViewPort.Width / 2, ViewPort.Height / 2, 0));
                 MovementMatrix *= Matrix.CreateScale(new Vector3(Zoom, Zoom, 1));
 
                 OutputHandler.Update(ref gameTime);
