@@ -202,9 +202,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 ScalingMatrix *= Matrix.CreateScale(Zoom, Zoom, 1f);
                 gameBatch.Begin();
                 // The load percentage is cut to a whole number for display, so 99.9 shows as 99.
-                int s = (int)LevelSavingLoading.PercentCompleate;
+                int percent = (int)LevelSavingLoading.PercentCompleate;
                 gameBatch.DrawString(FontPack.DebugFont, "For Hints and Tips Check Out www.hintsandtips.example", new Vector2(340, 200), Color.White);
-                gameBatch.DrawString(FontPack.DebugFontLarge, "Loading " + s.ToString() + "%", new Vector2(570, 350), Color.White);
+                gameBatch.DrawString(FontPack.DebugFontLarge, "Loading " + percent.ToString() + "%", new Vector2(570, 350), Color.White);
                 gameBatch.End();
             }
             #endregion
@@ -331,10 +331,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             #region Menu Managment
                 if (GameMode == true)
                 {
-                    int g = 0;
+                    int collected = 0;
                     int total = 0;
                     // Empty slots below tokenpointer are skipped, so total counts only tokens that
-                    // exist. The "g/total" display therefore reads 0/0 when a level has no tokens.
+                    // exist. The "collected/total" display therefore reads 0/0 when a level has no tokens.
                     for (int i = 0; i < tokenpointer; i++)
                     {
                         if (GameTokens[i] != null)
@@ -342,7 +342,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                             total += 1;
                             if (GameTokens[i].Collected == true)
                             {
-                                g += 1;
+                                collected += 1;
                             }
                         }
                     }
@@ -447,8 +447,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         {
 
                             TexturePack.Game_Token.Draw(gameTime, guiBatch, new Vector2(1000, 100), Color.White);
-                            guiBatch.DrawString(FontPack.DebugFontExtraLarge, g.ToString() + "/" + total.ToString(), new Vector2(1102, 102), Color.Black);
-                            guiBatch.DrawString(FontPack.DebugFontExtraLarge, g.ToString() + "/" + total.ToString(), new Vector2(1100, 100), Color.White);
+                            guiBatch.DrawString(FontPack.DebugFontExtraLarge, collected.ToString() + "/" + total.ToString(), new Vector2(1102, 102), Color.Black);
+                            guiBatch.DrawString(FontPack.DebugFontExtraLarge, collected.ToString() + "/" + total.ToString(), new Vector2(1100, 100), Color.White);
                         }
                     }
 
