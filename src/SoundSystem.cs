@@ -99,13 +99,13 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             public void BigExsplotion()
             {
 
-                Exsplotions[0].Play((float)EffectVolume / 10f, -1f, 0f);
-                Exsplotions[3].Play((float)EffectVolume / 10f, -1f, 0f);
+                Exsplotions[0].Play(EffectVolume / 10f, -1f, 0f);
+                Exsplotions[3].Play(EffectVolume / 10f, -1f, 0f);
             }
             public void PlayExplotion(int idnum)
             {
                 // idnum must be 0 to 3, the size of Exsplotions; any other value throws.
-                Exsplotions[idnum].Play((float)EffectVolume / 10f, -1f, 0f);
+                Exsplotions[idnum].Play(EffectVolume / 10f, -1f, 0f);
             }
             public void PlayBikeEnign(float speed)
             {
@@ -129,8 +129,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 float averspeed = 0;
                 foreach (float fl in ft)
                 {
-                    float f = (float)fl;
-                    averspeed += f;
+                    averspeed += fl;
                 }
                 // A sum of 90 or more means an average of at least 18; taking off up to 29 before
                 // dividing adds jitter near top speed.
@@ -251,7 +250,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 lasttracks[x] = 0;
             }
             MusicLevel = engine.GetCategory("Music");
-            MusicLevel.SetVolume((float)MusicVolume / 10f);
+            MusicLevel.SetVolume(MusicVolume / 10f);
             Mode = "menu";
         }
         public void SkipTrack()
@@ -278,11 +277,11 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
         public void UpdateVolume()
         {
-            MusicLevel.SetVolume((float)MusicVolume / 10f);
+            MusicLevel.SetVolume(MusicVolume / 10f);
         }
         public void SetVolume(int volume)
         {
-            MusicLevel.SetVolume((float)volume / 10f);
+            MusicLevel.SetVolume(volume / 10f);
         }
         public void Update()
         {
