@@ -24,7 +24,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             public SoundEffect Buy_Sound,Crash_Sound,Start_Sound;
             public SoundEffectInstance Fire;
             float maxspeed = 9f;
-            Queue<float> ft = new Queue<float>();
+            Queue<float> recentSpeeds = new Queue<float>();
             private byte currentWalkingEffect;
             double walkingDt;
             public SoundEffect TokenPickup;
@@ -119,17 +119,17 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     speed *= -1;
                 if (speed > 20)
                     speed = 20;
-                ft.Enqueue(speed);
+                recentSpeeds.Enqueue(speed);
                 // Keeps at most the last five samples, giving a running average across up to five
                 // calls.
-                if (ft.Count > 5)
+                if (recentSpeeds.Count > 5)
                 {
-                    ft.Dequeue();
+                    recentSpeeds.Dequeue();
                 }
                 float averspeed = 0;
-                foreach (float fl in ft)
+                foreach (float sample in recentSpeeds)
                 {
-                    averspeed += fl;
+                    averspeed += sample;
                 }
                 // A sum of 90 or more means an average of at least 18; taking off up to 29 before
                 // dividing adds jitter near top speed.
@@ -137,7 +137,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 {
                     averspeed -= randomNumber.Next(0, 30);
                 }
-                averspeed /= ft.Count;
+                averspeed /= recentSpeeds.Count;
                 // Below an average of 3 the idle loop carries the sound and the accelerate loop is
                 // muted; at 3 or above it is the other way round.
                 if (averspeed < 3)
