@@ -171,10 +171,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 
             }
             else {
-                Vector2 zee = pos - PanLoc;
+                Vector2 offset = pos - PanLoc;
                 // The hold counter only starts once the camera is within 2 pixels of the target on
                 // both axes; after that it keeps counting down every frame.
-                if (PanHold <= 0 || (Math.Abs(zee.X) <=2 && Math.Abs(zee.Y)<=2  ))
+                if (PanHold <= 0 || (Math.Abs(offset.X) <=2 && Math.Abs(offset.Y)<=2  ))
                 {
                     PanHold--;
                     if (PanHold <= 0)
@@ -189,9 +189,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                             // return is linear and takes about 20 frames, ending within 5 pixels
                             // of Originalpos.
                             pos -= (PanLoc - Originalpos) / PanningSpeed;
-                            zee = pos - Originalpos;
+                            offset = pos - Originalpos;
 
-                            if (Math.Abs(zee.X) < 5 && Math.Abs(zee.Y) < 5)
+                            if (Math.Abs(offset.X) < 5 && Math.Abs(offset.Y) < 5)
                             {
                                 IsPaning = false;
                             }
