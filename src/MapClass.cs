@@ -9,11 +9,11 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         public byte _Number_Of_Stages;
         public byte _StagesCompleated;
         //                     Stage   Token
-        public bool[,] TokensCollected = new bool[10,10];
+        public bool[,] TokensCollected = new bool[_Max_Stages,10];
         /// <summary>
         /// Per-stage token totals; they stay 0 until set elsewhere, and a stage with 0 shows 0/0.
         /// </summary>
-        public byte[] NumberOfTokens = new byte[10];
+        public byte[] NumberOfTokens = new byte[_Max_Stages];
         public AnimatedTexture2D _Token_Tex;
         public MapClass(Texture2D maptex, Texture2D dottex, Game1 parent)
         {
