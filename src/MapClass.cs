@@ -28,21 +28,21 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         }
         public void DrawStageStats(ref SpriteBatch sb, byte currentstage, ref GameTime time,ref SpriteFont ft, Vector2 pos)
         {
-            byte returnstating = 0;
-            returnstating = 0;
+            byte collectedCount = 0;
+            collectedCount = 0;
              
                 // Only the first NumberOfTokens[currentstage] slots are counted, so the count can
                 // never exceed the total shown.
                 for (byte x = 0; x < NumberOfTokens[currentstage]; x++)
                 {
             if(TokensCollected[currentstage,x])
-                returnstating++;
+                collectedCount++;
                 }
             _Token_Tex.Draw(time, sb, pos-new Vector2(70, 70), Color.White);
 
             // Drawn first in black 2 pixels up and left as a shadow, then in white on top.
-            sb.DrawString(ft, returnstating.ToString() + "/" + NumberOfTokens[currentstage].ToString(), pos  + new Vector2(-2, -62), Color.Black);
-            sb.DrawString(ft, returnstating.ToString() + "/" + NumberOfTokens[currentstage].ToString(), pos + new Vector2(0, -60), Color.White);
+            sb.DrawString(ft, collectedCount.ToString() + "/" + NumberOfTokens[currentstage].ToString(), pos  + new Vector2(-2, -62), Color.Black);
+            sb.DrawString(ft, collectedCount.ToString() + "/" + NumberOfTokens[currentstage].ToString(), pos + new Vector2(0, -60), Color.White);
         }
 
     }
