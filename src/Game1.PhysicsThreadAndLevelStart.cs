@@ -131,16 +131,16 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         {
                             if (GameBackDrops[i].imgid == 12)
                             {
-                                Point FirePosition = new Point((int)(GameBackDrops[i].Pos.X - camera.pos.X), (int)(GameBackDrops[i].Pos.Y - camera.pos.Y));
-                                if (new Rectangle(-100, -100, 1480, 920).Contains(FirePosition))
+                                Point LavaPosition = new Point((int)(GameBackDrops[i].Pos.X - camera.pos.X), (int)(GameBackDrops[i].Pos.Y - camera.pos.Y));
+                                if (new Rectangle(-100, -100, 1480, 920).Contains(LavaPosition))
                                 {
                                     BuildEmiters.LavaEmitter.Trigger(GameBackDrops[i].Pos);
                                 }
                             }
                             else if (GameBackDrops[i].imgid == 10)
                             {
-                                Point FirePosition = new Point((int)(GameBackDrops[i].Pos.X - camera.pos.X), (int)(GameBackDrops[i].Pos.Y - camera.pos.Y));
-                                if (new Rectangle(-100, -100, 1480, 920).Contains(FirePosition))
+                                Point LavaPosition = new Point((int)(GameBackDrops[i].Pos.X - camera.pos.X), (int)(GameBackDrops[i].Pos.Y - camera.pos.Y));
+                                if (new Rectangle(-100, -100, 1480, 920).Contains(LavaPosition))
                                 {
                                     BuildEmiters.LaveFall.Trigger(GameBackDrops[i].Pos);
                                 }
