@@ -205,12 +205,12 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
             // The elbow is held between about 1.14 and π radians; 1.1415927 is π − 2.
             alj3 = JointFactory.Instance.CreateAngleLimitJoint(sim, _Left_Arm_Top, _Left_Arm_Bottom,
-                1.1415927f, 3.1415927f);
+                1.1415927f, MathHelper.Pi);
 
 
             // These ranges are copied into public fields so other code can read the limits; they
             // must match the joint limits above.
-            _Botom_Arm_Angle = new Vector2(1.1415927f, 3.1415927f);
+            _Botom_Arm_Angle = new Vector2(1.1415927f, MathHelper.Pi);
 
             BuildPart(_Leg_Top_Texture, ref _Left_leg_Top_Center, ref _Left_Leg_Top, ref _Left_Leg_Top_Col,
                 new Vector2(100, 136) + pos);
@@ -253,7 +253,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 new Vector2(120, 82) + pos);
 
             alj7 = JointFactory.Instance.CreateAngleLimitJoint(sim, _Right_Arm_Top, _Right_Arm_Bottom,
-                1.1415927f, 3.1415927f);
+                1.1415927f, MathHelper.Pi);
 
             BuildPart(_Leg_Top_Texture, ref _Right_Leg_Top_Center, ref _Right_Leg_Top, ref _Right_Leg_Top_Col,
                 new Vector2(100, 136) + pos);

@@ -114,7 +114,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             // With the quarter-turn subtracted, the gun's local +X axis points at the player; this
             // is the direction Fire uses.
             LockRotation = (float)Math.Atan2(-temppos.X, temppos.Y);
-            LockRotation -= 1.5707964f;
+            LockRotation -= MathHelper.PiOver2;
             if (!reset)
             {
                 if (temppos.Length() < TargetArea)
