@@ -385,10 +385,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             // Colour masks are drawn over the base sprite with the same position, rotation and
             // origin, tinted with the bike's main and second colours.
             sb.Draw(Head_Primary_Color, _Head.Position - offset, null,
-                Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Main_Color, _Head.Rotation, _Head_Center, 1f,
+                Parent._BikeSet[Parent.Menus.CurrentBike]._Main_Color, _Head.Rotation, _Head_Center, 1f,
                 SpriteEffects.None, 0f);
             sb.Draw(Head_Secondry_Color, _Head.Position - offset, null,
-                Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Second_Color, _Head.Rotation, _Head_Center, 1f,
+                Parent._BikeSet[Parent.Menus.CurrentBike]._Second_Color, _Head.Rotation, _Head_Center, 1f,
                 SpriteEffects.None, 0f);
 
 
@@ -405,10 +405,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             // The leg colour masks share the thigh centroid as origin, so they must be the same
             // size and outline as the thigh sprite.
             sb.Draw(Leg_Primary_Color, _Left_Leg_Top.Position - offset, null,
-                Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Main_Color, _Left_Leg_Top.Rotation, _Left_leg_Top_Center, 1f,
+                Parent._BikeSet[Parent.Menus.CurrentBike]._Main_Color, _Left_Leg_Top.Rotation, _Left_leg_Top_Center, 1f,
                 SpriteEffects.None, 0f);
             sb.Draw(Leg_Secondry_Color, _Left_Leg_Top.Position - offset, null,
-                Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Second_Color, _Left_Leg_Top.Rotation, _Left_leg_Top_Center, 1f,
+                Parent._BikeSet[Parent.Menus.CurrentBike]._Second_Color, _Left_Leg_Top.Rotation, _Left_leg_Top_Center, 1f,
                 SpriteEffects.None, 0f);
 
             sb.Draw(_Leg_Bottom_Texture, _Left_Leg_Bottom.Position - offset, null, Color.White, _Left_Leg_Bottom.Rotation,
@@ -427,10 +427,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             sb.Draw(_Leg_Top_Texture, _Right_Leg_Top.Position - offset, null, Color.White, _Right_Leg_Top.Rotation,
                 _Right_Leg_Top_Center, 1f, SpriteEffects.None, 0f);
             sb.Draw(Leg_Primary_Color, _Right_Leg_Top.Position - offset, null,
-                Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Main_Color, _Right_Leg_Top.Rotation, _Right_Leg_Top_Center, 1f,
+                Parent._BikeSet[Parent.Menus.CurrentBike]._Main_Color, _Right_Leg_Top.Rotation, _Right_Leg_Top_Center, 1f,
                 SpriteEffects.None, 0f);
             sb.Draw(Leg_Secondry_Color, _Right_Leg_Top.Position - offset, null,
-                Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Second_Color, _Right_Leg_Top.Rotation, _Right_Leg_Top_Center, 1f,
+                Parent._BikeSet[Parent.Menus.CurrentBike]._Second_Color, _Right_Leg_Top.Rotation, _Right_Leg_Top_Center, 1f,
                 SpriteEffects.None, 0f);
             sb.Draw(_Leg_Bottom_Texture, _Right_Leg_Bottom.Position - offset, null, Color.White, _Right_Leg_Bottom.Rotation,
                 _Right_Leg_Bottom_Center, 1f, SpriteEffects.None, 0f);

@@ -169,10 +169,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             Got_Last_Angle = false;
 
             Flip_Counter = 0;
-            _Max_Accelaration = Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Acceleration;
+            _Max_Accelaration = Parent._BikeSet[Parent.Menus.CurrentBike]._Acceleration;
 
-            _Max_Boosting_Time = Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Boost_Length;
-            Max_Boost_Power = Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Boost_Power;
+            _Max_Boosting_Time = Parent._BikeSet[Parent.Menus.CurrentBike]._Boost_Length;
+            Max_Boost_Power = Parent._BikeSet[Parent.Menus.CurrentBike]._Boost_Power;
 
            
             // HaveRest stays true from the first reset onward and changes how the front wheel
@@ -1503,8 +1503,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 sb.Draw(Parent.Texture_Wheel, new Vector2(Wheel2_body.Position.X, Wheel2_body.Position.Y) - Parent.camera.pos, null, Color.White, Wheel2_body.Rotation, Wheel2_Center, 1, SpriteEffects.None, 0);
                 sb.Draw(Parent.Texture_Shock, RearShock_body.Position - Parent.camera.pos, null, Color.White, RearShock_body.Rotation, RearShock_Center, 1, SpriteEffects.None, 0);
                 sb.Draw(Death_Check_Texture, Frame_body.Position - Parent.camera.pos, null, Color.White, Frame_body.Rotation, Frame_Center, 1, SpriteEffects.None, 0);
-                sb.Draw(Parent.TexturePack.BikeOverLay1, Frame_body.Position - Parent.camera.pos, null, Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Main_Color, Frame_body.Rotation, Frame_Center, 1, SpriteEffects.None, 0);
-                sb.Draw(Parent.TexturePack.BikeOverLay2, Frame_body.Position - Parent.camera.pos, null, Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Second_Color, Frame_body.Rotation, Frame_Center, 1, SpriteEffects.None, 0);
+                sb.Draw(Parent.TexturePack.BikeOverLay1, Frame_body.Position - Parent.camera.pos, null, Parent._BikeSet[Parent.Menus.CurrentBike]._Main_Color, Frame_body.Rotation, Frame_Center, 1, SpriteEffects.None, 0);
+                sb.Draw(Parent.TexturePack.BikeOverLay2, Frame_body.Position - Parent.camera.pos, null, Parent._BikeSet[Parent.Menus.CurrentBike]._Second_Color, Frame_body.Rotation, Frame_Center, 1, SpriteEffects.None, 0);
                 
                 if (_Off_Bike) {
                     Rider.Draw(ref sb, ref Parent.camera.pos);
@@ -1516,8 +1516,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     if (curframe >= 0 && curframe < 8)
                     {
                         Parent.TexturePack.Player_Lean_Back_Animation.DrawFrame((byte)curframe, ref sb, Frame_body.Position - Parent.camera.pos - Vector2.Transform(new Vector2(10, 30), Matrix.CreateRotationZ(Frame_body.Rotation)), Color.White, new Vector2(Parent.TexturePack.Texture_Rider.Width / 2, Parent.TexturePack.Texture_Rider.Height / 2), Frame_body.Rotation);
-                        Parent.TexturePack.Player_Lean_Back_AnimationPrimary.DrawFrame((byte)curframe, ref sb, Frame_body.Position - Parent.camera.pos - Vector2.Transform(new Vector2(10, 30), Matrix.CreateRotationZ(Frame_body.Rotation)), Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Main_Color, new Vector2(Parent.TexturePack.Texture_Rider.Width / 2, Parent.TexturePack.Texture_Rider.Height / 2), Frame_body.Rotation);
-                        Parent.TexturePack.Player_Lean_Back_AnimationSecondry.DrawFrame((byte)curframe, ref sb, Frame_body.Position - Parent.camera.pos - Vector2.Transform(new Vector2(10, 30), Matrix.CreateRotationZ(Frame_body.Rotation)), Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Second_Color, new Vector2(Parent.TexturePack.Texture_Rider.Width / 2, Parent.TexturePack.Texture_Rider.Height / 2), Frame_body.Rotation);
+                        Parent.TexturePack.Player_Lean_Back_AnimationPrimary.DrawFrame((byte)curframe, ref sb, Frame_body.Position - Parent.camera.pos - Vector2.Transform(new Vector2(10, 30), Matrix.CreateRotationZ(Frame_body.Rotation)), Parent._BikeSet[Parent.Menus.CurrentBike]._Main_Color, new Vector2(Parent.TexturePack.Texture_Rider.Width / 2, Parent.TexturePack.Texture_Rider.Height / 2), Frame_body.Rotation);
+                        Parent.TexturePack.Player_Lean_Back_AnimationSecondry.DrawFrame((byte)curframe, ref sb, Frame_body.Position - Parent.camera.pos - Vector2.Transform(new Vector2(10, 30), Matrix.CreateRotationZ(Frame_body.Rotation)), Parent._BikeSet[Parent.Menus.CurrentBike]._Second_Color, new Vector2(Parent.TexturePack.Texture_Rider.Width / 2, Parent.TexturePack.Texture_Rider.Height / 2), Frame_body.Rotation);
                     }
                 }
                 
