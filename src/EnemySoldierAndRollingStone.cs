@@ -287,9 +287,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     levitatingtimer = 0;
 
                 if (levitatingtimer > 119)
-                    sb.Draw(LevitateTexture[levitatingtimer / 120], Pos - center - parent.camera.pos - new Vector2(0, (float)(levitatingtimer / 4)), Color.White);
+                    sb.Draw(LevitateTexture[levitatingtimer / 120], Pos - center - parent.camera.pos - new Vector2(0, levitatingtimer / 4), Color.White);
                 else
-                    sb.Draw(LevitateTexture[levitatingtimer / 120], Pos - center - parent.camera.pos + new Vector2(0, (float)(-60 - levitatingtimer / -4)), Color.White);
+                    sb.Draw(LevitateTexture[levitatingtimer / 120], Pos - center - parent.camera.pos + new Vector2(0, -60 - levitatingtimer / -4), Color.White);
             }
         }
     }
