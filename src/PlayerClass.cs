@@ -377,7 +377,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             Wheel1_Collision_Detector.OnCollision += new CollisionEventHandler(OnWheelCollison);
             Wheel2_Collision_Detector.OnCollision += new CollisionEventHandler(OnWheelCollison);
 
-            Rider_To_Bike_J1 = JointFactory.Instance.CreateRevoluteJoint(Parent.physicsSimulator, Rider._Torso_Body, Frame_body, Rider._Torso_Body.Position - new Vector2(0, 0));
+            Rider_To_Bike_J1 = JointFactory.Instance.CreateRevoluteJoint(Parent.physicsSimulator, Rider._Torso_Body, Frame_body, Rider._Torso_Body.Position);
             Rider_To_Bike_J1.Softness = 0.0f;
 
 
@@ -793,7 +793,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             // Reverse torque is applied only until the rear wheel reaches −12 rad/s.
             if (Wheel1_body.AngularVelocity > -12f)
             {
-                Wheel1_body.ApplyTorque(-350000 * 1);
+                Wheel1_body.ApplyTorque(-350000);
             }
         }
 
@@ -1498,9 +1498,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             if (Flasher < 125)
             {
                 avg = wheel1tot / wheel1queue.Count;
-                sb.Draw(Parent.Texture_Wheel, new Vector2(Wheel1_body.Position.X, Wheel1_body.Position.Y) - Parent.camera.pos, null, Color.White, Wheel1_body.Rotation, Wheel1_Center, 1, SpriteEffects.None, 0);
+                sb.Draw(Parent.Texture_Wheel, Wheel1_body.Position - Parent.camera.pos, null, Color.White, Wheel1_body.Rotation, Wheel1_Center, 1, SpriteEffects.None, 0);
                  avg = wheel2tot / wheel2queue.Count;
-                sb.Draw(Parent.Texture_Wheel, new Vector2(Wheel2_body.Position.X, Wheel2_body.Position.Y) - Parent.camera.pos, null, Color.White, Wheel2_body.Rotation, Wheel2_Center, 1, SpriteEffects.None, 0);
+                sb.Draw(Parent.Texture_Wheel, Wheel2_body.Position - Parent.camera.pos, null, Color.White, Wheel2_body.Rotation, Wheel2_Center, 1, SpriteEffects.None, 0);
                 sb.Draw(Parent.Texture_Shock, RearShock_body.Position - Parent.camera.pos, null, Color.White, RearShock_body.Rotation, RearShock_Center, 1, SpriteEffects.None, 0);
                 sb.Draw(Death_Check_Texture, Frame_body.Position - Parent.camera.pos, null, Color.White, Frame_body.Rotation, Frame_Center, 1, SpriteEffects.None, 0);
                 sb.Draw(Parent.TexturePack.BikeOverLay1, Frame_body.Position - Parent.camera.pos, null, Parent._BikeSet[Parent.Menus.CurrentBike]._Main_Color, Frame_body.Rotation, Frame_Center, 1, SpriteEffects.None, 0);
