@@ -70,7 +70,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         Vector2 Death_Center;
         public bool Alive = true;
         public int LastPosX = int.MinValue;
-        Texture2D Death_Check_Texture;
+        Texture2D Frame_Texture;
 
         AngleLimitJoint DiskBreak1, DiskBreak2;
         float FlashingTimer;
@@ -135,13 +135,13 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             Parent = theparent;
 
             if (Parent.Menus.CurrentBikeSelected == 0)
-            { Death_Check_Texture = Parent.Content.Load<Texture2D>("Imgs\\Bikes\\frame"); }
+            { Frame_Texture = Parent.Content.Load<Texture2D>("Imgs\\Bikes\\frame"); }
             if (Parent.Menus.CurrentBikeSelected == 1)
-            { Death_Check_Texture = Parent.Content.Load<Texture2D>("Imgs\\Bikes\\fram1"); }
+            { Frame_Texture = Parent.Content.Load<Texture2D>("Imgs\\Bikes\\fram1"); }
             if (Parent.Menus.CurrentBikeSelected == 2)
-            { Death_Check_Texture = Parent.Content.Load<Texture2D>("Imgs\\Bikes\\fram2"); }
+            { Frame_Texture = Parent.Content.Load<Texture2D>("Imgs\\Bikes\\fram2"); }
             if (Parent.Menus.CurrentBikeSelected == 3)
-            { Death_Check_Texture = Parent.Content.Load<Texture2D>("Imgs\\Bikes\\frame"); }
+            { Frame_Texture = Parent.Content.Load<Texture2D>("Imgs\\Bikes\\frame"); }
             Rider = new PlayerBody(ref Parent.physicsSimulator, Parent);
            
             BuildBike(pos);
@@ -1502,7 +1502,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                  avg = wheel2tot / wheel2queue.Count;
                 sb.Draw(Parent.Texture_Wheel, Wheel2_body.Position - Parent.camera.pos, null, Color.White, Wheel2_body.Rotation, Wheel2_Center, 1, SpriteEffects.None, 0);
                 sb.Draw(Parent.Texture_Shock, RearShock_body.Position - Parent.camera.pos, null, Color.White, RearShock_body.Rotation, RearShock_Center, 1, SpriteEffects.None, 0);
-                sb.Draw(Death_Check_Texture, Frame_body.Position - Parent.camera.pos, null, Color.White, Frame_body.Rotation, Frame_Center, 1, SpriteEffects.None, 0);
+                sb.Draw(Frame_Texture, Frame_body.Position - Parent.camera.pos, null, Color.White, Frame_body.Rotation, Frame_Center, 1, SpriteEffects.None, 0);
                 sb.Draw(Parent.TexturePack.BikeOverLay1, Frame_body.Position - Parent.camera.pos, null, Parent._BikeSet[Parent.Menus.CurrentBike]._Main_Color, Frame_body.Rotation, Frame_Center, 1, SpriteEffects.None, 0);
                 sb.Draw(Parent.TexturePack.BikeOverLay2, Frame_body.Position - Parent.camera.pos, null, Parent._BikeSet[Parent.Menus.CurrentBike]._Second_Color, Frame_body.Rotation, Frame_Center, 1, SpriteEffects.None, 0);
                 
