@@ -82,7 +82,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         AngleLimitJoint alj1, alj2, alj3;
         AngleJoint aj1, aj2, aj3, aj4, aj5, aj6, aj7, aj8, aj9, aj10;
         RevoluteJoint Rider_To_Bike_J1, Rider_To_Bike_J2, Rider_To_Bike_J3, Rider_To_Bike_J4, Rider_To_Bike_J5;
-        bool[] tmptokens = new bool[10];
+        bool[] CheckPointTokens = new bool[10];
 
         bool _Is_Flipping_Left;
         bool _Is_Flipping_Right;
@@ -150,16 +150,16 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         public void Reset(Vector2 pos)
         {
             // Exactly 10 token slots are snapshotted. A level with more tokens than this would not
-            // fit the tmptokens array.
+            // fit the CheckPointTokens array.
             for (int w = 0; w < 10; w++)
             {
                 if (Parent.GameTokens[w] != null)
                 {
-                    tmptokens[w] = Parent.GameTokens[w].Collected;
+                    CheckPointTokens[w] = Parent.GameTokens[w].Collected;
                 }
                 else
                 {
-                    tmptokens[w] = false;
+                    CheckPointTokens[w] = false;
                 }
             }
             Last_Check_Point = -1;
@@ -1013,7 +1013,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         {
                             if (Parent.GameTokens[t] != null)
                             {
-                                Parent.GameTokens[t].Collected = tmptokens[t];
+                                Parent.GameTokens[t].Collected = CheckPointTokens[t];
                             }
                         }
                     }
@@ -1030,7 +1030,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         {
                             if (Parent.GameTokens[t] != null)
                             {
-                                tmptokens[t] = Parent.GameTokens[t].Collected;
+                                CheckPointTokens[t] = Parent.GameTokens[t].Collected;
                             }
                         }
                     }
