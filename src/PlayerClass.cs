@@ -804,8 +804,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         {
              // amount is expected to be in 0..1. Above 1/0.25 the factor goes negative and
              // reverses the wheel.
-             float temp = 1f - 0.25f * amount;
-             float temp2 = 1f - 0.45f * amount;
+             float rearFactor = 1f - 0.25f * amount;
+             float frontFactor = 1f - 0.45f * amount;
              Wheel1_body.ClearTorque();
              Wheel2_body.ClearTorque();
              // Damping depends on speed. With amount = 1 a moving bike keeps 75% of rear and 55%
@@ -813,16 +813,16 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
              // only 10% is removed. The later checks override the earlier ones.
              if (Math.Abs(Wheel1_body.AngularVelocity) < 1f * amount && Math.Abs(Wheel2_body.AngularVelocity) < 1f * amount)
              {
-                 temp = 1f - 0.6f * amount;
-                 temp2 = 1f - 0.4f * amount;
+                 rearFactor = 1f - 0.6f * amount;
+                 frontFactor = 1f - 0.4f * amount;
              }
              if (Math.Abs(Wheel1_body.AngularVelocity) < 0.1 * amount && Math.Abs(Wheel2_body.AngularVelocity) < 0.1 * amount)
              {
-                 temp = 1f - 0.1f *amount;
-                 temp2 = 1f - 0.1f * amount;
+                 rearFactor = 1f - 0.1f *amount;
+                 frontFactor = 1f - 0.1f * amount;
              }
-             Wheel1_body.AngularVelocity *= temp;
-             Wheel2_body.AngularVelocity *= temp2;
+             Wheel1_body.AngularVelocity *= rearFactor;
+             Wheel2_body.AngularVelocity *= frontFactor;
 
              Breaking = true;
         }
