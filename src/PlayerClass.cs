@@ -893,10 +893,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 CaptureScreenTimer += (float)time.ElapsedGameTime.TotalMilliseconds;
                 if (CaptureScreenTimer > 150)
                 {
-                    uint[] tmp = new uint[Parent.Post_Proccessing_Texture.Width * Parent.Post_Proccessing_Texture.Height];
-                    Parent.Post_Proccessing_Texture.GetData<uint>(tmp);
+                    uint[] pixels = new uint[Parent.Post_Proccessing_Texture.Width * Parent.Post_Proccessing_Texture.Height];
+                    Parent.Post_Proccessing_Texture.GetData<uint>(pixels);
                     Parent.Menus.Screens[Parent.Menus._Next_Bg_To_Add_To] = new Texture2D(Parent.GraphicsDevice, Parent.Post_Proccessing_Texture.Width, Parent.Post_Proccessing_Texture.Height, Parent.Post_Proccessing_Texture.LevelCount > 1, Parent.Post_Proccessing_Texture.Format);
-                    Parent.Menus.Screens[Parent.Menus._Next_Bg_To_Add_To].SetData<uint>(tmp);
+                    Parent.Menus.Screens[Parent.Menus._Next_Bg_To_Add_To].SetData<uint>(pixels);
                     Parent.Menus._Next_Bg_To_Add_To++;
                     if (Parent.Menus._Next_Bg_To_Add_To > 9)
                     {
