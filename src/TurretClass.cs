@@ -110,14 +110,14 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         public void Update()
         {
             TimeSinceFire++;
-            Vector2 temppos = TurretGunBody.Position - parent.Player1.Frame_body.Position;
+            Vector2 fromPlayer = TurretGunBody.Position - parent.Player1.Frame_body.Position;
             // With the quarter-turn subtracted, the gun's local +X axis points at the player; this
             // is the direction Fire uses.
-            LockRotation = (float)Math.Atan2(-temppos.X, temppos.Y);
+            LockRotation = (float)Math.Atan2(-fromPlayer.X, fromPlayer.Y);
             LockRotation -= MathHelper.PiOver2;
             if (!reset)
             {
-                if (temppos.Length() < TargetArea)
+                if (fromPlayer.Length() < TargetArea)
                 {
                     TurretGunBody.Rotation = LockRotation;
                     TurretGunBody.AngularVelocity = 0;
@@ -168,9 +168,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         {
             // The collision polygon is traced from the turret texture's pixel data, with edges
             // subdivided every 40 units.
-            uint[] vert = new uint [parent.TexturePack.TurretData.Width*parent.TexturePack.TurretData.Height];
-            parent.TexturePack.TurretData.GetData<uint>(vert);
-            Vertices verts = FarseerGames.FarseerPhysics.Collisions.Vertices.CreatePolygon(vert,parent.TexturePack.TurretData.Width,parent.TexturePack.TurretData.Height);
+            uint[] textureData = new uint [parent.TexturePack.TurretData.Width*parent.TexturePack.TurretData.Height];
+            parent.TexturePack.TurretData.GetData<uint>(textureData);
+            Vertices verts = FarseerGames.FarseerPhysics.Collisions.Vertices.CreatePolygon(textureData,parent.TexturePack.TurretData.Width,parent.TexturePack.TurretData.Height);
             verts.SubDivideEdges(40);
             TurretGunCenter = verts.GetCentroid();
             TurretGunBody = BodyFactory.Instance.CreatePolygonBody(parent.physicsSimulator,verts, 15f);
