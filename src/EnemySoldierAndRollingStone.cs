@@ -71,7 +71,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
         Texture2D[] LevitateTexture = new Texture2D[2];
 
-        SpriteEffects se;
+        SpriteEffects facing;
 
         public EnimyPlayerClass(Game1 theparent, Vector2 pos)
         {
@@ -110,10 +110,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 {
                     if (!Lazers[i].alive)
                     {
-                        if (se == SpriteEffects.None)
+                        if (facing == SpriteEffects.None)
                         {
                             // The muzzle is 40 pixels ahead of the soldier on the side it faces.
-                            // se None means it faces left.
+                            // facing None means it faces left.
                             Lazers[i].pos = Pos - new Vector2(40, 0f);
                         }
                         else
@@ -190,12 +190,12 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 if (parent.Player1.Frame_body.Position.X < Pos.X)
                 {
                     FireDir = new Vector2(-10 * parent.Difficulty, 0f);
-                    se = SpriteEffects.None;
+                    facing = SpriteEffects.None;
                 }
                 else
                 {
                     FireDir = new Vector2(10 * parent.Difficulty, 0f);
-                    se = SpriteEffects.FlipHorizontally;
+                    facing = SpriteEffects.FlipHorizontally;
                 }
 
                 // Fires only when the player is within 1000 pixels horizontally and 150
@@ -251,7 +251,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             {
                 if (Lazers[i].alive)
                 {
-                    sb.Draw(LazerSprite, Lazers[i].pos - parent.camera.pos - new Vector2(40, 7), null, Color.White, 0, Vector2.Zero, 1, se, 0f);
+                    sb.Draw(LazerSprite, Lazers[i].pos - parent.camera.pos - new Vector2(40, 7), null, Color.White, 0, Vector2.Zero, 1, facing, 0f);
                 }
             }
             
@@ -264,11 +264,11 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             {
                 if (Selected && parent.GameMode == false)
                 {
-                    sb.Draw(Sprite, Pos - parent.camera.pos, null, Color.Red, 0, center, 1f, se, 0f);
+                    sb.Draw(Sprite, Pos - parent.camera.pos, null, Color.Red, 0, center, 1f, facing, 0f);
                 }
                 else
                 {
-                    sb.Draw(Sprite, Pos - parent.camera.pos, null, Color.White, 0, center, 1f, se, 0f);
+                    sb.Draw(Sprite, Pos - parent.camera.pos, null, Color.White, 0, center, 1f, facing, 0f);
                     // Draw the "Infection Meter"
                     if (InfectionLevel != MaxInfectionlevel && InfectionLevel != 0.0f)
                     {
