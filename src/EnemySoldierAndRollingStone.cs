@@ -106,7 +106,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         {
             if (firetime > 120)
             {
-                for (int i = 0; i < 10; i++)
+                for (int i = 0; i < Lazers.Length; i++)
                 {
                     if (!Lazers[i].alive)
                     {
@@ -145,7 +145,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             // 2 gives 140.
             MaxInfectionlevel = 100 + 20 * parent.Difficulty;
 
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < Lazers.Length; i++)
             {
                 if (Lazers[i].alive)
                 {
@@ -247,7 +247,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
         public void Draw(ref SpriteBatch sb)
         {
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < Lazers.Length; i++)
             {
                 if (Lazers[i].alive)
                 {

@@ -86,7 +86,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             // Fires at most once every 101 updates, and only into a free bullet slot.
             if (TimeSinceFire > 100)
             {
-                for (int i = 0; i < 10; i++)
+                for (int i = 0; i < Bullets.Length; i++)
                 {
                     if (Bullets[i] == null)
                     {
@@ -124,7 +124,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     Fire();
                 }
             }
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < Bullets.Length; i++)
             {
                 if (Bullets[i] != null)
                 {
