@@ -205,12 +205,12 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
             // The elbow is held between about 1.14 and π radians; 1.1415927 is π − 2.
             alj3 = JointFactory.Instance.CreateAngleLimitJoint(sim, _Left_Arm_Top, _Left_Arm_Bottom,
-                1.1415927f, 3.1415927f);
+                1.1415927f, MathHelper.Pi);
 
 
             // These ranges are copied into public fields so other code can read the limits; they
             // must match the joint limits above.
-            _Botom_Arm_Angle = new Vector2(1.1415927f, 3.1415927f);
+            _Botom_Arm_Angle = new Vector2(1.1415927f, MathHelper.Pi);
 
             BuildPart(_Leg_Top_Texture, ref _Left_leg_Top_Center, ref _Left_Leg_Top, ref _Left_Leg_Top_Col,
                 new Vector2(100, 136) + pos);
@@ -253,7 +253,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 new Vector2(120, 82) + pos);
 
             alj7 = JointFactory.Instance.CreateAngleLimitJoint(sim, _Right_Arm_Top, _Right_Arm_Bottom,
-                1.1415927f, 3.1415927f);
+                1.1415927f, MathHelper.Pi);
 
             BuildPart(_Leg_Top_Texture, ref _Right_Leg_Top_Center, ref _Right_Leg_Top, ref _Right_Leg_Top_Col,
                 new Vector2(100, 136) + pos);
@@ -385,10 +385,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             // Colour masks are drawn over the base sprite with the same position, rotation and
             // origin, tinted with the bike's main and second colours.
             sb.Draw(Head_Primary_Color, _Head.Position - offset, null,
-                Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Main_Color, _Head.Rotation, _Head_Center, 1f,
+                Parent._BikeSet[Parent.Menus.CurrentBike]._Main_Color, _Head.Rotation, _Head_Center, 1f,
                 SpriteEffects.None, 0f);
             sb.Draw(Head_Secondry_Color, _Head.Position - offset, null,
-                Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Second_Color, _Head.Rotation, _Head_Center, 1f,
+                Parent._BikeSet[Parent.Menus.CurrentBike]._Second_Color, _Head.Rotation, _Head_Center, 1f,
                 SpriteEffects.None, 0f);
 
 
@@ -405,10 +405,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             // The leg colour masks share the thigh centroid as origin, so they must be the same
             // size and outline as the thigh sprite.
             sb.Draw(Leg_Primary_Color, _Left_Leg_Top.Position - offset, null,
-                Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Main_Color, _Left_Leg_Top.Rotation, _Left_leg_Top_Center, 1f,
+                Parent._BikeSet[Parent.Menus.CurrentBike]._Main_Color, _Left_Leg_Top.Rotation, _Left_leg_Top_Center, 1f,
                 SpriteEffects.None, 0f);
             sb.Draw(Leg_Secondry_Color, _Left_Leg_Top.Position - offset, null,
-                Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Second_Color, _Left_Leg_Top.Rotation, _Left_leg_Top_Center, 1f,
+                Parent._BikeSet[Parent.Menus.CurrentBike]._Second_Color, _Left_Leg_Top.Rotation, _Left_leg_Top_Center, 1f,
                 SpriteEffects.None, 0f);
 
             sb.Draw(_Leg_Bottom_Texture, _Left_Leg_Bottom.Position - offset, null, Color.White, _Left_Leg_Bottom.Rotation,
@@ -427,10 +427,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             sb.Draw(_Leg_Top_Texture, _Right_Leg_Top.Position - offset, null, Color.White, _Right_Leg_Top.Rotation,
                 _Right_Leg_Top_Center, 1f, SpriteEffects.None, 0f);
             sb.Draw(Leg_Primary_Color, _Right_Leg_Top.Position - offset, null,
-                Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Main_Color, _Right_Leg_Top.Rotation, _Right_Leg_Top_Center, 1f,
+                Parent._BikeSet[Parent.Menus.CurrentBike]._Main_Color, _Right_Leg_Top.Rotation, _Right_Leg_Top_Center, 1f,
                 SpriteEffects.None, 0f);
             sb.Draw(Leg_Secondry_Color, _Right_Leg_Top.Position - offset, null,
-                Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Second_Color, _Right_Leg_Top.Rotation, _Right_Leg_Top_Center, 1f,
+                Parent._BikeSet[Parent.Menus.CurrentBike]._Second_Color, _Right_Leg_Top.Rotation, _Right_Leg_Top_Center, 1f,
                 SpriteEffects.None, 0f);
             sb.Draw(_Leg_Bottom_Texture, _Right_Leg_Bottom.Position - offset, null, Color.White, _Right_Leg_Bottom.Rotation,
                 _Right_Leg_Bottom_Center, 1f, SpriteEffects.None, 0f);

@@ -70,7 +70,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         Vector2 Death_Center;
         public bool Alive = true;
         public int LastPosX = int.MinValue;
-        Texture2D Death_Check_Texture;
+        Texture2D Frame_Texture;
 
         AngleLimitJoint DiskBreak1, DiskBreak2;
         float FlashingTimer;
@@ -82,7 +82,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         AngleLimitJoint alj1, alj2, alj3;
         AngleJoint aj1, aj2, aj3, aj4, aj5, aj6, aj7, aj8, aj9, aj10;
         RevoluteJoint Rider_To_Bike_J1, Rider_To_Bike_J2, Rider_To_Bike_J3, Rider_To_Bike_J4, Rider_To_Bike_J5;
-        bool[] tmptokens = new bool[10];
+        bool[] CheckPointTokens = new bool[10];
 
         bool _Is_Flipping_Left;
         bool _Is_Flipping_Right;
@@ -135,13 +135,13 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             Parent = theparent;
 
             if (Parent.Menus.CurrentBikeSelected == 0)
-            { Death_Check_Texture = Parent.Content.Load<Texture2D>("Imgs\\Bikes\\frame"); }
+            { Frame_Texture = Parent.Content.Load<Texture2D>("Imgs\\Bikes\\frame"); }
             if (Parent.Menus.CurrentBikeSelected == 1)
-            { Death_Check_Texture = Parent.Content.Load<Texture2D>("Imgs\\Bikes\\fram1"); }
+            { Frame_Texture = Parent.Content.Load<Texture2D>("Imgs\\Bikes\\fram1"); }
             if (Parent.Menus.CurrentBikeSelected == 2)
-            { Death_Check_Texture = Parent.Content.Load<Texture2D>("Imgs\\Bikes\\fram2"); }
+            { Frame_Texture = Parent.Content.Load<Texture2D>("Imgs\\Bikes\\fram2"); }
             if (Parent.Menus.CurrentBikeSelected == 3)
-            { Death_Check_Texture = Parent.Content.Load<Texture2D>("Imgs\\Bikes\\frame"); }
+            { Frame_Texture = Parent.Content.Load<Texture2D>("Imgs\\Bikes\\frame"); }
             Rider = new PlayerBody(ref Parent.physicsSimulator, Parent);
            
             BuildBike(pos);
@@ -150,16 +150,16 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         public void Reset(Vector2 pos)
         {
             // Exactly 10 token slots are snapshotted. A level with more tokens than this would not
-            // fit the tmptokens array.
+            // fit the CheckPointTokens array.
             for (int w = 0; w < 10; w++)
             {
                 if (Parent.GameTokens[w] != null)
                 {
-                    tmptokens[w] = Parent.GameTokens[w].Collected;
+                    CheckPointTokens[w] = Parent.GameTokens[w].Collected;
                 }
                 else
                 {
-                    tmptokens[w] = false;
+                    CheckPointTokens[w] = false;
                 }
             }
             Last_Check_Point = -1;
@@ -169,10 +169,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             Got_Last_Angle = false;
 
             Flip_Counter = 0;
-            _Max_Accelaration = Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Acceleration;
+            _Max_Accelaration = Parent._BikeSet[Parent.Menus.CurrentBike]._Acceleration;
 
-            _Max_Boosting_Time = Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Boost_Length;
-            Max_Boost_Power = Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Boost_Power;
+            _Max_Boosting_Time = Parent._BikeSet[Parent.Menus.CurrentBike]._Boost_Length;
+            Max_Boost_Power = Parent._BikeSet[Parent.Menus.CurrentBike]._Boost_Power;
 
            
             // HaveRest stays true from the first reset onward and changes how the front wheel
@@ -377,7 +377,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             Wheel1_Collision_Detector.OnCollision += new CollisionEventHandler(OnWheelCollison);
             Wheel2_Collision_Detector.OnCollision += new CollisionEventHandler(OnWheelCollison);
 
-            Rider_To_Bike_J1 = JointFactory.Instance.CreateRevoluteJoint(Parent.physicsSimulator, Rider._Torso_Body, Frame_body, Rider._Torso_Body.Position - new Vector2(0, 0));
+            Rider_To_Bike_J1 = JointFactory.Instance.CreateRevoluteJoint(Parent.physicsSimulator, Rider._Torso_Body, Frame_body, Rider._Torso_Body.Position);
             Rider_To_Bike_J1.Softness = 0.0f;
 
 
@@ -793,7 +793,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             // Reverse torque is applied only until the rear wheel reaches −12 rad/s.
             if (Wheel1_body.AngularVelocity > -12f)
             {
-                Wheel1_body.ApplyTorque(-350000 * 1);
+                Wheel1_body.ApplyTorque(-350000);
             }
         }
 
@@ -804,8 +804,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         {
              // amount is expected to be in 0..1. Above 1/0.25 the factor goes negative and
              // reverses the wheel.
-             float temp = 1f - 0.25f * amount;
-             float temp2 = 1f - 0.45f * amount;
+             float rearFactor = 1f - 0.25f * amount;
+             float frontFactor = 1f - 0.45f * amount;
              Wheel1_body.ClearTorque();
              Wheel2_body.ClearTorque();
              // Damping depends on speed. With amount = 1 a moving bike keeps 75% of rear and 55%
@@ -813,16 +813,16 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
              // only 10% is removed. The later checks override the earlier ones.
              if (Math.Abs(Wheel1_body.AngularVelocity) < 1f * amount && Math.Abs(Wheel2_body.AngularVelocity) < 1f * amount)
              {
-                 temp = 1f - 0.6f * amount;
-                 temp2 = 1f - 0.4f * amount;
+                 rearFactor = 1f - 0.6f * amount;
+                 frontFactor = 1f - 0.4f * amount;
              }
              if (Math.Abs(Wheel1_body.AngularVelocity) < 0.1 * amount && Math.Abs(Wheel2_body.AngularVelocity) < 0.1 * amount)
              {
-                 temp = 1f - 0.1f *amount;
-                 temp2 = 1f - 0.1f * amount;
+                 rearFactor = 1f - 0.1f *amount;
+                 frontFactor = 1f - 0.1f * amount;
              }
-             Wheel1_body.AngularVelocity *= temp;
-             Wheel2_body.AngularVelocity *= temp2;
+             Wheel1_body.AngularVelocity *= rearFactor;
+             Wheel2_body.AngularVelocity *= frontFactor;
 
              Breaking = true;
         }
@@ -893,10 +893,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 CaptureScreenTimer += (float)time.ElapsedGameTime.TotalMilliseconds;
                 if (CaptureScreenTimer > 150)
                 {
-                    uint[] tmp = new uint[Parent.Post_Proccessing_Texture.Width * Parent.Post_Proccessing_Texture.Height];
-                    Parent.Post_Proccessing_Texture.GetData<uint>(tmp);
+                    uint[] pixels = new uint[Parent.Post_Proccessing_Texture.Width * Parent.Post_Proccessing_Texture.Height];
+                    Parent.Post_Proccessing_Texture.GetData<uint>(pixels);
                     Parent.Menus.Screens[Parent.Menus._Next_Bg_To_Add_To] = new Texture2D(Parent.GraphicsDevice, Parent.Post_Proccessing_Texture.Width, Parent.Post_Proccessing_Texture.Height, Parent.Post_Proccessing_Texture.LevelCount > 1, Parent.Post_Proccessing_Texture.Format);
-                    Parent.Menus.Screens[Parent.Menus._Next_Bg_To_Add_To].SetData<uint>(tmp);
+                    Parent.Menus.Screens[Parent.Menus._Next_Bg_To_Add_To].SetData<uint>(pixels);
                     Parent.Menus._Next_Bg_To_Add_To++;
                     if (Parent.Menus._Next_Bg_To_Add_To > 9)
                     {
@@ -1013,7 +1013,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         {
                             if (Parent.GameTokens[t] != null)
                             {
-                                Parent.GameTokens[t].Collected = tmptokens[t];
+                                Parent.GameTokens[t].Collected = CheckPointTokens[t];
                             }
                         }
                     }
@@ -1030,7 +1030,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         {
                             if (Parent.GameTokens[t] != null)
                             {
-                                tmptokens[t] = Parent.GameTokens[t].Collected;
+                                CheckPointTokens[t] = Parent.GameTokens[t].Collected;
                             }
                         }
                     }
@@ -1498,13 +1498,13 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             if (Flasher < 125)
             {
                 avg = wheel1tot / wheel1queue.Count;
-                sb.Draw(Parent.Texture_Wheel, new Vector2(Wheel1_body.Position.X, Wheel1_body.Position.Y) - Parent.camera.pos, null, Color.White, Wheel1_body.Rotation, Wheel1_Center, 1, SpriteEffects.None, 0);
+                sb.Draw(Parent.Texture_Wheel, Wheel1_body.Position - Parent.camera.pos, null, Color.White, Wheel1_body.Rotation, Wheel1_Center, 1, SpriteEffects.None, 0);
                  avg = wheel2tot / wheel2queue.Count;
-                sb.Draw(Parent.Texture_Wheel, new Vector2(Wheel2_body.Position.X, Wheel2_body.Position.Y) - Parent.camera.pos, null, Color.White, Wheel2_body.Rotation, Wheel2_Center, 1, SpriteEffects.None, 0);
+                sb.Draw(Parent.Texture_Wheel, Wheel2_body.Position - Parent.camera.pos, null, Color.White, Wheel2_body.Rotation, Wheel2_Center, 1, SpriteEffects.None, 0);
                 sb.Draw(Parent.Texture_Shock, RearShock_body.Position - Parent.camera.pos, null, Color.White, RearShock_body.Rotation, RearShock_Center, 1, SpriteEffects.None, 0);
-                sb.Draw(Death_Check_Texture, Frame_body.Position - Parent.camera.pos, null, Color.White, Frame_body.Rotation, Frame_Center, 1, SpriteEffects.None, 0);
-                sb.Draw(Parent.TexturePack.BikeOverLay1, Frame_body.Position - Parent.camera.pos, null, Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Main_Color, Frame_body.Rotation, Frame_Center, 1, SpriteEffects.None, 0);
-                sb.Draw(Parent.TexturePack.BikeOverLay2, Frame_body.Position - Parent.camera.pos, null, Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Second_Color, Frame_body.Rotation, Frame_Center, 1, SpriteEffects.None, 0);
+                sb.Draw(Frame_Texture, Frame_body.Position - Parent.camera.pos, null, Color.White, Frame_body.Rotation, Frame_Center, 1, SpriteEffects.None, 0);
+                sb.Draw(Parent.TexturePack.BikeOverLay1, Frame_body.Position - Parent.camera.pos, null, Parent._BikeSet[Parent.Menus.CurrentBike]._Main_Color, Frame_body.Rotation, Frame_Center, 1, SpriteEffects.None, 0);
+                sb.Draw(Parent.TexturePack.BikeOverLay2, Frame_body.Position - Parent.camera.pos, null, Parent._BikeSet[Parent.Menus.CurrentBike]._Second_Color, Frame_body.Rotation, Frame_Center, 1, SpriteEffects.None, 0);
                 
                 if (_Off_Bike) {
                     Rider.Draw(ref sb, ref Parent.camera.pos);
@@ -1516,8 +1516,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     if (curframe >= 0 && curframe < 8)
                     {
                         Parent.TexturePack.Player_Lean_Back_Animation.DrawFrame((byte)curframe, ref sb, Frame_body.Position - Parent.camera.pos - Vector2.Transform(new Vector2(10, 30), Matrix.CreateRotationZ(Frame_body.Rotation)), Color.White, new Vector2(Parent.TexturePack.Texture_Rider.Width / 2, Parent.TexturePack.Texture_Rider.Height / 2), Frame_body.Rotation);
-                        Parent.TexturePack.Player_Lean_Back_AnimationPrimary.DrawFrame((byte)curframe, ref sb, Frame_body.Position - Parent.camera.pos - Vector2.Transform(new Vector2(10, 30), Matrix.CreateRotationZ(Frame_body.Rotation)), Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Main_Color, new Vector2(Parent.TexturePack.Texture_Rider.Width / 2, Parent.TexturePack.Texture_Rider.Height / 2), Frame_body.Rotation);
-                        Parent.TexturePack.Player_Lean_Back_AnimationSecondry.DrawFrame((byte)curframe, ref sb, Frame_body.Position - Parent.camera.pos - Vector2.Transform(new Vector2(10, 30), Matrix.CreateRotationZ(Frame_body.Rotation)), Parent._BikeSet[(int)Parent.Menus.CurrentBike]._Second_Color, new Vector2(Parent.TexturePack.Texture_Rider.Width / 2, Parent.TexturePack.Texture_Rider.Height / 2), Frame_body.Rotation);
+                        Parent.TexturePack.Player_Lean_Back_AnimationPrimary.DrawFrame((byte)curframe, ref sb, Frame_body.Position - Parent.camera.pos - Vector2.Transform(new Vector2(10, 30), Matrix.CreateRotationZ(Frame_body.Rotation)), Parent._BikeSet[Parent.Menus.CurrentBike]._Main_Color, new Vector2(Parent.TexturePack.Texture_Rider.Width / 2, Parent.TexturePack.Texture_Rider.Height / 2), Frame_body.Rotation);
+                        Parent.TexturePack.Player_Lean_Back_AnimationSecondry.DrawFrame((byte)curframe, ref sb, Frame_body.Position - Parent.camera.pos - Vector2.Transform(new Vector2(10, 30), Matrix.CreateRotationZ(Frame_body.Rotation)), Parent._BikeSet[Parent.Menus.CurrentBike]._Second_Color, new Vector2(Parent.TexturePack.Texture_Rider.Width / 2, Parent.TexturePack.Texture_Rider.Height / 2), Frame_body.Rotation);
                     }
                 }
                 

@@ -71,7 +71,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
         Texture2D[] LevitateTexture = new Texture2D[2];
 
-        SpriteEffects se;
+        SpriteEffects facing;
 
         public EnimyPlayerClass(Game1 theparent, Vector2 pos)
         {
@@ -106,14 +106,14 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         {
             if (firetime > 120)
             {
-                for (int i = 0; i < 10; i++)
+                for (int i = 0; i < Lazers.Length; i++)
                 {
                     if (!Lazers[i].alive)
                     {
-                        if (se == SpriteEffects.None)
+                        if (facing == SpriteEffects.None)
                         {
                             // The muzzle is 40 pixels ahead of the soldier on the side it faces.
-                            // se None means it faces left.
+                            // facing None means it faces left.
                             Lazers[i].pos = Pos - new Vector2(40, 0f);
                         }
                         else
@@ -145,7 +145,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             // 2 gives 140.
             MaxInfectionlevel = 100 + 20 * parent.Difficulty;
 
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < Lazers.Length; i++)
             {
                 if (Lazers[i].alive)
                 {
@@ -190,12 +190,12 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 if (parent.Player1.Frame_body.Position.X < Pos.X)
                 {
                     FireDir = new Vector2(-10 * parent.Difficulty, 0f);
-                    se = SpriteEffects.None;
+                    facing = SpriteEffects.None;
                 }
                 else
                 {
                     FireDir = new Vector2(10 * parent.Difficulty, 0f);
-                    se = SpriteEffects.FlipHorizontally;
+                    facing = SpriteEffects.FlipHorizontally;
                 }
 
                 // Fires only when the player is within 1000 pixels horizontally and 150
@@ -247,11 +247,11 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
         public void Draw(ref SpriteBatch sb)
         {
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < Lazers.Length; i++)
             {
                 if (Lazers[i].alive)
                 {
-                    sb.Draw(LazerSprite, Lazers[i].pos - parent.camera.pos - new Vector2(40, 7), null, Color.White, 0, Vector2.Zero, 1, se, 0f);
+                    sb.Draw(LazerSprite, Lazers[i].pos - parent.camera.pos - new Vector2(40, 7), null, Color.White, 0, Vector2.Zero, 1, facing, 0f);
                 }
             }
             
@@ -264,11 +264,11 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             {
                 if (Selected && parent.GameMode == false)
                 {
-                    sb.Draw(Sprite, Pos - parent.camera.pos, null, Color.Red, 0, center, 1f, se, 0f);
+                    sb.Draw(Sprite, Pos - parent.camera.pos, null, Color.Red, 0, center, 1f, facing, 0f);
                 }
                 else
                 {
-                    sb.Draw(Sprite, Pos - parent.camera.pos, null, Color.White, 0, center, 1f, se, 0f);
+                    sb.Draw(Sprite, Pos - parent.camera.pos, null, Color.White, 0, center, 1f, facing, 0f);
                     // Draw the "Infection Meter"
                     if (InfectionLevel != MaxInfectionlevel && InfectionLevel != 0.0f)
                     {
@@ -287,9 +287,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     levitatingtimer = 0;
 
                 if (levitatingtimer > 119)
-                    sb.Draw(LevitateTexture[levitatingtimer / 120], Pos - center - parent.camera.pos - new Vector2(0, (float)(levitatingtimer / 4)), Color.White);
+                    sb.Draw(LevitateTexture[levitatingtimer / 120], Pos - center - parent.camera.pos - new Vector2(0, levitatingtimer / 4), Color.White);
                 else
-                    sb.Draw(LevitateTexture[levitatingtimer / 120], Pos - center - parent.camera.pos + new Vector2(0, (float)(-60 - levitatingtimer / -4)), Color.White);
+                    sb.Draw(LevitateTexture[levitatingtimer / 120], Pos - center - parent.camera.pos + new Vector2(0, -60 - levitatingtimer / -4), Color.White);
             }
         }
     }
