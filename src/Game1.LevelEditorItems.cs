@@ -210,7 +210,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             }
             if (!foudfreespace)
             {
-                if (gravityfieldpointer < 50)
+                if (gravityfieldpointer < MaxGravityFields)
                 {
                     GameGravityFields[gravityfieldpointer] = new GravityFieldClass(new Rectangle((int)gameMouse.RealGamePos.X - ButtonHandler.TaskBar.Width / 2, (int)gameMouse.RealGamePos.Y - ButtonHandler.TaskBar.Height / 2, ButtonHandler.TaskBar.Width, ButtonHandler.TaskBar.Height), new Vector2(0, -9.81f), true);
                     gravityfieldpointer++;
@@ -236,7 +236,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             }
             if (!foudfreespace)
             {
-                if (SwitchPointer < 20)
+                if (SwitchPointer < MaxSwitches)
                 {
                     GameSwitchs[SwitchPointer] = new SwitchesClass(this, new Vector2(gameMouse.RealGamePos.X, gameMouse.RealGamePos.Y), ButtonHandler.Rotation);
                     SwitchPointer++;
@@ -263,7 +263,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             }
             if (!foudfreespace)
             {
-                if (TeleporterPointer < 50)
+                if (TeleporterPointer < MaxTeleporters)
                 {
                     GameTeleporters[TeleporterPointer] = new TeliporterClass(new Rectangle((int)(gameMouse.RealGamePos.X - TeleporterTexture.Width / 2), (int)(gameMouse.RealGamePos.Y - TeleporterTexture.Height / 2), TeleporterTexture.Width, TeleporterTexture.Height), this);
                     TeleporterPointer++;
@@ -306,7 +306,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             }
             if (!foudfreespace)
             {
-                if (TurretPointer < 10)
+                if (TurretPointer < MaxTurrets)
                 {
                     GameTurrets[TurretPointer] = new Turretclass(this, gameMouse.RealGamePos);
                     TurretPointer++;
@@ -331,7 +331,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             }
             if (!foundfreespace)
             {
-                if (RegionPointer < 20)
+                if (RegionPointer < MaxRegions)
                 {
                     GameRegions[RegionPointer] = new RegionClass(0, gameMouse.RealGamePos, this);
                     RegionPointer++;
@@ -422,7 +422,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         bool foundobj = false;
 
                         //Light Selection
-                        for (int i = 0; i < 30; i++)
+                        for (int i = 0; i < MaxLights; i++)
                         {
                             if (GameLights[i] != null)
                             {

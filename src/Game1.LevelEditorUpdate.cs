@@ -428,7 +428,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                             {
                                 // Room for 40 points. The add path below checks the pointer
                                 // against 40 before writing.
-                                Level_Editor_Points = new Vector2[40];
+                                Level_Editor_Points = new Vector2[Level_Editor_Max_Points];
                                 Level_editor_Points_Poiner = 0;
                             }
                             else
@@ -447,7 +447,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
                                 }
 
-                                Level_Editor_Points = new Vector2[40];
+                                Level_Editor_Points = new Vector2[Level_Editor_Max_Points];
                                 Level_editor_Points_Poiner = 0;
                                 Level_Editor_PoligonMode = false;
                             }
@@ -471,7 +471,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                             
 
 
-                            if (Level_editor_Points_Poiner < 40)
+                            if (Level_editor_Points_Poiner < Level_Editor_Max_Points)
                             {
                                 for (int i = 0; i < Level_editor_Points_Poiner; i++)
                                 {
