@@ -303,7 +303,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         {
                             if (GameGravityFields[i].RectField)
                             {
-                                gameBatch.Draw(ButtonHandler.TaskBar, new Microsoft.Xna.Framework.Rectangle(GameGravityFields[i].rect.X - (int)camera.pos.X, GameGravityFields[i].rect.Y - (int)camera.pos.Y, GameGravityFields[i].rect.Width, GameGravityFields[i].rect.Height), new Color((byte)127, (byte)100, (byte)100, (byte)MaxEnginePlatformPresets));
+                                gameBatch.Draw(ButtonHandler.TaskBar, new Microsoft.Xna.Framework.Rectangle(GameGravityFields[i].rect.X - (int)camera.pos.X, GameGravityFields[i].rect.Y - (int)camera.pos.Y, GameGravityFields[i].rect.Width, GameGravityFields[i].rect.Height), new Color((byte)127, (byte)100, (byte)100, (byte)150));
                             }
                             else
                             {
@@ -527,7 +527,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 }
                 if (LoadFromFile)
                 {
-                    guiBatch.Draw(ButtonHandler.TaskBar, new Microsoft.Xna.Framework.Rectangle(200, MaxEnginePlatformPresets, 880, 500), Color.White);
+                    guiBatch.Draw(ButtonHandler.TaskBar, new Microsoft.Xna.Framework.Rectangle(200, 150, 880, 500), Color.White);
 
                     // Clamps the selection to the last file. With an empty list it becomes -1, and
                     // no row is drawn.
@@ -574,7 +574,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
                 if (Level_Editor_Platform_Selected)
                 {
-                    guiBatch.Draw(ButtonHandler.TaskBar, new Microsoft.Xna.Framework.Rectangle(1000, MaxEnginePlatformPresets, 280, 600), Color.White);
+                    guiBatch.Draw(ButtonHandler.TaskBar, new Microsoft.Xna.Framework.Rectangle(1000, 150, 280, 600), Color.White);
 
                     guiBatch.DrawString(FontPack.DebugFontLarge, "Presets", new Microsoft.Xna.Framework.Vector2(1100, 140), Color.White);
                     guiBatch.Draw(TexturePack.Texture_Level_Editor_Save_Presets, new Microsoft.Xna.Framework.Vector2(210, 80), Color.White);
@@ -609,7 +609,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
                 if (deleteobj)
                 {
-                    gameBatch.Draw(ButtonHandler.TaskBar, new Microsoft.Xna.Framework.Rectangle(365, MaxObjects, 550, 200), new Color((byte)0, (byte)0, (byte)0, (byte)MaxBackDrops));
+                    gameBatch.Draw(ButtonHandler.TaskBar, new Microsoft.Xna.Framework.Rectangle(365, 300, 550, 200), new Color((byte)0, (byte)0, (byte)0, (byte)250));
                     gameBatch.DrawString(FontPack.DebugFontLarge, "Do You Wish To Delete?", new Microsoft.Xna.Framework.Vector2(455, 340), Color.White);
                     gameBatch.DrawString(FontPack.DebugFontLarge, "Yes!", new Microsoft.Xna.Framework.Vector2(465, 400), Color.Green);
                     gameBatch.Draw(buttonA, new Microsoft.Xna.Framework.Vector2(545, 395), Color.White);
