@@ -16,8 +16,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         /// </summary>
         public void LevelEditorDraw(ref GameTime time)
         {
-            Microsoft.Xna.Framework.Vector2 vector;
-            vector = Microsoft.Xna.Framework.Vector2.Zero;
+            Microsoft.Xna.Framework.Vector2 parallax;
+            parallax = Microsoft.Xna.Framework.Vector2.Zero;
             for (var i = 0; i < BackdropPointer; i++)
             {
                 if (GameBackDrops[i] != null && GameBackDrops[i].Layer <= 1)
@@ -26,16 +26,16 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     // Example: Layer 0.5 with the camera at (400, 200) shifts the backdrop by
                     // (200, 100), so it scrolls at half the camera speed. With Layer 0 it does not
                     // scroll at all.
-                    vector.X = GameBackDrops[i].Layer;
-                    vector.Y = GameBackDrops[i].Layer;
+                    parallax.X = GameBackDrops[i].Layer;
+                    parallax.Y = GameBackDrops[i].Layer;
                     // LockYAxis forces the X factor to 1, and LockXAxis forces the Y factor to 1.
                     // On a locked backdrop that axis tracks the camera one to one.
-                    if (GameBackDrops[i].LockYAxis) vector.X = 1;
-                    if (GameBackDrops[i].LockXAxis) vector.Y = 1;
+                    if (GameBackDrops[i].LockYAxis) parallax.X = 1;
+                    if (GameBackDrops[i].LockXAxis) parallax.Y = 1;
                     if (GameBackDrops[i].Selected)
-                        gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[i].imgid], GameBackDrops[i].Pos - camera.pos * vector, Color.Red);
+                        gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[i].imgid], GameBackDrops[i].Pos - camera.pos * parallax, Color.Red);
                     else
-                        gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[i].imgid], GameBackDrops[i].Pos - camera.pos * vector, Color.White);
+                        gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[i].imgid], GameBackDrops[i].Pos - camera.pos * parallax, Color.White);
                 }
             }
             for (var i = 0; i < ObjectPointer; i++)
@@ -242,7 +242,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 }
             }
 
-            Rectangle col;
+            Rectangle fieldRect;
             if (!PrintScreenMode)
             {
                 // The emitter counters are reset every frame before counting, so a count never
@@ -259,18 +259,18 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                             if (GameGravityFields[i].RectField)
                             {
 
-                                col = new Rectangle(GameGravityFields[i].rect.X - (int)camera.pos.X, GameGravityFields[i].rect.Y - (int)camera.pos.Y, GameGravityFields[i].rect.Width, GameGravityFields[i].rect.Height);
+                                fieldRect = new Rectangle(GameGravityFields[i].rect.X - (int)camera.pos.X, GameGravityFields[i].rect.Y - (int)camera.pos.Y, GameGravityFields[i].rect.Width, GameGravityFields[i].rect.Height);
                                 // Only selected rectangular fields that intersect ViewPort are
                                 // counted. When the count reaches 10 the loop breaks. Every later
                                 // gravity field is then skipped for this frame, including its
                                 // drawing.
-                                if (ViewPort.Intersects(col))
+                                if (ViewPort.Intersects(fieldRect))
                                 {
                                     gravityfieldemitterpointer++;
                                     if (gravityfieldemitterpointer >= 10)
                                         break;
                                 }
-                                gameBatch.Draw(ButtonHandler.TaskBar, col, Color.Red);
+                                gameBatch.Draw(ButtonHandler.TaskBar, fieldRect, Color.Red);
                             }
                             else
                             {
@@ -367,20 +367,20 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             {
                 if (GameBackDrops[i] != null)
                 {
-                    vector.X = GameBackDrops[i].Layer;
-                    vector.Y = GameBackDrops[i].Layer;
-                    if (GameBackDrops[i].LockYAxis) vector.X = 1;
-                    if (GameBackDrops[i].LockXAxis) vector.Y = 1;
+                    parallax.X = GameBackDrops[i].Layer;
+                    parallax.Y = GameBackDrops[i].Layer;
+                    if (GameBackDrops[i].LockYAxis) parallax.X = 1;
+                    if (GameBackDrops[i].LockXAxis) parallax.Y = 1;
                     if(GameBackDrops[i].Layer >1)
                     if (GameBackDrops[i].Selected)
-                        gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[i].imgid], GameBackDrops[i].Pos - camera.pos * vector, Color.Red);
+                        gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[i].imgid], GameBackDrops[i].Pos - camera.pos * parallax, Color.Red);
                     else
-                        gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[i].imgid], GameBackDrops[i].Pos - camera.pos * vector, Color.White);
+                        gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[i].imgid], GameBackDrops[i].Pos - camera.pos * parallax, Color.White);
 
                     if (GameBackDrops[i].Selected)
                     {
-                        gameBatch.Draw(ButtonHandler.TaskBar, new Microsoft.Xna.Framework.Rectangle((int)(GameBackDrops[i].Pos.X - camera.pos.X * vector.X), (int)(GameBackDrops[i].Pos.Y - camera.pos.Y * vector.Y) - 100, 410, 100), Color.White);
-                        gameBatch.DrawString(FontPack.DebugFont, "Layer: " + GameBackDrops[i].Layer, GameBackDrops[i].Pos - camera.pos * vector + new Microsoft.Xna.Framework.Vector2(10, -90), Color.White);
+                        gameBatch.Draw(ButtonHandler.TaskBar, new Microsoft.Xna.Framework.Rectangle((int)(GameBackDrops[i].Pos.X - camera.pos.X * parallax.X), (int)(GameBackDrops[i].Pos.Y - camera.pos.Y * parallax.Y) - 100, 410, 100), Color.White);
+                        gameBatch.DrawString(FontPack.DebugFont, "Layer: " + GameBackDrops[i].Layer, GameBackDrops[i].Pos - camera.pos * parallax + new Microsoft.Xna.Framework.Vector2(10, -90), Color.White);
                     }
                 }
             }
