@@ -53,7 +53,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                 // = 192. The 64 * x, 64 * y offset is added in screen space and is
                                 // not rotated with the body. Each tile rotates about the platform
                                 // center as its own origin.
-                                gameBatch.Draw(TexturePack.Tiles_Platforms[GameObjects[i].Tiles_Layer[x, y]], GameObjects[i].body.Position - camera.pos + new Microsoft.Xna.Framework.Vector2(64 * x, 64 * y),new Rectangle((int)GameObjects[i].Tiles[x,y]*64,0,64,64), Color.White, GameObjects[i].body.Rotation, GameObjects[i].center, 1, SpriteEffects.None, 0);                                
+                                gameBatch.Draw(TexturePack.Tiles_Platforms[GameObjects[i].Tiles_Layer[x, y]], GameObjects[i].body.Position - camera.pos + new Microsoft.Xna.Framework.Vector2(64 * x, 64 * y),new Rectangle(GameObjects[i].Tiles[x,y]*64,0,64,64), Color.White, GameObjects[i].body.Rotation, GameObjects[i].center, 1, SpriteEffects.None, 0);                                
                             }
                         }
                     gameBatch.Draw(TexturePack.Textures[GameObjects[i].imgid], new Microsoft.Xna.Framework.Rectangle((int)(GameObjects[i].body.Position.X - camera.pos.X), (int)(GameObjects[i].body.Position.Y - camera.pos.Y), (int)GameObjects[i].size.X, (int)GameObjects[i].size.Y), null, Color.Red, GameObjects[i].body.Rotation, GameObjects[i].center, SpriteEffects.None, 0);
@@ -64,7 +64,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         {
                             for (byte y = 0; y < GameObjects[i]._Tiles_Y; y++)
                             {
-                                gameBatch.Draw(TexturePack.Tiles_Platforms[GameObjects[i].Tiles_Layer[x, y]], GameObjects[i].body.Position - camera.pos + new Microsoft.Xna.Framework.Vector2(64 * x, 64 * y), new Rectangle((int)GameObjects[i].Tiles[x, y]*64, 0, 64, 64), Color.White, GameObjects[i].body.Rotation, GameObjects[i].center, 1, SpriteEffects.None, 0);
+                                gameBatch.Draw(TexturePack.Tiles_Platforms[GameObjects[i].Tiles_Layer[x, y]], GameObjects[i].body.Position - camera.pos + new Microsoft.Xna.Framework.Vector2(64 * x, 64 * y), new Rectangle(GameObjects[i].Tiles[x, y]*64, 0, 64, 64), Color.White, GameObjects[i].body.Rotation, GameObjects[i].center, 1, SpriteEffects.None, 0);
                             }
                         }
                     gameBatch.Draw(TexturePack.Textures[GameObjects[i].imgid], new Microsoft.Xna.Framework.Rectangle((int)(GameObjects[i].body.Position.X - camera.pos.X), (int)(GameObjects[i].body.Position.Y - camera.pos.Y), (int)GameObjects[i].size.X, (int)GameObjects[i].size.Y), null, Color.White, GameObjects[i].body.Rotation, GameObjects[i].center, SpriteEffects.None, 0);
@@ -76,7 +76,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     // instead.
                     if(!Level_Editor_PoligonMode)
                         for (int p = 0; p < GameObjects[i].Col.LocalVertices.Count; p++)
-                            gameBatch.Draw(dottexture, Microsoft.Xna.Framework.Vector2.Transform(new Microsoft.Xna.Framework.Vector2(GameObjects[i].Col.LocalVertices[p].X, GameObjects[i].Col.LocalVertices[p].Y), Matrix.CreateRotationZ((float)GameObjects[i].body.Rotation)) + GameObjects[i].body.Position - camera.pos, null, Color.White, 0,new Microsoft.Xna.Framework.Vector2(2,2),1, SpriteEffects.None, 0);
+                            gameBatch.Draw(dottexture, Microsoft.Xna.Framework.Vector2.Transform(new Microsoft.Xna.Framework.Vector2(GameObjects[i].Col.LocalVertices[p].X, GameObjects[i].Col.LocalVertices[p].Y), Matrix.CreateRotationZ(GameObjects[i].body.Rotation)) + GameObjects[i].body.Position - camera.pos, null, Color.White, 0,new Microsoft.Xna.Framework.Vector2(2,2),1, SpriteEffects.None, 0);
                     }
             }
                 
@@ -97,7 +97,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     if (!PrintScreenMode)
                         if (!Level_Editor_PoligonMode)
                             for (int p = 0; p < GameObjects[i].Col.LocalVertices.Count; p++)
-                                gameBatch.Draw(dottexture, Microsoft.Xna.Framework.Vector2.Transform(new Microsoft.Xna.Framework.Vector2(GameObjects[i].Col.LocalVertices[p].X, GameObjects[i].Col.LocalVertices[p].Y), Matrix.CreateRotationZ((float)GameObjects[i].body.Rotation)) + GameObjects[i].body.Position - camera.pos, null, Color.White, 0, new Microsoft.Xna.Framework.Vector2(2, 2), 1, SpriteEffects.None, 0);
+                                gameBatch.Draw(dottexture, Microsoft.Xna.Framework.Vector2.Transform(new Microsoft.Xna.Framework.Vector2(GameObjects[i].Col.LocalVertices[p].X, GameObjects[i].Col.LocalVertices[p].Y), Matrix.CreateRotationZ(GameObjects[i].body.Rotation)) + GameObjects[i].body.Position - camera.pos, null, Color.White, 0, new Microsoft.Xna.Framework.Vector2(2, 2), 1, SpriteEffects.None, 0);
             }
             }
         
@@ -464,7 +464,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     {
                         for (byte p = 0; p < Level_editor_Points_Poiner; p++)
                         {
-                            guiBatch.Draw(dottexture, Microsoft.Xna.Framework.Vector2.Transform(Level_Editor_Points[p], Matrix.CreateRotationZ((float)GameObjects[Level_Editor_Curren_Platform_Selected].body.Rotation)) + GameObjects[Level_Editor_Curren_Platform_Selected].body.Position - camera.pos, null, Color.Red, 0, GameObjects[Level_Editor_Curren_Platform_Selected].center, 1, SpriteEffects.None, 0);
+                            guiBatch.Draw(dottexture, Microsoft.Xna.Framework.Vector2.Transform(Level_Editor_Points[p], Matrix.CreateRotationZ(GameObjects[Level_Editor_Curren_Platform_Selected].body.Rotation)) + GameObjects[Level_Editor_Curren_Platform_Selected].body.Position - camera.pos, null, Color.Red, 0, GameObjects[Level_Editor_Curren_Platform_Selected].center, 1, SpriteEffects.None, 0);
                         }
                     }
 
