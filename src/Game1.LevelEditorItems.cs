@@ -595,7 +595,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                     GameBackDrops[i].Selected = false;
                                 if (!foundobj)
                                 {
-                                    Rectangle RBD = new Rectangle((int)GameBackDrops[i].Pos.X, (int)GameBackDrops[i].Pos.Y, TexturePack.BackDropTextures[GameBackDrops[i].imgid].Width, TexturePack.BackDropTextures[GameBackDrops[i].imgid].Height);
+                                    Rectangle backdropRect = new Rectangle((int)GameBackDrops[i].Pos.X, (int)GameBackDrops[i].Pos.Y, TexturePack.BackDropTextures[GameBackDrops[i].imgid].Width, TexturePack.BackDropTextures[GameBackDrops[i].imgid].Height);
 
                                     Layer.X = GameBackDrops[i].Layer;
                                     Layer.Y = GameBackDrops[i].Layer;
@@ -609,7 +609,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                     // up with where they are drawn. When an axis is locked, the
                                     // factor for the other axis is forced to 1, which makes that
                                     // axis scroll at full camera speed.
-                                    if (RBD.Contains((int)gameMouse.pos.X + (int)(camera.pos.X * Layer.X), (int)(gameMouse.pos.Y) + (int)(camera.pos.Y * Layer.Y)))
+                                    if (backdropRect.Contains((int)gameMouse.pos.X + (int)(camera.pos.X * Layer.X), (int)(gameMouse.pos.Y) + (int)(camera.pos.Y * Layer.Y)))
                                     {
                                         GameBackDrops[i].Selected = true;
                                         foundobj = true;
@@ -627,14 +627,14 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
                                 if (!foundobj)
                                 {
-                                    Rectangle RBD = new Rectangle((int)GameSolders[i].Pos.X, (int)GameSolders[i].Pos.Y, GameSolders[i].Sprite.Width, GameSolders[i].Sprite.Height);
+                                    Rectangle soldierRect = new Rectangle((int)GameSolders[i].Pos.X, (int)GameSolders[i].Pos.Y, GameSolders[i].Sprite.Width, GameSolders[i].Sprite.Height);
 
 
                                     // The soldier's center is added to the mouse point rather than
                                     // subtracted from the rectangle. Both ways test the same
                                     // overlap, because Pos is taken as the sprite's center-based
                                     // position.
-                                    if (RBD.Contains((int)(gameMouse.RealGamePos.X + GameSolders[i].center.X), (int)(gameMouse.RealGamePos.Y + GameSolders[i].center.Y)))
+                                    if (soldierRect.Contains((int)(gameMouse.RealGamePos.X + GameSolders[i].center.X), (int)(gameMouse.RealGamePos.Y + GameSolders[i].center.Y)))
                                     {
                                         GameSolders[i].Selected = true;
                                         foundobj = true;
