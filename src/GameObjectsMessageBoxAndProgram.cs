@@ -176,7 +176,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             Vector2 oldpos = body.Position;
             float mass = body.Mass;
             bool on = body.Enabled;
-            bool OnStat1 = Col.CollisionResponseEnabled;
+            bool responseEnabled = Col.CollisionResponseEnabled;
             bool IsStatic = body.IsStatic;
             
             Vertices verts = new Vertices();
@@ -200,7 +200,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             Col = GeomFactory.Instance.CreatePolygonGeom(parent.physicsSimulator, body, verts, 0);
             body.Position = oldpos;
             body.Enabled = on;
-            Col.CollisionResponseEnabled = OnStat1;
+            Col.CollisionResponseEnabled = responseEnabled;
             body.IsStatic = IsStatic;
 
 
@@ -250,8 +250,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 if (geom1.Body.IsStatic == false)
                 {
 
-                    Vector2 cpoint = list[0].Normal;
-                    float angle = (float)Math.Atan2(cpoint.Y, cpoint.X);
+                    Vector2 normal = list[0].Normal;
+                    float angle = (float)Math.Atan2(normal.Y, normal.X);
 
                     if (geom1 > geom2)
                     {
@@ -287,15 +287,15 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         // SoundEffect.Play takes (volume, pitch, pan), so this value becomes pitch
                         // once negated: mass 50 gives 0.4, played at pitch -0.4, so heavier bodies
                         // sound lower. It is clamped to the -1..1 range that Play accepts.
-                        float Pan = ((geom1.Body.Mass) / 100) - 0.1f;
-                        if (Pan < -1) Pan = -1;
-                        if (Pan > 1) Pan = 1;
-                        // Distance falloff: a body 400 units from the player gives div = 1 - 0.4 =
+                        float pitch = ((geom1.Body.Mass) / 100) - 0.1f;
+                        if (pitch < -1) pitch = -1;
+                        if (pitch > 1) pitch = 1;
+                        // Distance falloff: a body 400 units from the player gives falloff = 1 - 0.4 =
                         // 0.6; at 1000 units or more it is silent.
-                        float div = (parent.Player1.Frame_body.Position - geom1.Body.Position).Length() / (1000);
-                        div = 1 - div;
-                        if (div < 0) div = 0;
-                        if (div > 1) div = 1;
+                        float falloff = (parent.Player1.Frame_body.Position - geom1.Body.Position).Length() / (1000);
+                        falloff = 1 - falloff;
+                        if (falloff < 0) falloff = 0;
+                        if (falloff > 1) falloff = 1;
                         // Horizontal offset from the player maps to stereo pan: 300 units to the
                         // right gives 0.3, and anything beyond 1000 is hard left or right.
                         float hpan = geom1.Body.Position.X - parent.Player1.Frame_body.Position.X;
@@ -303,26 +303,26 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         if (hpan < -1) hpan = -1;
                         if (hpan > 1) hpan = 1;
                         // Caps the product at 1 because Play rejects volumes above 1. For example,
-                        // speed 250 gives vol 2.5, and with div 0.6 the product is 1.5, so both
+                        // speed 250 gives vol 2.5, and with falloff 0.6 the product is 1.5, so both
                         // factors are forced to 1.
-                        if (vol*div > 1) { vol = 1; div = 1; }
+                        if (vol*falloff > 1) { vol = 1; falloff = 1; }
                         // Contacts with the player never play a sound. Metal and wood boxes get
                         // their own sounds, and every other tagged contact gets the generic bang.
                         if (geom1.Tag != null && geom1.Tag.ToString() == "mettlebox" && (geom2.Tag == null || geom2.Tag.ToString() != "player"))
                         {
-                            parent.Soundsystem.EffectSystem.MettleHit1.Play(vol * div * (parent.Soundsystem.EffectSystem.EffectVolume / 10), Pan * -1, hpan);
+                            parent.Soundsystem.EffectSystem.MettleHit1.Play(vol * falloff * (parent.Soundsystem.EffectSystem.EffectVolume / 10), pitch * -1, hpan);
                         }
                         else
                             if (geom1.Tag != null && geom1.Tag.ToString() == "woodbox" && (geom2.Tag == null || geom2.Tag.ToString() != "player"))
                             {
-                                parent.Soundsystem.EffectSystem.WoodHit1.Play(vol * div * (parent.Soundsystem.EffectSystem.EffectVolume / 10), Pan * -1, hpan);
+                                parent.Soundsystem.EffectSystem.WoodHit1.Play(vol * falloff * (parent.Soundsystem.EffectSystem.EffectVolume / 10), pitch * -1, hpan);
                             }
                             else
                             {
 
                                 if (geom2.Tag != null && geom2.Tag.ToString() != "player")
                                 {
-                                    parent.Soundsystem.EffectSystem.BoxBang.Play(vol * div * (parent.Soundsystem.EffectSystem.EffectVolume / 10), Pan * -1, hpan);
+                                    parent.Soundsystem.EffectSystem.BoxBang.Play(vol * falloff * (parent.Soundsystem.EffectSystem.EffectVolume / 10), pitch * -1, hpan);
                                 }
 
                             }
@@ -746,13 +746,13 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             else
             if ((LinkToTeliporter >= 0) && (LinkToTeliporter < parent.TeleporterPointer) && parent.GameTeleporters[LinkToTeliporter] != null)
             {               
-                Vector2 TPTo = Vector2.Zero; 
+                Vector2 offset = Vector2.Zero; 
                 // Moves pos by the offset between the two teleporters' top-left corners, so the
                 // object keeps its place relative to the rectangle. For example, this teleporter
                 // at (100,200), the target at (900,50) and pos (120,230) give (920,80).
-                TPTo.X = parent.GameTeleporters[LinkToTeliporter].Rect.X - Rect.X;
-                TPTo.Y = parent.GameTeleporters[LinkToTeliporter].Rect.Y - Rect.Y;
-                pos += TPTo;
+                offset.X = parent.GameTeleporters[LinkToTeliporter].Rect.X - Rect.X;
+                offset.Y = parent.GameTeleporters[LinkToTeliporter].Rect.Y - Rect.Y;
+                pos += offset;
             }
         }
 
