@@ -159,8 +159,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             
             // Center is in local coordinates, half the sprite size.
             center = size / 2.0f;
-            body = BodyFactory.Instance.CreateRectangleBody(parent.physicsSimulator, (float)sprite.Width, (float)sprite.Height, (float)mass);
-            Col = GeomFactory.Instance.CreateRectangleGeom(parent.physicsSimulator, body, (float)sprite.Width, (float)sprite.Height, 0);
+            body = BodyFactory.Instance.CreateRectangleBody(parent.physicsSimulator, sprite.Width, sprite.Height, mass);
+            Col = GeomFactory.Instance.CreateRectangleGeom(parent.physicsSimulator, body, sprite.Width, sprite.Height, 0);
             body.Position = Pos;
             body.Enabled = on;
             body.IsStatic = IsStatic;
@@ -255,7 +255,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
                     if (geom1 > geom2)
                     {
-                        if ((float)angle == 6.2831853f)
+                        if (angle == 6.2831853f)
                         {
                             angle = 0;
                         }
@@ -265,7 +265,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         }
                     }
                     Vector2 Velocity = Vector2.Zero;
-                    Velocity = new Vector2((float)(Math.Cos((double)angle) * (double)geom1.Body.LinearVelocity.X), (float)Math.Sin((double)angle) * geom1.Body.LinearVelocity.Y);
+                    Velocity = new Vector2((float)(Math.Cos(angle) * geom1.Body.LinearVelocity.X), (float)Math.Sin(angle) * geom1.Body.LinearVelocity.Y);
 
                     if (Velocity.X < 0.1f)
                     {
@@ -909,8 +909,7 @@ namespace Level_Saving_And_Loading
         }
         private void findstoragedevice(IAsyncResult result) //same for all deviest select
         {
-            StorageDevice tmpdevice = Guide.EndShowStorageDeviceSelector(result);
-            MainDevice = tmpdevice;
+            MainDevice = Guide.EndShowStorageDeviceSelector(result);
             
             SelectingDevice = false;
             if (MainDevice == null) //they selected not to user a storage device, give them warning message
