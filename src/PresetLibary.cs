@@ -134,10 +134,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     {
                         try
                         {
-                            XmlSerializer textureslueSerializer = new XmlSerializer(typeof(Presets_Struct));
+                            XmlSerializer serializer = new XmlSerializer(typeof(Presets_Struct));
                             
                             data = new Presets_Struct();
-                            data = (Presets_Struct)textureslueSerializer.Deserialize(fileStream);
+                            data = (Presets_Struct)serializer.Deserialize(fileStream);
                             for (int i = 0; i < data.numberofpc; i++)
                             {
                                 // Slots saved with imgid -1 come back empty.
@@ -185,8 +185,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     try
                     {
                         data = new Presets_Struct(parent.Platform_Presents, parent.Platform_Presents_Pointer);
-                        XmlSerializer texserializer = new XmlSerializer(typeof(Presets_Struct));
-                        texserializer.Serialize(filestream, data);
+                        XmlSerializer serializer = new XmlSerializer(typeof(Presets_Struct));
+                        serializer.Serialize(filestream, data);
 
                     }
                     finally

@@ -92,10 +92,10 @@ namespace Level_Saving_And_Loading
                 {
                     try
                     {
-                        XmlSerializer textureslueSerializer = new XmlSerializer(typeof(Datuma));
+                        XmlSerializer serializer = new XmlSerializer(typeof(Datuma));
                        
                         Level = new Datuma();
-                        Level= (Datuma)textureslueSerializer.Deserialize(fileStream); 
+                        Level= (Datuma)serializer.Deserialize(fileStream); 
                         parent.Player1StartLoc = Level.StartLocPlayerOne;
                         parent.Player1.Reset(Level.StartLocPlayerOne);
                         // A start location of exactly zero counts as "no start location"; in that
@@ -530,8 +530,8 @@ namespace Level_Saving_And_Loading
                     try
                     {
                         Level = new Datuma(this.parent);
-                        XmlSerializer texserializer = new XmlSerializer(typeof(Datuma));
-                        texserializer.Serialize(filestream, Level);
+                        XmlSerializer serializer = new XmlSerializer(typeof(Datuma));
+                        serializer.Serialize(filestream, Level);
 
 
                     }
