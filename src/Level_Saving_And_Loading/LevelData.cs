@@ -21,12 +21,12 @@ namespace Level_Saving_And_Loading
           public Datuma Level;
         public Game1 parent;
         bool viewmode = false;
-        bool ld = false;
-        public LevelData(Game1 TheParent, string BlackLevelLoc)
+        bool loadFromDevice = false;
+        public LevelData(Game1 TheParent, string BlankLevelLoc)
         {
 
             parent = TheParent;
-            Default_File_Loc = BlackLevelLoc;
+            Default_File_Loc = BlankLevelLoc;
         }
         /// <summary>
         /// Only queues a load request and records the options; LoadLevel does the work later when
@@ -36,7 +36,7 @@ namespace Level_Saving_And_Loading
         {
             parent._Thread_Physics_LoadMapRequest = true;
             viewmode = ViewMode;
-            ld = loadfromstoragedevice;
+            loadFromDevice = loadfromstoragedevice;
             parent._Thread_Physics_SavePath = file;
         }
         /// <summary>
@@ -60,13 +60,13 @@ namespace Level_Saving_And_Loading
                 
                 // A container is opened only when loading from the storage device was requested
                 // and a device was given.
-                if (device != null && ld == true)
+                if (device != null && loadFromDevice == true)
                 {
                     container = device.OpenContainer("Levels");
                 }
-                // When ld is true but device is null, there is no container and the file is looked
+                // When loadFromDevice is true but device is null, there is no container and the file is looked
                 // for under the title location.
-                if (ld == true && container != null)
+                if (loadFromDevice == true && container != null)
                 {
                     filePath = Path.Combine(container.Path, file);
                 }
@@ -498,7 +498,7 @@ namespace Level_Saving_And_Loading
                     }
                 }
                 // Dispose only the container this method opened.
-                if (device != null && ld == true)
+                if (device != null && loadFromDevice == true)
                 {
                     container.Dispose();
                 }
