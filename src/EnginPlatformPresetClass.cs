@@ -24,23 +24,23 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         /// <summary>
         /// From a platform's tile grids, flattened as the struct does.
         /// </summary>
-        public EnginPlatformPresetClass(Vector2[] points, int numberofpoints, byte idnumer, byte[,] T, byte[,] L)
-            : this(new EnginPlatformPresetStru(points, numberofpoints, idnumer, T, L))
+        public EnginPlatformPresetClass(Vector2[] points, int numberofpoints, byte idnumer, byte[,] tiles, byte[,] layers)
+            : this(new EnginPlatformPresetStru(points, numberofpoints, idnumer, tiles, layers))
         {
         }
 
         /// <summary>
         /// From tile arrays already flattened, as read back from the preset file.
         /// </summary>
-        public EnginPlatformPresetClass(Vector2[] points, int numberofpoints, byte idnumer, byte[] T, byte[] L)
+        public EnginPlatformPresetClass(Vector2[] points, int numberofpoints, byte idnumer, byte[] tiles, byte[] layers)
         {
             IsOneWay = true;
             Hurt = true;
             imgid = idnumer;
             Points = points;
             Number_Of_Points = numberofpoints;
-            Tiles = T;
-            Tiles_Layer = L;
+            Tiles = tiles;
+            Tiles_Layer = layers;
         }
 
         EnginPlatformPresetClass(EnginPlatformPresetStru preset)

@@ -22,10 +22,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         public Vector2[] Points;
         public int Number_Of_Points;
         /// <summary>
-        /// Only imgid 0, 1 and 2 have tile sizes, 4x3, 6x5 and 8x6. Other ids copy no tiles. T and
-        /// L must be at least as large as the chosen size.
+        /// Only imgid 0, 1 and 2 have tile sizes, 4x3, 6x5 and 8x6. Other ids copy no tiles. tiles and
+        /// layers must be at least as large as the chosen size.
         /// </summary>
-        public EnginPlatformPresetStru(Vector2[] points , int numberofpoints , byte idnumer , byte [,] T , byte [,] L)
+        public EnginPlatformPresetStru(Vector2[] points , int numberofpoints , byte idnumer , byte [,] tiles , byte [,] layers)
         {
             _Tiles_X = 0;
             _Tiles_Y = 0;
@@ -58,8 +58,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             {
                 for (int j = 0; j < _Tiles_Y; j++)
                 {
-                    Tiles[pointer]=T[i,j];
-                    Tiles_Layer[pointer] = L[i,j];
+                    Tiles[pointer]=tiles[i,j];
+                    Tiles_Layer[pointer] = layers[i,j];
                     pointer++;
                 }
             }

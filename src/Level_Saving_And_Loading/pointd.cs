@@ -26,13 +26,13 @@ namespace Level_Saving_And_Loading
         public Vector2[] pointdata;
         public byte[] ImgTiles;
         public byte[] ImgLayer;
-        public pointd(Vector2[] points, int mount,byte[,] tiles,byte[,] layers)
+        public pointd(Vector2[] points, int numberofpoints,byte[,] tiles,byte[,] layers)
         {
-            // Only the first mount points are copied, so points must hold at least that many.
-            pointdata = new Vector2[mount];
+            // Only the first numberofpoints points are copied, so points must hold at least that many.
+            pointdata = new Vector2[numberofpoints];
             ImgTiles = new byte[8 * 6];
             ImgLayer = new byte[8 * 6];
-            for (int i = 0; i < mount; i++)
+            for (int i = 0; i < numberofpoints; i++)
             {
                 pointdata[i] = points[i];
             }
