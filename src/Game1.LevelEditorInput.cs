@@ -210,14 +210,14 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                 for (int y = 0; y < gravityfieldpointer; y++)
                                     if (GameGravityFields[y] != null && GameGravityFields[y].rect.Contains((int)gameMouse.RealGamePos.X, (int)gameMouse.RealGamePos.Y))
                                     {
-                                        GameRegions[x].Type = (byte)3;
+                                        GameRegions[x].Type = 3;
                                         GameRegions[x].idnumber = (byte)y;
                                         i = 0; //done this way cause we dont want the thing thinking it not been comtrolled too above
                                     }
                                 for (int y = 0; y < ObjectPointer; y++)
                                     if (GameObjects[y] != null && GameObjects[y].Col.Collide(gameMouse.RealGamePos))
                                     {
-                                        GameRegions[x].Type = (byte)2;
+                                        GameRegions[x].Type = 2;
                                         GameRegions[x].idnumber = (byte)y;
                                         i = 0; //done this way cause we dont want the thing thinking it not been comtrolled too above
                                     }

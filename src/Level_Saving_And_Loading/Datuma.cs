@@ -185,8 +185,8 @@ namespace Level_Saving_And_Loading
                 if (parent.GameRegions[p] != null)
                 {
                     regionpos[p] = parent.GameRegions[p].Rect;
-                    thetype[p] = (byte)parent.GameRegions[p].Type;
-                    idnumber[p] = (byte)parent.GameRegions[p].idnumber;
+                    thetype[p] = parent.GameRegions[p].Type;
+                    idnumber[p] = parent.GameRegions[p].idnumber;
                     region_width[p] = parent.GameRegions[p].Rect.Width;
                     region_height[p] = parent.GameRegions[p].Rect.Height;
                 }
