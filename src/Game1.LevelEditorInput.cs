@@ -168,24 +168,24 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 // every selected teleporter.
                 if ((gameMouse.Rbutton == ButtonState.Pressed) && (gameMouse.lastRbutton == ButtonState.Released) && (ButtonHandler.buttonSelect == -1))
                 {
-                    int i = -1;
+                    int linkTarget = -1;
                     for (int x = 0; x < TeleporterPointer; x++)
                         if ((GameTeleporters[x] != null) && GameTeleporters[x].Rect.Contains((int)gameMouse.RealGamePos.X, (int)gameMouse.RealGamePos.Y))
                         {
-                            i = x;
+                            linkTarget = x;
                             break;
                         }
-                    if (i != -1)
+                    if (linkTarget != -1)
                     {
 
                         for (int x = 0; x < TeleporterPointer; x++)
                             if ((GameTeleporters[x] != null) && GameTeleporters[x].Selected)
-                                GameTeleporters[x].LinkToTeliporter = i;
+                                GameTeleporters[x].LinkToTeliporter = linkTarget;
                     }
                     // Only when the click hit no teleporter: each selected switch links to the
                     // gravity field under the cursor. If several fields overlap, the last one in
                     // the array is kept.
-                    if (i == -1)
+                    if (linkTarget == -1)
                     {
                         for (int x = 0; x < SwitchPointer; x++)
                             if ((GameSwitchs[x] != null) && GameSwitchs[x].Selected)
@@ -194,7 +194,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                     if (GameGravityFields[y] != null && GameGravityFields[y].rect.Contains((int)gameMouse.RealGamePos.X, (int)gameMouse.RealGamePos.Y))
                                     {
                                         GameSwitchs[x].gravityfieldid = y;
-                                        i = 0; //done this way cause we dont want the thing thinking it not been comtrolled too above
+                                        linkTarget = 0; //done this way cause we dont want the thing thinking it not been comtrolled too above
                                     }
 
                             }
@@ -202,7 +202,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     // Only if still unhandled: a selected region links to a gravity field (Type 3)
                     // or an object (Type 2). Objects are checked after fields, so an object under
                     // the cursor wins. idnumber is stored as a byte, so indexes over 255 wrap.
-                    if (i == -1)
+                    if (linkTarget == -1)
                     {
                         for (int x = 0; x < RegionPointer; x++)
                             if ((GameRegions[x] != null) && GameRegions[x].Selected)
@@ -212,14 +212,14 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                     {
                                         GameRegions[x].Type = 3;
                                         GameRegions[x].idnumber = (byte)y;
-                                        i = 0; //done this way cause we dont want the thing thinking it not been comtrolled too above
+                                        linkTarget = 0; //done this way cause we dont want the thing thinking it not been comtrolled too above
                                     }
                                 for (int y = 0; y < ObjectPointer; y++)
                                     if (GameObjects[y] != null && GameObjects[y].Col.Collide(gameMouse.RealGamePos))
                                     {
                                         GameRegions[x].Type = 2;
                                         GameRegions[x].idnumber = (byte)y;
-                                        i = 0; //done this way cause we dont want the thing thinking it not been comtrolled too above
+                                        linkTarget = 0; //done this way cause we dont want the thing thinking it not been comtrolled too above
                                     }
                             }
 
