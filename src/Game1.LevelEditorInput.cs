@@ -244,54 +244,54 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                             GameLights[i].IsPointLight = !GameLights[i].IsPointLight;
                 }
                 // The Up, Down, Left and Right groups adjust only the first item type in the
-                // listed order that has anything selected; fini stays true until a type is found.
+                // listed order that has anything selected; noneFound stays true until a type is found.
                 // Right stick input only counts with the right trigger under half pressed, because
                 // trigger plus stick is used for the W/A/S/D group.
                 if ((kb.IsKeyDown(Keys.Up)) || ((Pad1.ThumbSticks.Right.Y >= 0.2f) && (Pad1.Triggers.Right < 0.5f)))
                 {
-                    bool fini = true;
+                    bool noneFound = true;
                     for (int i = 0; i < LightPointer; i++)
                         if ((GameLights[i] != null) && GameLights[i].Selected)
                         {
-                            fini = false;
+                            noneFound = false;
                             // Brightness is held within 0.05 to 2 by the Up and Down branches, in
                             // steps of 0.01 per frame.
                             GameLights[i].Brightness += 0.01f;
                             if (GameLights[i].Brightness > 2)
                                 GameLights[i].Brightness = 2f;
                         }
-                    if (fini)
+                    if (noneFound)
                         for (int i = 0; i < tokenpointer; i++)
                             if ((GameTokens[i] != null) && (GameTokens[i].Selected) && lastkb.IsKeyUp(Keys.Up))
                             {
-                                fini = false;
+                                noneFound = false;
                                 GameTokens[i].Id++;
                             }
-                    if (fini)
+                    if (noneFound)
                         for (int i = 0; i < ObjectPointer; i++)
                             if ((GameObjects[i] != null) && GameObjects[i].Selected)
                             {
-                                fini = false;
+                                noneFound = false;
                                 // Restitution (bounce) is clamped to 0..1 in 0.01 per-frame steps.
                                 GameObjects[i].Col.RestitutionCoefficient += 0.01f;
                                 if (GameObjects[i].Col.RestitutionCoefficient > 1)
                                     GameObjects[i].Col.RestitutionCoefficient = 1;
                             }
-                    if (fini)
+                    if (noneFound)
                         for (int i = 0; i < gravityfieldpointer; i++)
                             if ((GameGravityFields[i] != null) && (GameGravityFields[i].Selected) && (GameGravityFields[i].RectField))
                             {
-                                fini = false;
+                                noneFound = false;
                                 // Up shrinks a rect field's height by 10 and Down grows it. Height
                                 // is kept above 10 and below 3000, but it can step to 3010.
                                 if (GameGravityFields[i].rect.Height > 10)
                                     GameGravityFields[i].rect.Height -= 10;
                             }
-                    if (fini)
+                    if (noneFound)
                         for (int i = 0; i < SwitchPointer; i++)
                             if ((GameSwitchs[i] != null) && GameSwitchs[i].Selected)
                             {
-                                fini = false;
+                                noneFound = false;
                                 // Switch timer moves in steps of 10 per frame. Down stops at or
                                 // below 0, so the value never drops more than one step below zero.
                                 GameSwitchs[i].timer += 10;
@@ -300,11 +300,11 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     // press moves one layer.
                     if (lastkb.IsKeyUp(Keys.Up) && LastPad1.ThumbSticks.Right.Y < 0.2f)
                     {
-                        if (fini)
+                        if (noneFound)
                             for (int i = 0; i < BackdropPointer; i++)
                                 if ((GameBackDrops[i] != null) && GameBackDrops[i].Selected)
                                 {
-                                    fini = false;
+                                    noneFound = false;
                                     if (GameBackDrops[i].Layer < 1.5f)
                                     {
                                         // Pos is shifted by a tenth of the camera position when
@@ -319,21 +319,21 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                     }
                                 }
                     }
-                    if (fini)
+                    if (noneFound)
                         for (int i = 0; i < TurretPointer; i++)
                             if ((GameTurrets[i] != null) && GameTurrets[i].Selected)
                             {
-                                fini = false;
+                                noneFound = false;
                                 // Turret TargetArea is kept between 10 and 1000, one unit per
                                 // frame.
                                 if (GameTurrets[i].TargetArea < 1000)
                                     GameTurrets[i].TargetArea++;
                             }
-                    if (fini)
+                    if (noneFound)
                         for (int i = 0; i < RegionPointer; i++)
                             if ((GameRegions[i] != null) && GameRegions[i].Selected)
                             {
-                                fini = false;
+                                noneFound = false;
                                 // Region height is kept between 100 and 1000, one unit per frame.
                                 // Up shrinks it and Down grows it, the same as gravity fields.
                                 if (GameRegions[i].Rect.Height > 100)
@@ -342,55 +342,55 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 }
                 if ((kb.IsKeyDown(Keys.Down)) || ((Pad1.ThumbSticks.Right.Y <= -0.2f) && (Pad1.Triggers.Right < 0.5f)))
                 {
-                    bool fini = true;
+                    bool noneFound = true;
                     for (int i = 0; i < LightPointer; i++)
                         if ((GameLights[i] != null) && GameLights[i].Selected)
                         {
-                            fini = false;
+                            noneFound = false;
                             GameLights[i].Brightness -= 0.01f;
                             if (GameLights[i].Brightness < 0.05f)
                                 GameLights[i].Brightness = 0.05f;
                         }
-                    if (fini)
+                    if (noneFound)
                         for (int i = 0; i < ObjectPointer; i++)
                             if ((GameObjects[i] != null) && GameObjects[i].Selected)
                             {
-                                fini = false;
+                                noneFound = false;
                                 GameObjects[i].Col.RestitutionCoefficient -= 0.01f;
                                 if (GameObjects[i].Col.RestitutionCoefficient < 0)
                                     GameObjects[i].Col.RestitutionCoefficient = 0;
                             }
-                    if (fini)
+                    if (noneFound)
                         for (int i = 0; i < gravityfieldpointer; i++)
                             if ((GameGravityFields[i] != null) && (GameGravityFields[i].Selected) && (GameGravityFields[i].RectField))
                             {
-                                fini = false;
+                                noneFound = false;
                                 if (GameGravityFields[i].rect.Height < 3000)
                                     GameGravityFields[i].rect.Height += 10;
                             }
-                    if (fini)
+                    if (noneFound)
                         for (int i = 0; i < tokenpointer; i++)
                             if ((GameTokens[i] != null) && (GameTokens[i].Selected) && (lastkb.IsKeyUp(Keys.Down)))
                             {
-                                fini = false;
+                                noneFound = false;
                                 if (GameTokens[i].Id > 0)
                                     GameTokens[i].Id--;
                             }
-                    if (fini)
+                    if (noneFound)
                         for (int i = 0; i < SwitchPointer; i++)
                             if ((GameSwitchs[i] != null) && GameSwitchs[i].Selected)
                             {
-                                fini = false;
+                                noneFound = false;
                                 if (GameSwitchs[i].timer > 0)
                                     GameSwitchs[i].timer -= 10;
                             }
                     if (lastkb.IsKeyUp(Keys.Down) && LastPad1.ThumbSticks.Right.Y > -0.2f)
                     {
-                        if (fini)
+                        if (noneFound)
                             for (int i = 0; i < BackdropPointer; i++)
                                 if ((GameBackDrops[i] != null) && GameBackDrops[i].Selected)
                                 {
-                                    fini = false;
+                                    noneFound = false;
                                     if (GameBackDrops[i].Layer > 0.1)
                                     {
                                         GameBackDrops[i].Pos -= camera.pos * 0.1f;
@@ -398,30 +398,30 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                     }
                                 }
                     }
-                    if (fini)
+                    if (noneFound)
                         for (int i = 0; i < TurretPointer; i++)
                             if ((GameTurrets[i] != null) && GameTurrets[i].Selected)
                             {
-                                fini = false;
+                                noneFound = false;
                                 if (GameTurrets[i].TargetArea > 10)
                                     GameTurrets[i].TargetArea--;
                             }
-                    if (fini)
+                    if (noneFound)
                         for (int i = 0; i < RegionPointer; i++)
                             if ((GameRegions[i] != null) && GameRegions[i].Selected)
                             {
-                                fini = false;
+                                noneFound = false;
                                 if (GameRegions[i].Rect.Height < 1000)
                                     GameRegions[i].Rect.Height++;
                             }
                 }
                 if ((kb.IsKeyDown(Keys.Right)) || ((Pad1.ThumbSticks.Right.X >= 0.2f) && (Pad1.Triggers.Right < 0.5f)))
                 {
-                    bool fini = true;
+                    bool noneFound = true;
                     for (int i = 0; i < ObjectPointer; i++)
                         if ((GameObjects[i] != null) && GameObjects[i].Selected)
                         {
-                            fini = false;
+                            noneFound = false;
                             // With the key held, Shift gives coarse mass steps. Otherwise the
                             // step scales with stick tilt, e.g. 0.5 × 0.6 = 0.3 per frame.
                             if (kb.IsKeyDown(Keys.Right))
@@ -438,11 +438,11 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                             // The body needs this to rotate correctly after a mass change.
                             GameObjects[i].body.MomentOfInertia = GameObjects[i].body.Mass * ((GameObjects[i].size.X * GameObjects[i].size.X) + (GameObjects[i].size.Y * GameObjects[i].size.Y)) / 12.0f;
                         }
-                    if (fini)
+                    if (noneFound)
                         for (int i = 0; i < gravityfieldpointer; i++)
                             if ((GameGravityFields[i] != null) && (GameGravityFields[i].Selected))
                             {
-                                fini = false;
+                                noneFound = false;
                                 if (kb.IsKeyDown(Keys.Right))
                                 {
                                     if (GameGravityFields[i].rect.Width < 8000)
@@ -455,31 +455,31 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     // Right Ctrl+Right and Right Ctrl+Left change a selected region's idnumber by
                     // one per press instead of resizing it (Left Ctrl skips this whole block). This
                     // is only reachable if nothing earlier in the group is selected.
-                    if (fini && kb.IsKeyDown(Keys.RightControl))
+                    if (noneFound && kb.IsKeyDown(Keys.RightControl))
                         for (int i = 0; i < RegionPointer; i++)
                             if ((GameRegions[i] != null) && GameRegions[i].Selected)
                             {
-                                fini = false;
+                                noneFound = false;
                                 if (lastkb.IsKeyUp(Keys.Right))
                                     if (LastPad1.ThumbSticks.Right.X < 0.2f)
                                         GameRegions[i].idnumber++;
                             }
-                    if (fini)
+                    if (noneFound)
                         for (int i = 0; i < RegionPointer; i++)
                             if ((GameRegions[i] != null) && GameRegions[i].Selected)
                             {
-                                fini = false;
+                                noneFound = false;
                                 if (GameRegions[i].Rect.Width < 1000)
                                     GameRegions[i].Rect.Width++;
                             }
                 }
                 if ((kb.IsKeyDown(Keys.Left)) || ((Pad1.ThumbSticks.Right.X <= -0.2f) && (Pad1.Triggers.Right < 0.5f)))
                 {
-                    bool fini = true;
+                    bool noneFound = true;
                     for (int i = 0; i < ObjectPointer; i++)
                         if ((GameObjects[i] != null) && GameObjects[i].Selected)
                         {
-                            fini = false;
+                            noneFound = false;
                             // Mass is only lowered while above 1, and a Shift step of 5 stops at
                             // 1.
                             if (GameObjects[i].body.Mass > 1)
@@ -496,11 +496,11 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                 GameObjects[i].body.MomentOfInertia = GameObjects[i].body.Mass * ((GameObjects[i].size.X * GameObjects[i].size.X) + (GameObjects[i].size.Y * GameObjects[i].size.Y)) / 12.0f;
                             }
                         }
-                    if (fini)
+                    if (noneFound)
                         for (int i = 0; i < gravityfieldpointer; i++)
                             if ((GameGravityFields[i] != null) && (GameGravityFields[i].Selected))
                             {
-                                fini = false;
+                                noneFound = false;
                                 if (GameGravityFields[i].rect.Width > 10)
                                 {
                                     if (kb.IsKeyDown(Keys.Left))
@@ -509,11 +509,11 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                         GameGravityFields[i].rect.Width -= (int)(10f * -Pad1.ThumbSticks.Right.X);
                                 }
                             }
-                    if (fini && kb.IsKeyDown(Keys.RightControl))
+                    if (noneFound && kb.IsKeyDown(Keys.RightControl))
                         for (int i = 0; i < RegionPointer; i++)
                             if ((GameRegions[i] != null) && GameRegions[i].Selected)
                             {
-                                fini = false;
+                                noneFound = false;
                                 if (lastkb.IsKeyUp(Keys.Left))
                                     if (LastPad1.ThumbSticks.Right.X > -0.2f)
                                         GameRegions[i].idnumber--;
@@ -522,11 +522,11 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                 if (GameRegions[i].idnumber < 0)
                                     GameRegions[i].idnumber = 0;
                             }
-                    if (fini)
+                    if (noneFound)
                         for (int i = 0; i < RegionPointer; i++)
                             if ((GameRegions[i] != null) && GameRegions[i].Selected)
                             {
-                                fini = false;
+                                noneFound = false;
                                 if (GameRegions[i].Rect.Width > 100)
                                     GameRegions[i].Rect.Width--;
                             }
@@ -536,15 +536,15 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 // selected, they change field gravity instead.
                 if ((kb.IsKeyDown(Keys.W)) || (Pad1.Triggers.Right > 0.5f && Pad1.ThumbSticks.Right.Y > 0.2f))
                 {
-                    bool fini = true;
+                    bool noneFound = true;
                     for (int i = 0; i < ObjectPointer; i++)
                         if ((GameObjects[i] != null) && GameObjects[i].Selected)
                         {
                             if (GameObjects[i].Col.FrictionCoefficient < 1) GameObjects[i].Col.FrictionCoefficient += 0.01f;
                             if (GameObjects[i].Col.FrictionCoefficient > 1) GameObjects[i].Col.FrictionCoefficient = 1;
-                            fini = false;
+                            noneFound = false;
                         }
-                    if (fini)
+                    if (noneFound)
                         for (int i = 0; i < gravityfieldpointer; i++)
                             if ((GameGravityFields[i] != null) && (GameGravityFields[i].Selected))
                             {
@@ -555,7 +555,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                 if (GameGravityFields[i].RectField)
                                 {
                                     GameGravityFields[i].gravity.Y -= 0.1f;
-                                    fini = false;
+                                    noneFound = false;
                                 }
                                 else
                                     if (GameGravityFields[i].Strength > 0)
@@ -566,15 +566,15 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 }
                 if ((kb.IsKeyDown(Keys.S)) || (Pad1.Triggers.Right > 0.5f && Pad1.ThumbSticks.Right.Y < -0.2f))
                 {
-                    bool fini = true;
+                    bool noneFound = true;
                     for (int i = 0; i < ObjectPointer; i++)
                         if ((GameObjects[i] != null) && GameObjects[i].Selected)
                         {
                             if (GameObjects[i].Col.FrictionCoefficient > 0) GameObjects[i].Col.FrictionCoefficient -= 0.01f;
                             if (GameObjects[i].Col.FrictionCoefficient < 0) GameObjects[i].Col.FrictionCoefficient = 0;
-                            fini = false;
+                            noneFound = false;
                         }
-                    if (fini)
+                    if (noneFound)
                         for (int i = 0; i < gravityfieldpointer; i++)
                             if ((GameGravityFields[i] != null) && (GameGravityFields[i].Selected))
                             {
