@@ -22,10 +22,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         public Vector2[] Points;
         public int Number_Of_Points;
         /// <summary>
-        /// Only imgid 0, 1 and 2 have tile sizes, 4x3, 6x5 and 8x6. Other ids copy no tiles. T and
-        /// L must be at least as large as the chosen size.
+        /// Only imgid 0, 1 and 2 have tile sizes, 4x3, 6x5 and 8x6. Other ids copy no tiles. tiles and
+        /// layers must be at least as large as the chosen size.
         /// </summary>
-        public EnginPlatformPresetStru(Vector2[] points , int numberofpoints , byte idnumer , byte [,] T , byte [,] L)
+        public EnginPlatformPresetStru(Vector2[] points , int numberofpoints , byte idnumer , byte [,] tiles , byte [,] layers)
         {
             _Tiles_X = 0;
             _Tiles_Y = 0;
@@ -58,8 +58,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             {
                 for (int j = 0; j < _Tiles_Y; j++)
                 {
-                    Tiles[pointer]=T[i,j];
-                    Tiles_Layer[pointer] = L[i,j];
+                    Tiles[pointer]=tiles[i,j];
+                    Tiles_Layer[pointer] = layers[i,j];
                     pointer++;
                 }
             }
@@ -134,10 +134,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     {
                         try
                         {
-                            XmlSerializer textureslueSerializer = new XmlSerializer(typeof(Presets_Struct));
+                            XmlSerializer serializer = new XmlSerializer(typeof(Presets_Struct));
                             
                             data = new Presets_Struct();
-                            data = (Presets_Struct)textureslueSerializer.Deserialize(fileStream);
+                            data = (Presets_Struct)serializer.Deserialize(fileStream);
                             for (int i = 0; i < data.numberofpc; i++)
                             {
                                 // Slots saved with imgid -1 come back empty.
@@ -185,8 +185,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     try
                     {
                         data = new Presets_Struct(parent.Platform_Presents, parent.Platform_Presents_Pointer);
-                        XmlSerializer texserializer = new XmlSerializer(typeof(Presets_Struct));
-                        texserializer.Serialize(filestream, data);
+                        XmlSerializer serializer = new XmlSerializer(typeof(Presets_Struct));
+                        serializer.Serialize(filestream, data);
 
                     }
                     finally

@@ -210,7 +210,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             }
             if (!foudfreespace)
             {
-                if (gravityfieldpointer < 50)
+                if (gravityfieldpointer < MaxGravityFields)
                 {
                     GameGravityFields[gravityfieldpointer] = new GravityFieldClass(new Rectangle((int)gameMouse.RealGamePos.X - ButtonHandler.TaskBar.Width / 2, (int)gameMouse.RealGamePos.Y - ButtonHandler.TaskBar.Height / 2, ButtonHandler.TaskBar.Width, ButtonHandler.TaskBar.Height), new Vector2(0, -9.81f), true);
                     gravityfieldpointer++;
@@ -236,7 +236,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             }
             if (!foudfreespace)
             {
-                if (SwitchPointer < 20)
+                if (SwitchPointer < MaxSwitches)
                 {
                     GameSwitchs[SwitchPointer] = new SwitchesClass(this, new Vector2(gameMouse.RealGamePos.X, gameMouse.RealGamePos.Y), ButtonHandler.Rotation);
                     SwitchPointer++;
@@ -263,7 +263,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             }
             if (!foudfreespace)
             {
-                if (TeleporterPointer < 50)
+                if (TeleporterPointer < MaxTeleporters)
                 {
                     GameTeleporters[TeleporterPointer] = new TeliporterClass(new Rectangle((int)(gameMouse.RealGamePos.X - TeleporterTexture.Width / 2), (int)(gameMouse.RealGamePos.Y - TeleporterTexture.Height / 2), TeleporterTexture.Width, TeleporterTexture.Height), this);
                     TeleporterPointer++;
@@ -306,7 +306,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             }
             if (!foudfreespace)
             {
-                if (TurretPointer < 10)
+                if (TurretPointer < MaxTurrets)
                 {
                     GameTurrets[TurretPointer] = new Turretclass(this, gameMouse.RealGamePos);
                     TurretPointer++;
@@ -331,7 +331,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             }
             if (!foundfreespace)
             {
-                if (RegionPointer < 20)
+                if (RegionPointer < MaxRegions)
                 {
                     GameRegions[RegionPointer] = new RegionClass(0, gameMouse.RealGamePos, this);
                     RegionPointer++;
@@ -422,7 +422,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         bool foundobj = false;
 
                         //Light Selection
-                        for (int i = 0; i < 30; i++)
+                        for (int i = 0; i < MaxLights; i++)
                         {
                             if (GameLights[i] != null)
                             {
@@ -595,7 +595,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                     GameBackDrops[i].Selected = false;
                                 if (!foundobj)
                                 {
-                                    Rectangle RBD = new Rectangle((int)GameBackDrops[i].Pos.X, (int)GameBackDrops[i].Pos.Y, TexturePack.BackDropTextures[GameBackDrops[i].imgid].Width, TexturePack.BackDropTextures[GameBackDrops[i].imgid].Height);
+                                    Rectangle backdropRect = new Rectangle((int)GameBackDrops[i].Pos.X, (int)GameBackDrops[i].Pos.Y, TexturePack.BackDropTextures[GameBackDrops[i].imgid].Width, TexturePack.BackDropTextures[GameBackDrops[i].imgid].Height);
 
                                     Layer.X = GameBackDrops[i].Layer;
                                     Layer.Y = GameBackDrops[i].Layer;
@@ -609,7 +609,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                     // up with where they are drawn. When an axis is locked, the
                                     // factor for the other axis is forced to 1, which makes that
                                     // axis scroll at full camera speed.
-                                    if (RBD.Contains((int)gameMouse.pos.X + (int)(camera.pos.X * Layer.X), (int)(gameMouse.pos.Y) + (int)(camera.pos.Y * Layer.Y)))
+                                    if (backdropRect.Contains((int)gameMouse.pos.X + (int)(camera.pos.X * Layer.X), (int)(gameMouse.pos.Y) + (int)(camera.pos.Y * Layer.Y)))
                                     {
                                         GameBackDrops[i].Selected = true;
                                         foundobj = true;
@@ -627,14 +627,14 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
                                 if (!foundobj)
                                 {
-                                    Rectangle RBD = new Rectangle((int)GameSolders[i].Pos.X, (int)GameSolders[i].Pos.Y, GameSolders[i].Sprite.Width, GameSolders[i].Sprite.Height);
+                                    Rectangle soldierRect = new Rectangle((int)GameSolders[i].Pos.X, (int)GameSolders[i].Pos.Y, GameSolders[i].Sprite.Width, GameSolders[i].Sprite.Height);
 
 
                                     // The soldier's center is added to the mouse point rather than
                                     // subtracted from the rectangle. Both ways test the same
                                     // overlap, because Pos is taken as the sprite's center-based
                                     // position.
-                                    if (RBD.Contains((int)(gameMouse.RealGamePos.X + GameSolders[i].center.X), (int)(gameMouse.RealGamePos.Y + GameSolders[i].center.Y)))
+                                    if (soldierRect.Contains((int)(gameMouse.RealGamePos.X + GameSolders[i].center.X), (int)(gameMouse.RealGamePos.Y + GameSolders[i].center.Y)))
                                     {
                                         GameSolders[i].Selected = true;
                                         foundobj = true;

@@ -16,8 +16,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         /// </summary>
         public void LevelEditorDraw(ref GameTime time)
         {
-            Microsoft.Xna.Framework.Vector2 vector;
-            vector = Microsoft.Xna.Framework.Vector2.Zero;
+            Microsoft.Xna.Framework.Vector2 parallax;
+            parallax = Microsoft.Xna.Framework.Vector2.Zero;
             for (var i = 0; i < BackdropPointer; i++)
             {
                 if (GameBackDrops[i] != null && GameBackDrops[i].Layer <= 1)
@@ -26,16 +26,16 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     // Example: Layer 0.5 with the camera at (400, 200) shifts the backdrop by
                     // (200, 100), so it scrolls at half the camera speed. With Layer 0 it does not
                     // scroll at all.
-                    vector.X = GameBackDrops[i].Layer;
-                    vector.Y = GameBackDrops[i].Layer;
+                    parallax.X = GameBackDrops[i].Layer;
+                    parallax.Y = GameBackDrops[i].Layer;
                     // LockYAxis forces the X factor to 1, and LockXAxis forces the Y factor to 1.
                     // On a locked backdrop that axis tracks the camera one to one.
-                    if (GameBackDrops[i].LockYAxis) vector.X = 1;
-                    if (GameBackDrops[i].LockXAxis) vector.Y = 1;
+                    if (GameBackDrops[i].LockYAxis) parallax.X = 1;
+                    if (GameBackDrops[i].LockXAxis) parallax.Y = 1;
                     if (GameBackDrops[i].Selected)
-                        gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[i].imgid], GameBackDrops[i].Pos - camera.pos * vector, Color.Red);
+                        gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[i].imgid], GameBackDrops[i].Pos - camera.pos * parallax, Color.Red);
                     else
-                        gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[i].imgid], GameBackDrops[i].Pos - camera.pos * vector, Color.White);
+                        gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[i].imgid], GameBackDrops[i].Pos - camera.pos * parallax, Color.White);
                 }
             }
             for (var i = 0; i < ObjectPointer; i++)
@@ -53,7 +53,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                 // = 192. The 64 * x, 64 * y offset is added in screen space and is
                                 // not rotated with the body. Each tile rotates about the platform
                                 // center as its own origin.
-                                gameBatch.Draw(TexturePack.Tiles_Platforms[GameObjects[i].Tiles_Layer[x, y]], GameObjects[i].body.Position - camera.pos + new Microsoft.Xna.Framework.Vector2(64 * x, 64 * y),new Rectangle((int)GameObjects[i].Tiles[x,y]*64,0,64,64), Color.White, GameObjects[i].body.Rotation, GameObjects[i].center, 1, SpriteEffects.None, 0);                                
+                                gameBatch.Draw(TexturePack.Tiles_Platforms[GameObjects[i].Tiles_Layer[x, y]], GameObjects[i].body.Position - camera.pos + new Microsoft.Xna.Framework.Vector2(64 * x, 64 * y),new Rectangle(GameObjects[i].Tiles[x,y]*64,0,64,64), Color.White, GameObjects[i].body.Rotation, GameObjects[i].center, 1, SpriteEffects.None, 0);                                
                             }
                         }
                     gameBatch.Draw(TexturePack.Textures[GameObjects[i].imgid], new Microsoft.Xna.Framework.Rectangle((int)(GameObjects[i].body.Position.X - camera.pos.X), (int)(GameObjects[i].body.Position.Y - camera.pos.Y), (int)GameObjects[i].size.X, (int)GameObjects[i].size.Y), null, Color.Red, GameObjects[i].body.Rotation, GameObjects[i].center, SpriteEffects.None, 0);
@@ -64,7 +64,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         {
                             for (byte y = 0; y < GameObjects[i]._Tiles_Y; y++)
                             {
-                                gameBatch.Draw(TexturePack.Tiles_Platforms[GameObjects[i].Tiles_Layer[x, y]], GameObjects[i].body.Position - camera.pos + new Microsoft.Xna.Framework.Vector2(64 * x, 64 * y), new Rectangle((int)GameObjects[i].Tiles[x, y]*64, 0, 64, 64), Color.White, GameObjects[i].body.Rotation, GameObjects[i].center, 1, SpriteEffects.None, 0);
+                                gameBatch.Draw(TexturePack.Tiles_Platforms[GameObjects[i].Tiles_Layer[x, y]], GameObjects[i].body.Position - camera.pos + new Microsoft.Xna.Framework.Vector2(64 * x, 64 * y), new Rectangle(GameObjects[i].Tiles[x, y]*64, 0, 64, 64), Color.White, GameObjects[i].body.Rotation, GameObjects[i].center, 1, SpriteEffects.None, 0);
                             }
                         }
                     gameBatch.Draw(TexturePack.Textures[GameObjects[i].imgid], new Microsoft.Xna.Framework.Rectangle((int)(GameObjects[i].body.Position.X - camera.pos.X), (int)(GameObjects[i].body.Position.Y - camera.pos.Y), (int)GameObjects[i].size.X, (int)GameObjects[i].size.Y), null, Color.White, GameObjects[i].body.Rotation, GameObjects[i].center, SpriteEffects.None, 0);
@@ -76,7 +76,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     // instead.
                     if(!Level_Editor_PoligonMode)
                         for (int p = 0; p < GameObjects[i].Col.LocalVertices.Count; p++)
-                            gameBatch.Draw(dottexture, Microsoft.Xna.Framework.Vector2.Transform(new Microsoft.Xna.Framework.Vector2(GameObjects[i].Col.LocalVertices[p].X, GameObjects[i].Col.LocalVertices[p].Y), Matrix.CreateRotationZ((float)GameObjects[i].body.Rotation)) + GameObjects[i].body.Position - camera.pos, null, Color.White, 0,new Microsoft.Xna.Framework.Vector2(2,2),1, SpriteEffects.None, 0);
+                            gameBatch.Draw(dottexture, Microsoft.Xna.Framework.Vector2.Transform(new Microsoft.Xna.Framework.Vector2(GameObjects[i].Col.LocalVertices[p].X, GameObjects[i].Col.LocalVertices[p].Y), Matrix.CreateRotationZ(GameObjects[i].body.Rotation)) + GameObjects[i].body.Position - camera.pos, null, Color.White, 0,new Microsoft.Xna.Framework.Vector2(2,2),1, SpriteEffects.None, 0);
                     }
             }
                 
@@ -97,7 +97,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     if (!PrintScreenMode)
                         if (!Level_Editor_PoligonMode)
                             for (int p = 0; p < GameObjects[i].Col.LocalVertices.Count; p++)
-                                gameBatch.Draw(dottexture, Microsoft.Xna.Framework.Vector2.Transform(new Microsoft.Xna.Framework.Vector2(GameObjects[i].Col.LocalVertices[p].X, GameObjects[i].Col.LocalVertices[p].Y), Matrix.CreateRotationZ((float)GameObjects[i].body.Rotation)) + GameObjects[i].body.Position - camera.pos, null, Color.White, 0, new Microsoft.Xna.Framework.Vector2(2, 2), 1, SpriteEffects.None, 0);
+                                gameBatch.Draw(dottexture, Microsoft.Xna.Framework.Vector2.Transform(new Microsoft.Xna.Framework.Vector2(GameObjects[i].Col.LocalVertices[p].X, GameObjects[i].Col.LocalVertices[p].Y), Matrix.CreateRotationZ(GameObjects[i].body.Rotation)) + GameObjects[i].body.Position - camera.pos, null, Color.White, 0, new Microsoft.Xna.Framework.Vector2(2, 2), 1, SpriteEffects.None, 0);
             }
             }
         
@@ -242,7 +242,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 }
             }
 
-            Rectangle col;
+            Rectangle fieldRect;
             if (!PrintScreenMode)
             {
                 // The emitter counters are reset every frame before counting, so a count never
@@ -259,18 +259,18 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                             if (GameGravityFields[i].RectField)
                             {
 
-                                col = new Rectangle(GameGravityFields[i].rect.X - (int)camera.pos.X, GameGravityFields[i].rect.Y - (int)camera.pos.Y, GameGravityFields[i].rect.Width, GameGravityFields[i].rect.Height);
+                                fieldRect = new Rectangle(GameGravityFields[i].rect.X - (int)camera.pos.X, GameGravityFields[i].rect.Y - (int)camera.pos.Y, GameGravityFields[i].rect.Width, GameGravityFields[i].rect.Height);
                                 // Only selected rectangular fields that intersect ViewPort are
                                 // counted. When the count reaches 10 the loop breaks. Every later
                                 // gravity field is then skipped for this frame, including its
                                 // drawing.
-                                if (ViewPort.Intersects(col))
+                                if (ViewPort.Intersects(fieldRect))
                                 {
                                     gravityfieldemitterpointer++;
                                     if (gravityfieldemitterpointer >= 10)
                                         break;
                                 }
-                                gameBatch.Draw(ButtonHandler.TaskBar, col, Color.Red);
+                                gameBatch.Draw(ButtonHandler.TaskBar, fieldRect, Color.Red);
                             }
                             else
                             {
@@ -303,7 +303,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         {
                             if (GameGravityFields[i].RectField)
                             {
-                                gameBatch.Draw(ButtonHandler.TaskBar, new Microsoft.Xna.Framework.Rectangle(GameGravityFields[i].rect.X - (int)camera.pos.X, GameGravityFields[i].rect.Y - (int)camera.pos.Y, GameGravityFields[i].rect.Width, GameGravityFields[i].rect.Height), new Color((byte)127, (byte)100, (byte)100, (byte)MaxEnginePlatformPresets));
+                                gameBatch.Draw(ButtonHandler.TaskBar, new Microsoft.Xna.Framework.Rectangle(GameGravityFields[i].rect.X - (int)camera.pos.X, GameGravityFields[i].rect.Y - (int)camera.pos.Y, GameGravityFields[i].rect.Width, GameGravityFields[i].rect.Height), new Color((byte)127, (byte)100, (byte)100, (byte)150));
                             }
                             else
                             {
@@ -367,20 +367,20 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             {
                 if (GameBackDrops[i] != null)
                 {
-                    vector.X = GameBackDrops[i].Layer;
-                    vector.Y = GameBackDrops[i].Layer;
-                    if (GameBackDrops[i].LockYAxis) vector.X = 1;
-                    if (GameBackDrops[i].LockXAxis) vector.Y = 1;
+                    parallax.X = GameBackDrops[i].Layer;
+                    parallax.Y = GameBackDrops[i].Layer;
+                    if (GameBackDrops[i].LockYAxis) parallax.X = 1;
+                    if (GameBackDrops[i].LockXAxis) parallax.Y = 1;
                     if(GameBackDrops[i].Layer >1)
                     if (GameBackDrops[i].Selected)
-                        gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[i].imgid], GameBackDrops[i].Pos - camera.pos * vector, Color.Red);
+                        gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[i].imgid], GameBackDrops[i].Pos - camera.pos * parallax, Color.Red);
                     else
-                        gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[i].imgid], GameBackDrops[i].Pos - camera.pos * vector, Color.White);
+                        gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[i].imgid], GameBackDrops[i].Pos - camera.pos * parallax, Color.White);
 
                     if (GameBackDrops[i].Selected)
                     {
-                        gameBatch.Draw(ButtonHandler.TaskBar, new Microsoft.Xna.Framework.Rectangle((int)(GameBackDrops[i].Pos.X - camera.pos.X * vector.X), (int)(GameBackDrops[i].Pos.Y - camera.pos.Y * vector.Y) - 100, 410, 100), Color.White);
-                        gameBatch.DrawString(FontPack.DebugFont, "Layer: " + GameBackDrops[i].Layer, GameBackDrops[i].Pos - camera.pos * vector + new Microsoft.Xna.Framework.Vector2(10, -90), Color.White);
+                        gameBatch.Draw(ButtonHandler.TaskBar, new Microsoft.Xna.Framework.Rectangle((int)(GameBackDrops[i].Pos.X - camera.pos.X * parallax.X), (int)(GameBackDrops[i].Pos.Y - camera.pos.Y * parallax.Y) - 100, 410, 100), Color.White);
+                        gameBatch.DrawString(FontPack.DebugFont, "Layer: " + GameBackDrops[i].Layer, GameBackDrops[i].Pos - camera.pos * parallax + new Microsoft.Xna.Framework.Vector2(10, -90), Color.White);
                     }
                 }
             }
@@ -464,7 +464,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     {
                         for (byte p = 0; p < Level_editor_Points_Poiner; p++)
                         {
-                            guiBatch.Draw(dottexture, Microsoft.Xna.Framework.Vector2.Transform(Level_Editor_Points[p], Matrix.CreateRotationZ((float)GameObjects[Level_Editor_Curren_Platform_Selected].body.Rotation)) + GameObjects[Level_Editor_Curren_Platform_Selected].body.Position - camera.pos, null, Color.Red, 0, GameObjects[Level_Editor_Curren_Platform_Selected].center, 1, SpriteEffects.None, 0);
+                            guiBatch.Draw(dottexture, Microsoft.Xna.Framework.Vector2.Transform(Level_Editor_Points[p], Matrix.CreateRotationZ(GameObjects[Level_Editor_Curren_Platform_Selected].body.Rotation)) + GameObjects[Level_Editor_Curren_Platform_Selected].body.Position - camera.pos, null, Color.Red, 0, GameObjects[Level_Editor_Curren_Platform_Selected].center, 1, SpriteEffects.None, 0);
                         }
                     }
 
@@ -527,7 +527,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 }
                 if (LoadFromFile)
                 {
-                    guiBatch.Draw(ButtonHandler.TaskBar, new Microsoft.Xna.Framework.Rectangle(200, MaxEnginePlatformPresets, 880, 500), Color.White);
+                    guiBatch.Draw(ButtonHandler.TaskBar, new Microsoft.Xna.Framework.Rectangle(200, 150, 880, 500), Color.White);
 
                     // Clamps the selection to the last file. With an empty list it becomes -1, and
                     // no row is drawn.
@@ -574,7 +574,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
                 if (Level_Editor_Platform_Selected)
                 {
-                    guiBatch.Draw(ButtonHandler.TaskBar, new Microsoft.Xna.Framework.Rectangle(1000, MaxEnginePlatformPresets, 280, 600), Color.White);
+                    guiBatch.Draw(ButtonHandler.TaskBar, new Microsoft.Xna.Framework.Rectangle(1000, 150, 280, 600), Color.White);
 
                     guiBatch.DrawString(FontPack.DebugFontLarge, "Presets", new Microsoft.Xna.Framework.Vector2(1100, 140), Color.White);
                     guiBatch.Draw(TexturePack.Texture_Level_Editor_Save_Presets, new Microsoft.Xna.Framework.Vector2(210, 80), Color.White);
@@ -609,7 +609,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
                 if (deleteobj)
                 {
-                    gameBatch.Draw(ButtonHandler.TaskBar, new Microsoft.Xna.Framework.Rectangle(365, MaxObjects, 550, 200), new Color((byte)0, (byte)0, (byte)0, (byte)MaxBackDrops));
+                    gameBatch.Draw(ButtonHandler.TaskBar, new Microsoft.Xna.Framework.Rectangle(365, 300, 550, 200), new Color((byte)0, (byte)0, (byte)0, (byte)250));
                     gameBatch.DrawString(FontPack.DebugFontLarge, "Do You Wish To Delete?", new Microsoft.Xna.Framework.Vector2(455, 340), Color.White);
                     gameBatch.DrawString(FontPack.DebugFontLarge, "Yes!", new Microsoft.Xna.Framework.Vector2(465, 400), Color.Green);
                     gameBatch.Draw(buttonA, new Microsoft.Xna.Framework.Vector2(545, 395), Color.White);
