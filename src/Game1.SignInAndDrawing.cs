@@ -318,7 +318,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     }
                     // Past a quarter turn (pi/2) the gun sprite is flipped vertically so it does
                     // not render upside down when aiming the other way.
-                    if (GameTurrets[j4].TurretGunBody.Rotation < 1.5707964f)
+                    if (GameTurrets[j4].TurretGunBody.Rotation < MathHelper.PiOver2)
                         TexturePack.TurretGun.Draw(time, gameBatch, GameTurrets[j4].TurretGunBody.Position - camera.pos, Color.White, 1, GameTurrets[j4].TurretGunBody.Rotation, SpriteEffects.None);
                     else
                         TexturePack.TurretGun.Draw(time, gameBatch, GameTurrets[j4].TurretGunBody.Position - camera.pos, Color.White, 1, GameTurrets[j4].TurretGunBody.Rotation, SpriteEffects.FlipVertically);
@@ -387,7 +387,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                     // Release angle is the gravity direction plus a quarter turn
                                     // (pi/2), so particles spawn across the direction of pull.
                                     BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].ReleaseRotation =
-                                        (float)Math.Atan2(GravMod[gravityfieldemitterpointer].Gravity.Y, GravMod[gravityfieldemitterpointer].Gravity.X) + 1.57079632679f;
+                                        (float)Math.Atan2(GravMod[gravityfieldemitterpointer].Gravity.Y, GravMod[gravityfieldemitterpointer].Gravity.X) + MathHelper.PiOver2;
                                     BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].Width = (float)tempCof.Width;
                                     BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].Height = (float)tempCof.Height;
                                     BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].Trigger(new Vector2((float)(GameGravityFields[f].rect.X + (tempCof.Width / 2)), (float)(GameGravityFields[f].rect.Y + (tempCof.Height / 2))));
