@@ -259,15 +259,15 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     }
                 }
             }
-            Vector2 copy = camera.pos;
+            Vector2 viewCentre = camera.pos;
             // Culling below measures from the screen centre in world space, camera offset plus
             // (640, 400), not from the camera's top-left corner.
-            copy += new Vector2(640, 400); //View point in Center of screen
+            viewCentre += new Vector2(640, 400); //View point in Center of screen
             for (ushort i = 0; i < ObjectPointer; i++)
             {
                 // Platforms within 1000 px of the view centre on both axes are drawn; the wider
                 // window keeps large multi-tile platforms from popping in at the edge.
-                if (GameObjects[i] != null && MathHelper.Distance(copy.X, GameObjects[i].body.Position.X) < 1000f && MathHelper.Distance(copy.Y, GameObjects[i].body.Position.Y) < 1000f)
+                if (GameObjects[i] != null && MathHelper.Distance(viewCentre.X, GameObjects[i].body.Position.X) < 1000f && MathHelper.Distance(viewCentre.Y, GameObjects[i].body.Position.Y) < 1000f)
                 {
                     for (byte k = 0; k < GameObjects[i]._Tiles_X; k++)
                     {
@@ -294,7 +294,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
             for (ushort j3 = 0; j3 < SwitchPointer; j3++)
             {
-                if (GameSwitchs[j3] != null && MathHelper.Distance(copy.X, GameSwitchs[j3].body.Position.X) < 700f && MathHelper.Distance(copy.Y, GameSwitchs[j3].body.Position.Y) < 700f)
+                if (GameSwitchs[j3] != null && MathHelper.Distance(viewCentre.X, GameSwitchs[j3].body.Position.X) < 700f && MathHelper.Distance(viewCentre.Y, GameSwitchs[j3].body.Position.Y) < 700f)
                 {
                     if (GameSwitchs[j3].Activated == true) gameBatch.Draw(SwitchTextureOn, GameSwitchs[j3].body.Position - camera.pos, null, Color.White, GameSwitchs[j3].body.Rotation, GameSwitchs[j3].center, 1, SpriteEffects.None, 1);
                     else gameBatch.Draw(SwitchTexture, GameSwitchs[j3].body.Position - camera.pos, null, Color.White, GameSwitchs[j3].body.Rotation, GameSwitchs[j3].center, 1, SpriteEffects.None, 1);
@@ -328,10 +328,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
             for (ushort h = 0; h < rollingstonepointer; h++)
             {
-                if (GameRollingStones[h] != null && MathHelper.Distance(copy.X, GameRollingStones[h].body.Position.X) < 700f && MathHelper.Distance(copy.Y, GameRollingStones[h].body.Position.Y) < 700f)
+                if (GameRollingStones[h] != null && MathHelper.Distance(viewCentre.X, GameRollingStones[h].body.Position.X) < 700f && MathHelper.Distance(viewCentre.Y, GameRollingStones[h].body.Position.Y) < 700f)
                 {
                     gameBatch.Draw(TexturePack.RollingStonesTexture, GameRollingStones[h].body.Position - camera.pos, null, Color.White, GameRollingStones[h].body.Rotation, GameRollingStones[h].center, 1, SpriteEffects.None, 0);
-                    if (MathHelper.Distance(copy.X, GameRollingStones[h].body.Position.X) < 300f && MathHelper.Distance(copy.Y, GameRollingStones[h].body.Position.Y) < 300f)
+                    if (MathHelper.Distance(viewCentre.X, GameRollingStones[h].body.Position.X) < 300f && MathHelper.Distance(viewCentre.Y, GameRollingStones[h].body.Position.Y) < 300f)
                     {
                         TexturePack.RsEyeAnimated.Draw(time , gameBatch, GameRollingStones[h].body.Position - camera.pos - new Vector2(3, 3), Color.White);
                     }
@@ -371,9 +371,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 {
                         if (GameGravityFields[f].RectField)
                         {
-                            Rectangle tempCof = new Rectangle(GameGravityFields[f].rect.X - (int)camera.pos.X, GameGravityFields[f].rect.Y - (int)camera.pos.Y
+                            Rectangle fieldOnScreen = new Rectangle(GameGravityFields[f].rect.X - (int)camera.pos.X, GameGravityFields[f].rect.Y - (int)camera.pos.Y
                                 , GameGravityFields[f].rect.Width, GameGravityFields[f].rect.Height);
-                            if (ViewPort.Intersects(tempCof))
+                            if (ViewPort.Intersects(fieldOnScreen))
                             {
                                 // At most 10 rectangular fields get particles per frame; any
                                 // further visible ones are drawn without effects but still
@@ -388,9 +388,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                     // (pi/2), so particles spawn across the direction of pull.
                                     BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].ReleaseRotation =
                                         (float)Math.Atan2(GravMod[gravityfieldemitterpointer].Gravity.Y, GravMod[gravityfieldemitterpointer].Gravity.X) + MathHelper.PiOver2;
-                                    BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].Width = (float)tempCof.Width;
-                                    BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].Height = (float)tempCof.Height;
-                                    BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].Trigger(new Vector2((float)(GameGravityFields[f].rect.X + (tempCof.Width / 2)), (float)(GameGravityFields[f].rect.Y + (tempCof.Height / 2))));
+                                    BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].Width = (float)fieldOnScreen.Width;
+                                    BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].Height = (float)fieldOnScreen.Height;
+                                    BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].Trigger(new Vector2((float)(GameGravityFields[f].rect.X + (fieldOnScreen.Width / 2)), (float)(GameGravityFields[f].rect.Y + (fieldOnScreen.Height / 2))));
                                     gravityfieldemitterpointer++;
                                 }
                             }
@@ -399,11 +399,11 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         {
                             // The circle's bounding square uses rect.Width as the diameter and is
                             // centred on CirPos in screen space for the visibility test.
-                            Rectangle tempCo = new Rectangle(
+                            Rectangle circleOnScreen = new Rectangle(
                                 (int)(GameGravityFields[f].CirPos.X - camera.pos.X) - GameGravityFields[f].rect.Width / 2,
                                 (int)(GameGravityFields[f].CirPos.Y - camera.pos.Y) - GameGravityFields[f].rect.Width / 2,
                                 GameGravityFields[f].rect.Width , GameGravityFields[f].rect.Width);
-                            if (ViewPort.Intersects(tempCo))
+                            if (ViewPort.Intersects(circleOnScreen))
                             {
                                 BuildEmiters.CircleGravityFieldEmitters[circulorGravityFieldEmitterPointer].Radius = (float)(GameGravityFields[f].rect.Width / 2);
                                 BuildEmiters.CircleGravityFieldEmitters[circulorGravityFieldEmitterPointer].Trigger(new Vector2((float)GameGravityFields[f].rect.X, (float)GameGravityFields[f].rect.Y));
