@@ -357,7 +357,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     {
                         // Checkpoint sparkles show only on type 0 regions not yet activated, 50 px
                         // in from the region's corner.
-                        CheckPointEmitter.Trigger(new Vector2((float)GameRegions[g].Rect.X, (float)GameRegions[g].Rect.Y) + new Vector2(50f, 50f));
+                        CheckPointEmitter.Trigger(new Vector2(GameRegions[g].Rect.X, GameRegions[g].Rect.Y) + new Vector2(50f, 50f));
                     }
                 }
             }
@@ -388,9 +388,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                     // (pi/2), so particles spawn across the direction of pull.
                                     BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].ReleaseRotation =
                                         (float)Math.Atan2(GravMod[gravityfieldemitterpointer].Gravity.Y, GravMod[gravityfieldemitterpointer].Gravity.X) + MathHelper.PiOver2;
-                                    BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].Width = (float)fieldOnScreen.Width;
-                                    BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].Height = (float)fieldOnScreen.Height;
-                                    BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].Trigger(new Vector2((float)(GameGravityFields[f].rect.X + (fieldOnScreen.Width / 2)), (float)(GameGravityFields[f].rect.Y + (fieldOnScreen.Height / 2))));
+                                    BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].Width = fieldOnScreen.Width;
+                                    BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].Height = fieldOnScreen.Height;
+                                    BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].Trigger(new Vector2(GameGravityFields[f].rect.X + (fieldOnScreen.Width / 2), GameGravityFields[f].rect.Y + (fieldOnScreen.Height / 2)));
                                     gravityfieldemitterpointer++;
                                 }
                             }
@@ -405,8 +405,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                 GameGravityFields[f].rect.Width , GameGravityFields[f].rect.Width);
                             if (ViewPort.Intersects(circleOnScreen))
                             {
-                                BuildEmiters.CircleGravityFieldEmitters[circulorGravityFieldEmitterPointer].Radius = (float)(GameGravityFields[f].rect.Width / 2);
-                                BuildEmiters.CircleGravityFieldEmitters[circulorGravityFieldEmitterPointer].Trigger(new Vector2((float)GameGravityFields[f].rect.X, (float)GameGravityFields[f].rect.Y));
+                                BuildEmiters.CircleGravityFieldEmitters[circulorGravityFieldEmitterPointer].Radius = GameGravityFields[f].rect.Width / 2;
+                                BuildEmiters.CircleGravityFieldEmitters[circulorGravityFieldEmitterPointer].Trigger(new Vector2(GameGravityFields[f].rect.X, GameGravityFields[f].rect.Y));
                                 circulorGravityFieldEmitterPointer++;
                                 // The circular pool also holds 10 emitters; once full, the loop
                                 // stops, skipping any remaining fields, rectangular ones included.
