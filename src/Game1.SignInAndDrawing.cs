@@ -100,27 +100,27 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             // 1 score, 2 level.
             if (adminmodecounter == 0)
             {
-                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(MaxBackDrops, MaxObjects, 200, 40), Color.Green);
+                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(250, 300, 200, 40), Color.Green);
             }
             else
             {
-                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(MaxBackDrops, MaxObjects, 200, 40), Color.White);
+                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(250, 300, 200, 40), Color.White);
             }
             if (adminmodecounter == 1)
             {
-                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(500, MaxObjects, 200, 40), Color.Green);
+                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(500, 300, 200, 40), Color.Green);
             }
             else
             {
-                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(500, MaxObjects, 200, 40), Color.White);
+                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(500, 300, 200, 40), Color.White);
             }
             if (adminmodecounter == 2)
             {
-                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(750, MaxObjects, 200, 40), Color.Green);
+                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(750, 300, 200, 40), Color.Green);
             }
             else
             {
-                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(750, MaxObjects, 200, 40), Color.White);
+                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(750, 300, 200, 40), Color.White);
             }
             // Each value is drawn inside its matching box with a 5 px inset.
             guiBatch.DrawString(FontPack.DebugFont, GamerTagToRemove, new Vector2(255, 305), Color.Black);
@@ -131,8 +131,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         public void LevelEditorMenuDraw()
         {
             guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(0, 0, 1280, 110), Color.Black);
-            guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(0, MaxEnginePlatformPresets, 1280, 450), Color.Black);
-            guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(0, 650, 1280, MaxEnginePlatformPresets), Color.Black);
+            guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(0, 150, 1280, 450), Color.Black);
+            guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(0, 650, 1280, 150), Color.Black);
             guiBatch.DrawString(FontPack.DebugFontExtraLarge, "Level Editor", new Vector2(150, 50), Color.White);
             if (InGameMenuOpt == 0)
             {
