@@ -160,11 +160,11 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             /// <summary>
             /// The third argument is stored as boost power.
             /// </summary>
-            public BikeSetClasses(float BoostAmount, float Acc, float coolspeed, byte TokesRequried, Color PrimaryColor, Color SecondryColor)
+            public BikeSetClasses(float BoostLength, float Acc, float BoostPower, byte TokesRequried, Color PrimaryColor, Color SecondryColor)
             {
-                _Boost_Length = BoostAmount;
+                _Boost_Length = BoostLength;
                 _Acceleration = Acc;
-                _Boost_Power = coolspeed;
+                _Boost_Power = BoostPower;
                 _Tokens_Req = TokesRequried;
                 _Main_Color = PrimaryColor;
                 _Second_Color = SecondryColor;
