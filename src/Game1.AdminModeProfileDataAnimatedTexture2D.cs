@@ -268,9 +268,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
     public class ProfileData
     {
         /// <summary>
-        /// the created level
+        /// the profile read by Load or written by Save
         /// </summary>
-        public Datuma Level;
+        public Datuma Profile;
         public Game1 parent;
         /// <summary>
         /// Keeps the game so that loading can write values straight into its menus, sound system
@@ -305,8 +305,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
                     filename = Path.Combine(container.Path, file);
 
-                    //clear the level
-                    Level = new Datuma();
+                    //clear the profile
+                    Profile = new Datuma();
 
                     //check it exists
                     if (File.Exists(filename))
@@ -317,28 +317,28 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                             XmlSerializer serializer = new XmlSerializer(typeof(Datuma));
                             // Older or partial saves can leave arrays out; these deserialize as
                             // null, so each block below checks for null before copying.
-                            Level = (Datuma)serializer.Deserialize(stream);
+                            Profile = (Datuma)serializer.Deserialize(stream);
                             int i;
                             // The colour arrays are read by bike index, so a save holding fewer
                             // bikes than _Get_Max_Bikes would fail here.
                             for (i = 0; i < parent._Get_Max_Bikes; i++)
                             {
-                                if (Level.Bike_Primary_Colours != null)
+                                if (Profile.Bike_Primary_Colours != null)
                                 {
-                                    parent._BikeSet[i]._Main_Color = Level.Bike_Primary_Colours[i];
-                                    parent._BikeSet[i]._Second_Color = Level.Bike_Secondry_Colours[i];
+                                    parent._BikeSet[i]._Main_Color = Profile.Bike_Primary_Colours[i];
+                                    parent._BikeSet[i]._Second_Color = Profile.Bike_Secondry_Colours[i];
                                 }
 
                             }
                             for (i = 0; i < 25; i++)
                             {
-                                if (Level._Personal_Bests != null)
-                                { parent.Menus._Personal_Best[i] = Level._Personal_Bests[i]; }
+                                if (Profile._Personal_Bests != null)
+                                { parent.Menus._Personal_Best[i] = Profile._Personal_Bests[i]; }
                             }
-                            parent.Soundsystem.MusicVolume = Level._Music_Volume;
-                            parent.Soundsystem.EffectSystem.EffectVolume = Level._Effect_Volume;
-                            parent.RumbleLevel = Level._Rumble_Level;
-                            parent.Menus.ShowGarageTutorial = Level.ShowenGarage;
+                            parent.Soundsystem.MusicVolume = Profile._Music_Volume;
+                            parent.Soundsystem.EffectSystem.EffectVolume = Profile._Effect_Volume;
+                            parent.RumbleLevel = Profile._Rumble_Level;
+                            parent.Menus.ShowGarageTutorial = Profile.ShowenGarage;
                             byte y;
                             int T;
                             for (i = 0; i < 4; i++)
@@ -347,11 +347,11 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                 {
                                     for (T = 0; T < 10; T++)
                                     {
-                                        if (Level.EasyStages != null)
+                                        if (Profile.EasyStages != null)
                                         {
-                                            if (Level.EasyStages[i].Levels != null)
+                                            if (Profile.EasyStages[i].Levels != null)
                                             {
-                                                parent.Menus.Maps[i].TokensCollected[y, T] = Level.EasyStages[i].Levels[y].Tokens[T];
+                                                parent.Menus.Maps[i].TokensCollected[y, T] = Profile.EasyStages[i].Levels[y].Tokens[T];
                                             }
                                         }
                                     }
@@ -359,30 +359,30 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                             }
                             // A bike count of 0 is raised to 1, so the player always has at least
                             // the first bike.
-                            parent._Number_Of_Bikes_Own = Level.Number_Of_Bikes_Own;
-                            parent.Menus.CurrentBike = Level.current_Bike_Selected;
+                            parent._Number_Of_Bikes_Own = Profile.Number_Of_Bikes_Own;
+                            parent.Menus.CurrentBike = Profile.current_Bike_Selected;
 
                             if (parent._Number_Of_Bikes_Own == 0) { parent._Number_Of_Bikes_Own = 1; }
                             parent.Menus.NumberOfBikesUnlocked = parent._Number_Of_Bikes_Own;
-                            if (Level.Golds != null && Level.Silvers != null && Level.bronze != null)
+                            if (Profile.Golds != null && Profile.Silvers != null && Profile.bronze != null)
                             {
                                 for (i = 0; i < 20; i++)
                                 {
-                                    parent.Menus.Golds[i] = Level.Golds[i];
-                                    parent.Menus.Silvers[i] = Level.Silvers[i];
-                                    parent.Menus.bronze[i] = Level.bronze[i];
+                                    parent.Menus.Golds[i] = Profile.Golds[i];
+                                    parent.Menus.Silvers[i] = Profile.Silvers[i];
+                                    parent.Menus.bronze[i] = Profile.bronze[i];
                                 }
                             }
                             // Tutorial position 0 counts as not started and becomes step 1; the
                             // tutorial stays on until the position reaches 9.
-                            parent._Showing_Tutorial_Number = Level.Tutorial_Pos;
+                            parent._Showing_Tutorial_Number = Profile.Tutorial_Pos;
                             parent._Showing_Tutorial = false;
                             if (parent._Showing_Tutorial_Number == 0) { parent._Showing_Tutorial_Number = 1; }
                             if (parent._Showing_Tutorial_Number < 9) { parent._Showing_Tutorial = true; }
                             parent.Soundsystem.UpdateVolume();
                             // The master effect volume is the saved 0–10 byte divided by 10; for
                             // example, 7 gives 0.7.
-                            SoundEffect.MasterVolume = (Single)Level._Effect_Volume / 10.0f;
+                            SoundEffect.MasterVolume = (Single)Profile._Effect_Volume / 10.0f;
 
                         }
 
@@ -416,9 +416,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     // Create the file.
                     using (FileStream stream = File.Open(filename, FileMode.Create))
                     {
-                        Level = new Datuma(parent);
+                        Profile = new Datuma(parent);
                         XmlSerializer serializer = new XmlSerializer(typeof(Datuma));
-                        serializer.Serialize(stream, Level);
+                        serializer.Serialize(stream, Profile);
                     }
                 }
                 else
