@@ -382,7 +382,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                             parent.Soundsystem.UpdateVolume();
                             // The master effect volume is the saved 0–10 byte divided by 10; for
                             // example, 7 gives 0.7.
-                            SoundEffect.MasterVolume = (Single)Profile._Effect_Volume / 10.0f;
+                            SoundEffect.MasterVolume = Profile._Effect_Volume / 10.0f;
 
                         }
 

@@ -1000,20 +1000,20 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 {
                     if (Parent.Top50[i].Gamer != null)
                     {
-                        Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, ((i + 1).ToString() + ": " + Parent.Top50[i].Gamer), new Vector2(702, (Single)302 + ((i - ScoresShowing) * 30)), Color.Black);
-                        Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, ((i + 1).ToString() + ": " + Parent.Top50[i].Gamer), new Vector2(700, (Single)300 + ((i - ScoresShowing) * 30)), Color.White);
+                        Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, ((i + 1).ToString() + ": " + Parent.Top50[i].Gamer), new Vector2(702, 302 + ((i - ScoresShowing) * 30)), Color.Black);
+                        Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, ((i + 1).ToString() + ": " + Parent.Top50[i].Gamer), new Vector2(700, 300 + ((i - ScoresShowing) * 30)), Color.White);
 
                         if (DifStages[0] != 'g' || Menus.Current_Option == 3)
                         {
                             // Stored scores are negated times (see AddSpeedRun), so they are
                             // negated again to get a positive TimeSpan.
-                            Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, RsLib.Timespan_To_String(new TimeSpan(-Parent.Top50[i].Score)), new Vector2(992, (Single)302 + ((i - ScoresShowing) * 30)), Color.Black);
-                            Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, RsLib.Timespan_To_String(new TimeSpan(-Parent.Top50[i].Score)), new Vector2(990, (Single)300 + ((i - ScoresShowing) * 30)), Color.White);
+                            Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, RsLib.Timespan_To_String(new TimeSpan(-Parent.Top50[i].Score)), new Vector2(992, 302 + ((i - ScoresShowing) * 30)), Color.Black);
+                            Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, RsLib.Timespan_To_String(new TimeSpan(-Parent.Top50[i].Score)), new Vector2(990, 300 + ((i - ScoresShowing) * 30)), Color.White);
                         }
                         else
                         {
-                            Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, Parent.Top50[i].Score.ToString(), new Vector2(992, (Single)302 + ((i - ScoresShowing) * 30)), Color.Black);
-                            Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, Parent.Top50[i].Score.ToString(), new Vector2(990, (Single)300 + ((i - ScoresShowing) * 30)), Color.White);
+                            Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, Parent.Top50[i].Score.ToString(), new Vector2(992, 302 + ((i - ScoresShowing) * 30)), Color.Black);
+                            Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, Parent.Top50[i].Score.ToString(), new Vector2(990, 300 + ((i - ScoresShowing) * 30)), Color.White);
                         }
                     }
                 }
