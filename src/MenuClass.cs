@@ -1326,7 +1326,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     // Sets the number of owned bikes to one more than the last bike the token
                     // total can afford. This count matches the unlocked bikes only if token
                     // requirements rise with the bike index.
-                    for (i = 0; i < 13; i++)
+                    for (i = 0; i < Parent._Get_Max_Bikes; i++)
                     {
                         if (_Total_Tokens_Collected >= Parent._BikeSet[i]._Tokens_Req)
                         {
@@ -1883,7 +1883,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     Int32 _Temp1 = 0;
                     // Counts the bikes the new total affords. If that exceeds the number unlocked
                     // before, the player is told new bikes are available.
-                    for (Int32 i1 = 0; i1 < 13; i1++)
+                    for (Int32 i1 = 0; i1 < Parent._Get_Max_Bikes; i1++)
                     {
                         if (_Total_Tokens_Collected >= Parent._BikeSet[i1]._Tokens_Req) { _Temp1++; }
                     }
@@ -1965,7 +1965,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
             Tokens_Collected();
             Int32 _Temp1 = 0;
-            for (Int32 i1 = 0; i1 < 13; i1++)
+            for (Int32 i1 = 0; i1 < Parent._Get_Max_Bikes; i1++)
             {
                 if (_Total_Tokens_Collected >= Parent._BikeSet[i1]._Tokens_Req)
                 {
