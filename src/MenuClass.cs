@@ -563,20 +563,20 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 // don't overlap the buttons while those are moving.
                 if (Menus.DrawPos.X < 110)
                 {
-                    Int32 Temp = 0;
+                    Int32 barWidth = 0;
                     // Bar width is level / 10 of the 212 px texture. Music at 5 draws 106 px of
                     // colour over the full-width black backing.
-                    Temp = (int)(((float)(Parent.Soundsystem.MusicVolume) / 10) * 212);
+                    barWidth = (int)(((float)(Parent.Soundsystem.MusicVolume) / 10) * 212);
                     Parent.guiBatch.Draw(Parent.TexturePack.Stats_Bar, new Vector2(500, 200), Color.Black);
-                    Parent.guiBatch.Draw(Parent.TexturePack.Stats_Bar, new Rectangle(500, 200, Temp, 53), new Rectangle(0, 0, Temp, 53), Color.White);
+                    Parent.guiBatch.Draw(Parent.TexturePack.Stats_Bar, new Rectangle(500, 200, barWidth, 53), new Rectangle(0, 0, barWidth, 53), Color.White);
 
-                    Temp = (int)(((float)(Parent.Soundsystem.EffectSystem.EffectVolume) / 10) * 212);
+                    barWidth = (int)(((float)(Parent.Soundsystem.EffectSystem.EffectVolume) / 10) * 212);
                     Parent.guiBatch.Draw(Parent.TexturePack.Stats_Bar, new Vector2(500, 270), Color.Black);
-                    Parent.guiBatch.Draw(Parent.TexturePack.Stats_Bar, new Rectangle(500, 270, Temp, Parent.TexturePack.Stats_Bar.Height), new Rectangle(0, 0, Temp, 53), Color.White);
+                    Parent.guiBatch.Draw(Parent.TexturePack.Stats_Bar, new Rectangle(500, 270, barWidth, Parent.TexturePack.Stats_Bar.Height), new Rectangle(0, 0, barWidth, 53), Color.White);
 
-                    Temp = (int)(((float)(Parent.RumbleLevel) / 10) * 212);
+                    barWidth = (int)(((float)(Parent.RumbleLevel) / 10) * 212);
                     Parent.guiBatch.Draw(Parent.TexturePack.Stats_Bar, new Vector2(500, 340), Color.Black);
-                    Parent.guiBatch.Draw(Parent.TexturePack.Stats_Bar, new Rectangle(500, 340, Temp, Parent.TexturePack.Stats_Bar.Height), new Rectangle(0, 0, Temp, 53), Color.White);
+                    Parent.guiBatch.Draw(Parent.TexturePack.Stats_Bar, new Rectangle(500, 340, barWidth, Parent.TexturePack.Stats_Bar.Height), new Rectangle(0, 0, barWidth, 53), Color.White);
                 }
             }
             else
@@ -646,7 +646,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         {
             //Gets the top 50 scores of the current level
             numberoftimeruns = Parent.GloableScores.GetHighscores(Parent.SpeedRunScores);
-            Int32 Tempint1 = 0;
+            Int32 kept = 0;
             // A fresh 50-slot array, so unused slots are null entries with a null Gamer. The draw
             // and rank loops skip those.
             Parent.Top50 = new Highscores.Highscore[50];
@@ -655,11 +655,11 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             {
                 if (Parent.SpeedRunScores[i].Message == thecurrentlevel)
                 {
-                    Parent.Top50[Tempint1] = Parent.SpeedRunScores[i];
-                    Tempint1++;
+                    Parent.Top50[kept] = Parent.SpeedRunScores[i];
+                    kept++;
                 }
             }
-            numberoftimeruns = Tempint1;
+            numberoftimeruns = kept;
         }
 
         public void AddSpeedRun(string thecurrentlevel, Int64 score)
@@ -669,37 +669,37 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             {
                 if (Gamer.SignedInGamers[Parent.ProfileOne.Controler] != null)
                 {
-                    byte tempbytes = 0;
+                    byte bestGroup = 0;
 
                     // The first letter of the level key chooses the personal-best group: e = 0, n
                     // = 5, h = 10, w = 15, g = 20. Any other letter falls into group 0.
                     if (thecurrentlevel[0] == ('n'))
                     {
-                        tempbytes = 5;
+                        bestGroup = 5;
                     }
                     if (thecurrentlevel[0] == ('h'))
                     {
-                        tempbytes = 10;
+                        bestGroup = 10;
                     }
                     if (thecurrentlevel[0] == ('w'))
                     {
-                        tempbytes = 15;
+                        bestGroup = 15;
                     }
                     if (thecurrentlevel[0] == ('g'))
                     {
-                        tempbytes = 20;
+                        bestGroup = 20;
                     }
 
                     // A time trial keeps the lowest time. A slot holding 0 is empty, so the first
                     // run is stored whatever its value. Example: key "hard2" uses slot 10 + 2 =
                     // 12.
-                    if (_Personal_Best[tempbytes + Menus.Current_Option] == 0)
+                    if (_Personal_Best[bestGroup + Menus.Current_Option] == 0)
                     {
-                        _Personal_Best[tempbytes + Menus.Current_Option] = score;
+                        _Personal_Best[bestGroup + Menus.Current_Option] = score;
                     }
-                    else if (_Personal_Best[tempbytes + Menus.Current_Option] > score)
+                    else if (_Personal_Best[bestGroup + Menus.Current_Option] > score)
                     {
-                        _Personal_Best[tempbytes + Menus.Current_Option] = score;
+                        _Personal_Best[bestGroup + Menus.Current_Option] = score;
                     }
 
                     // Times go to the leaderboard negated so that a higher score means a faster
@@ -897,7 +897,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
         public void DrawTimeTrialLevels()
         {
-            Int32 Temp = 0;
+            Int32 difficulty = 0;
 
             //Drawing the top 50
             Int32 Opacity = 255 - ((Int32)Menus.DrawPos.X - 100);
@@ -916,16 +916,16 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             }
             // Turns the difficulty name into the index used by Maps and the medal and
             // personal-best tables: easy 0, normal 1, hard 2, wacky 3, games 4.
-            if (DifStages == "normal") { Temp = 1; }
-            if (DifStages == "hard") { Temp = 2; }
-            if (DifStages == "wacky") { Temp = 3; }
-            if (DifStages == "games") { Temp = 4; }
+            if (DifStages == "normal") { difficulty = 1; }
+            if (DifStages == "hard") { difficulty = 2; }
+            if (DifStages == "wacky") { difficulty = 3; }
+            if (DifStages == "games") { difficulty = 4; }
 
             // Stage stats are drawn only when the panel is fully opaque and a stage, not Return,
             // is highlighted. Challenges have no Maps entry.
             if (DifStages != "games" && Menus.Current_Option < 5 && Opacity == 255)
             {
-                Maps[Temp].DrawStageStats(ref Parent.guiBatch, (Byte)Menus.Current_Option, ref Parent.GloableTimeSpan, ref Parent.FontPack.DebugFontLarge, new Vector2(600, 330));
+                Maps[difficulty].DrawStageStats(ref Parent.guiBatch, (Byte)Menus.Current_Option, ref Parent.GloableTimeSpan, ref Parent.FontPack.DebugFontLarge, new Vector2(600, 330));
             }
             // Challenge option 3 (Ball) is timed like a normal stage, so it shows times rather
             // than scores.
@@ -952,19 +952,19 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     {
                         // Only the best medal earned is shown: gold over silver over bronze. Index
                         // example: normal stage 3 is 3 + 1 * 5 = 8.
-                        if (Golds[i + Temp * 5])
+                        if (Golds[i + difficulty * 5])
                         {
                             Parent.guiBatch.Draw(Parent.TexturePack.GoldMedal, new Vector2(430, 204 + (i * 73)), new Color(255, 255, 255, (float)Opacity));
                         }
                         else
                         {
-                            if (Silvers[i + Temp * 5])
+                            if (Silvers[i + difficulty * 5])
                             {
                                 Parent.guiBatch.Draw(Parent.TexturePack.SilverMedal, new Vector2(430, 204 + (i * 73)), new Color(255, 255, 255, (float)Opacity));
                             }
                             else
                             {
-                                if (bronze[i + Temp * 5])
+                                if (bronze[i + difficulty * 5])
                                 {
                                     Parent.guiBatch.Draw(Parent.TexturePack.bronzeMedal, new Vector2(430, 204 + (i * 73)), new Color(255, 255, 255, (float)Opacity));
                                 }
@@ -983,14 +983,14 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     if (DifStages[0] != 'g' || Menus.Current_Option == 3)
                     {
                         // Stored personal bests are ticks, and challenge bests sit at 20 + stage
-                        // because Temp is 4 there.
-                        Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, RsLib.Timespan_To_String(new TimeSpan((Int64)_Personal_Best[(Temp * 5) + Menus.Current_Option])), new Vector2(992, 262), Color.Black);
-                        Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, RsLib.Timespan_To_String(new TimeSpan((Int64)_Personal_Best[(Temp * 5) + Menus.Current_Option])), new Vector2(990, 260), Color.Red);
+                        // because difficulty is 4 there.
+                        Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, RsLib.Timespan_To_String(new TimeSpan((Int64)_Personal_Best[(difficulty * 5) + Menus.Current_Option])), new Vector2(992, 262), Color.Black);
+                        Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, RsLib.Timespan_To_String(new TimeSpan((Int64)_Personal_Best[(difficulty * 5) + Menus.Current_Option])), new Vector2(990, 260), Color.Red);
                     }
                     else
                     {
-                        Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, _Personal_Best[(Temp * 5) + Menus.Current_Option].ToString(), new Vector2(992, 262), Color.Black);
-                        Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, _Personal_Best[(Temp * 5) + Menus.Current_Option].ToString(), new Vector2(990, 260), Color.Red);
+                        Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, _Personal_Best[(difficulty * 5) + Menus.Current_Option].ToString(), new Vector2(992, 262), Color.Black);
+                        Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, _Personal_Best[(difficulty * 5) + Menus.Current_Option].ToString(), new Vector2(990, 260), Color.Red);
                     }
                 }
 
@@ -1860,10 +1860,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             {
                 if (CurrentMenu == "timetriallevelselect")
                 {
-                    Byte _Temp = 0;
-                    if (DifStages == "normal") { _Temp = 1; }
-                    if (DifStages == "hard") { _Temp = 2; }
-                    if (DifStages == "wacky") { _Temp = 3; }
+                    Byte difficulty = 0;
+                    if (DifStages == "normal") { difficulty = 1; }
+                    if (DifStages == "hard") { difficulty = 2; }
+                    if (DifStages == "wacky") { difficulty = 3; }
 
                     for (Int32 i = 0; i < Parent.tokenpointer; i++)
                     {
@@ -1873,22 +1873,22 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                             {
                                 // A collected token's Id picks its slot within the stage, so Ids
                                 // must lie between 0 and 9.
-                                Maps[_Temp].TokensCollected[Menus.Current_Option, Parent.GameTokens[i].Id] = true;
+                                Maps[difficulty].TokensCollected[Menus.Current_Option, Parent.GameTokens[i].Id] = true;
                             }
                         }
                     }
 
                     Tokens_Collected();
 
-                    Int32 _Temp1 = 0;
+                    Int32 bikesAffordable = 0;
                     // Counts the bikes the new total affords. If that exceeds the number unlocked
                     // before, the player is told new bikes are available.
                     for (Int32 i1 = 0; i1 < Parent._Get_Max_Bikes; i1++)
                     {
-                        if (_Total_Tokens_Collected >= Parent._BikeSet[i1]._Tokens_Req) { _Temp1++; }
+                        if (_Total_Tokens_Collected >= Parent._BikeSet[i1]._Tokens_Req) { bikesAffordable++; }
                     }
 
-                    if (_Temp1 > NumberOfBikesUnlocked)
+                    if (bikesAffordable > NumberOfBikesUnlocked)
                     {
                         Parent.MessageBoxHander.NewMsg("New Bikes", "New bikes are available to use,", "you can select them at the", "garage!");
                     }
@@ -1937,43 +1937,43 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Last Attempt:", new Vector2(410, 240), Color.White);
             Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, RsLib.Timespan_To_String(Parent.Game_Time_Trial_Mode_Timer), new Vector2(700, 240), Color.White);
 
-            Byte _Temp = 0;
+            Byte difficulty = 0;
             if (DifStages == "normal")
             {
-                _Temp = 1;
+                difficulty = 1;
             }
             if (DifStages == "hard")
             {
-                _Temp = 2;
+                difficulty = 2;
             }
             if (DifStages == "wacky")
             {
-                _Temp = 3;
+                difficulty = 3;
             }
             if (DifStages == "games")
             {
-                _Temp = 4;
+                difficulty = 4;
             }
 
             // Stage stats and medals apply only to the four time-trial difficulties.
-            if (_Temp < 4)
+            if (difficulty < 4)
             {
-                Maps[_Temp].DrawStageStats(ref Parent.guiBatch, (Byte)Menus.Current_Option, ref Parent.GloableTimeSpan, ref Parent.FontPack.DebugFontLarge, new Vector2(790, 360));
+                Maps[difficulty].DrawStageStats(ref Parent.guiBatch, (Byte)Menus.Current_Option, ref Parent.GloableTimeSpan, ref Parent.FontPack.DebugFontLarge, new Vector2(790, 360));
                 Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, "Tokens Collected:", new Vector2(432, 302), Color.Black);
                 Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, "Tokens Collected:", new Vector2(430, 300), Color.White);
             }
 
             Tokens_Collected();
-            Int32 _Temp1 = 0;
+            Int32 bikesAffordable = 0;
             for (Int32 i1 = 0; i1 < Parent._Get_Max_Bikes; i1++)
             {
                 if (_Total_Tokens_Collected >= Parent._BikeSet[i1]._Tokens_Req)
                 {
-                    _Temp1++;
+                    bikesAffordable++;
                 }
             }
 
-            if (_Temp1 > NumberOfBikesUnlocked)
+            if (bikesAffordable > NumberOfBikesUnlocked)
             {
                 Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, "Congratulations you have unlocked new bikes.", new Vector2(312, 482), Color.Black);
                 Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, "Congratulations you have unlocked new bikes.", new Vector2(310, 480), Color.White);
@@ -1987,7 +1987,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, "Re-Try", new Vector2(282, 602), Color.Black);
             Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, "Re-Try", new Vector2(280, 600), Color.White);
 
-            if (_Temp1 > NumberOfBikesUnlocked)
+            if (bikesAffordable > NumberOfBikesUnlocked)
             {
                 if (IncressOpacity)
                 {
@@ -2031,41 +2031,41 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     }
                 }
             }
-            if (_Temp < 4)
+            if (difficulty < 4)
             {
                 // A medal needs a time strictly below its limit. For easy stage 1 (gold 20 s),
                 // 19.5 s earns gold and 20.0 s does not.
-                if (new TimeSpan(0, 0, (Int32)Gold_Times[Menus.Current_Option + (_Temp * 5)]) > Parent.Game_Time_Trial_Mode_Timer)
+                if (new TimeSpan(0, 0, (Int32)Gold_Times[Menus.Current_Option + (difficulty * 5)]) > Parent.Game_Time_Trial_Mode_Timer)
                 {
                     Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, "Congratulations you have won a Gold Medal", new Vector2(322, 352), Color.Black);
                     Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, "Congratulations you have won a Gold Medal", new Vector2(320, 350), Color.White);
-                    Golds[Menus.Current_Option + (_Temp * 5)] = true;
+                    Golds[Menus.Current_Option + (difficulty * 5)] = true;
                 }
                 else
-                    if (new TimeSpan(0, 0, (Int32)Silver_Times[Menus.Current_Option + (_Temp * 5)]) > Parent.Game_Time_Trial_Mode_Timer && Golds[Menus.Current_Option + (_Temp * 5)] != true)
+                    if (new TimeSpan(0, 0, (Int32)Silver_Times[Menus.Current_Option + (difficulty * 5)]) > Parent.Game_Time_Trial_Mode_Timer && Golds[Menus.Current_Option + (difficulty * 5)] != true)
                     {
                         Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, "Congratulations you have won a Silver Medal", new Vector2(322, 352), Color.Black);
                         Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, "Congratulations you have won a Silver Medal", new Vector2(320, 350), Color.White);
-                        Silvers[Menus.Current_Option + (_Temp * 5)] = true;
+                        Silvers[Menus.Current_Option + (difficulty * 5)] = true;
                     }
                     else
-                        if (new TimeSpan(0, 0, (Int32)bronze_Times[Menus.Current_Option + (_Temp * 5)]) > Parent.Game_Time_Trial_Mode_Timer && Silvers[Menus.Current_Option + (_Temp * 5)] != true)
+                        if (new TimeSpan(0, 0, (Int32)bronze_Times[Menus.Current_Option + (difficulty * 5)]) > Parent.Game_Time_Trial_Mode_Timer && Silvers[Menus.Current_Option + (difficulty * 5)] != true)
                         {
                             Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, "Congratulations you have won a bronze Medal", new Vector2(302, 352), Color.Black);
                             Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, "Congratulations you have won a bronze Medal", new Vector2(300, 350), Color.White);
-                            bronze[Menus.Current_Option + (_Temp * 5)] = true;
+                            bronze[Menus.Current_Option + (difficulty * 5)] = true;
                         }
                 Parent.guiBatch.Draw(Parent.TexturePack.GoldMedal, new Vector2(300, 204), null, Color.White, 0, Vector2.Zero, .5f, SpriteEffects.None, 0);
-                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, RsLib.Timespan_To_String(new TimeSpan(0, 0, (Int32)Gold_Times[Menus.Current_Option + (_Temp * 5)])), new Vector2(352, 202), Color.Black);
-                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, RsLib.Timespan_To_String(new TimeSpan(0, 0, (Int32)Gold_Times[Menus.Current_Option + (_Temp * 5)])), new Vector2(350, 200), Color.White);
+                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, RsLib.Timespan_To_String(new TimeSpan(0, 0, (Int32)Gold_Times[Menus.Current_Option + (difficulty * 5)])), new Vector2(352, 202), Color.Black);
+                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, RsLib.Timespan_To_String(new TimeSpan(0, 0, (Int32)Gold_Times[Menus.Current_Option + (difficulty * 5)])), new Vector2(350, 200), Color.White);
 
                 Parent.guiBatch.Draw(Parent.TexturePack.SilverMedal, new Vector2(600, 204), null, Color.White, 0, Vector2.Zero, .5f, SpriteEffects.None, 0);
-                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, RsLib.Timespan_To_String(new TimeSpan(0, 0, (Int32)Silver_Times[Menus.Current_Option + (_Temp * 5)])), new Vector2(652, 202), Color.Black);
-                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, RsLib.Timespan_To_String(new TimeSpan(0, 0, (Int32)Silver_Times[Menus.Current_Option + (_Temp * 5)])), new Vector2(650, 200), Color.White);
+                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, RsLib.Timespan_To_String(new TimeSpan(0, 0, (Int32)Silver_Times[Menus.Current_Option + (difficulty * 5)])), new Vector2(652, 202), Color.Black);
+                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, RsLib.Timespan_To_String(new TimeSpan(0, 0, (Int32)Silver_Times[Menus.Current_Option + (difficulty * 5)])), new Vector2(650, 200), Color.White);
 
                 Parent.guiBatch.Draw(Parent.TexturePack.bronzeMedal, new Vector2(900, 204), null, Color.White, 0, Vector2.Zero, .5f, SpriteEffects.None, 0);
-                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, RsLib.Timespan_To_String(new TimeSpan(0, 0, (Int32)bronze_Times[Menus.Current_Option + (_Temp * 5)])), new Vector2(952, 202), Color.Black);
-                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, RsLib.Timespan_To_String(new TimeSpan(0, 0, (Int32)bronze_Times[Menus.Current_Option + (_Temp * 5)])), new Vector2(950, 200), Color.White);
+                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, RsLib.Timespan_To_String(new TimeSpan(0, 0, (Int32)bronze_Times[Menus.Current_Option + (difficulty * 5)])), new Vector2(952, 202), Color.Black);
+                Parent.guiBatch.DrawString(Parent.FontPack.DebugFontLarge, RsLib.Timespan_To_String(new TimeSpan(0, 0, (Int32)bronze_Times[Menus.Current_Option + (difficulty * 5)])), new Vector2(950, 200), Color.White);
             }
         }
 
