@@ -92,7 +92,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
         public bool ShowingBike = false;
         public Boolean firstload = false;
-        public Texture2D gettext;
+        public Texture2D SummaryScreenshot;
         Byte cyclecount = 0;
         Byte rank = 50;
 
@@ -1837,11 +1837,11 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 // Copies the post-processed frame into textures of their own, so the summary and
                 // slideshow keep this image after the next frame is rendered. The previous race's
                 // summary image is released first.
-                if (gettext != null) gettext.Dispose();
-                gettext = new Texture2D(Parent.GraphicsDevice, Parent.Post_Proccessing_Texture.Width, Parent.Post_Proccessing_Texture.Height, Parent.Post_Proccessing_Texture.LevelCount > 1, Parent.Post_Proccessing_Texture.Format);
+                if (SummaryScreenshot != null) SummaryScreenshot.Dispose();
+                SummaryScreenshot = new Texture2D(Parent.GraphicsDevice, Parent.Post_Proccessing_Texture.Width, Parent.Post_Proccessing_Texture.Height, Parent.Post_Proccessing_Texture.LevelCount > 1, Parent.Post_Proccessing_Texture.Format);
                 uint[] _imageIntArray = new uint[Parent.Post_Proccessing_Texture.Width * Parent.Post_Proccessing_Texture.Height];
                 Parent.Post_Proccessing_Texture.GetData(_imageIntArray);
-                gettext.SetData(_imageIntArray);
+                SummaryScreenshot.SetData(_imageIntArray);
                 Screens[_Next_Bg_To_Add_To] = new Texture2D(Parent.GraphicsDevice, Parent.Post_Proccessing_Texture.Width, Parent.Post_Proccessing_Texture.Height, Parent.Post_Proccessing_Texture.LevelCount > 1, Parent.Post_Proccessing_Texture.Format);
                 Screens[_Next_Bg_To_Add_To].SetData(_imageIntArray);
 
@@ -1929,7 +1929,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
         public void DrawSummaryScreen()
         {
-            Parent.guiBatch.Draw(gettext, Vector2.Zero, new Color(150, 150, 150, 255));
+            Parent.guiBatch.Draw(SummaryScreenshot, Vector2.Zero, new Color(150, 150, 150, 255));
             Parent.guiBatch.Draw(Gui_Main_Menu, Vector2.Zero, Color.White);
 
             Parent.guiBatch.DrawString(Parent.FontPack.DebugFontExtraLarge, "Last Attempt:", new Vector2(412, 242), Color.Black);
