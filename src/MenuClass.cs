@@ -142,7 +142,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             Maps[2] = new MapClass(Parent.Content.Load<Texture2D>("imgs\\gui\\maps\\easylevels"), Parent.Content.Load<Texture2D>("imgs\\gui\\maps\\dot"), Parent);
             Maps[3] = new MapClass(Parent.Content.Load<Texture2D>("imgs\\gui\\maps\\easylevels"), Parent.Content.Load<Texture2D>("imgs\\gui\\maps\\dot"), Parent);
             // Each stage's token count must stay at 10 or below, because the reset loop in
-            // UpdateSplashScreen clears only 10 slots per stage (MaxButtons) in TokensCollected.
+            // UpdateSplashScreen clears only 10 slots per stage in TokensCollected.
             Maps[0]._Number_Of_Stages = 5;
             Maps[0].NumberOfTokens[0] = 9;
             Maps[0].NumberOfTokens[1] = 9;
@@ -1786,9 +1786,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
                 for (Int32 i = 0; i < 5; i++)
                 {
-                    // Clears 10 token slots per stage, using MaxButtons as the count; this is also
+                    // Clears 10 token slots per stage; this is also
                     // the upper limit on tokens per stage.
-                    for (Int32 i1 = 0; i1 < MaxButtons; i1++)
+                    for (Int32 i1 = 0; i1 < 10; i1++)
                     {
                         Maps[0].TokensCollected[i, i1] = false;
                         Maps[1].TokensCollected[i, i1] = false;
@@ -2081,7 +2081,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 if (Gamer.SignedInGamers[Parent.ProfileOne.Controler] != null)
                 {
                     cyclecount++;
-                    if (cyclecount > MaxButtons)
+                    if (cyclecount > 10)
                     {
                         rank = 50;
                         GetTop50(DifStages + Menus.Current_Option.ToString());
