@@ -158,7 +158,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 sb.Draw(soldersprite, Parent.gameMouse.pos - new Vector2(35, 50), Color.White);
             else if (buttonSelect == 11)
                 sb.Draw(Buttons[10].icon, Parent.gameMouse.pos, Color.White);
-            else if (buttonSelect == maxbuttons)
+            else if (buttonSelect == 12)
                 sb.Draw(Buttons[11].icon, Parent.gameMouse.pos, Color.White);
         }
 
@@ -203,7 +203,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         Rotation = 0;
                         Parent.Level_Editor_Platform_Selected = false;
                         // The id is stored rather than i, so every later check compares against
-                        // ids: 10 for soldiers, 11 for lights, maxbuttons (12) for tokens.
+                        // ids: 10 for soldiers, 11 for lights, 12 for tokens.
                         buttonSelect = Buttons[i].id;
                         // Marking the press as handled stops the placement code below from
                         // dropping an object on the same click that picked the tool.
@@ -284,7 +284,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         Parent.AddLight();
                         Parent.gameMouse.lastLbutton = Parent.gameMouse.Lbutton;
                     }
-                    else if (buttonSelect == maxbuttons)
+                    else if (buttonSelect == 12)
                     {
                         Parent.AddToken();
                         Parent.gameMouse.lastLbutton = Parent.gameMouse.Lbutton;
