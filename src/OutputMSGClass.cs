@@ -127,7 +127,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         /// </summary>
         public void Draw(ref SpriteBatch DrawBatch, ref GameTime time)
         {
-            int placemin = 0;
+            int rowOffset = 0;
 
             foreach (MsgClass Msg in Msgs)
             {
@@ -138,9 +138,9 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     // The shadow is the same text in black, offset 2 pixels right and down, drawn
                     // first so the colored text sits on top.
                     if (Msg.HasShadow)
-                        DrawBatch.DrawString(Font, Msg.Msg, drawPos + new Vector2(0, placemin) + new Vector2(2, 2), Color.Black);
-                    DrawBatch.DrawString(Font, Msg.Msg, drawPos + new Vector2(0, placemin), Msg.Col);
-                    placemin += 25;
+                        DrawBatch.DrawString(Font, Msg.Msg, drawPos + new Vector2(0, rowOffset) + new Vector2(2, 2), Color.Black);
+                    DrawBatch.DrawString(Font, Msg.Msg, drawPos + new Vector2(0, rowOffset), Msg.Col);
+                    rowOffset += 25;
                 }
                 else
                 {
