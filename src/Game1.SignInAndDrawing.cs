@@ -217,7 +217,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 gameBatch.Draw(TexturePack.Night_Sky, Vector2.Zero, new Color((byte)255, (byte)255, (byte)255, (byte)_night_amout));
                 gameBatch.Draw(Game_Sun_Texture, Game_Sun_Pos, Color.White);
             }
-            Vector2 temp__Backdrop_Dif = Vector2.Zero;
+            Vector2 parallax = Vector2.Zero;
             for (ushort u = 0; u < BackdropPointer; u++)
             {
                 //Locks both x and y
@@ -227,20 +227,20 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     {
                         if (GameBackDrops[u].Layer <= 1)
                         {
-                            temp__Backdrop_Dif.X = GameBackDrops[u].Layer;
-                            temp__Backdrop_Dif.Y = GameBackDrops[u].Layer;
+                            parallax.X = GameBackDrops[u].Layer;
+                            parallax.Y = GameBackDrops[u].Layer;
                             
                             // A locked axis forces its factor to 1, so that axis scrolls fully
                             // with the camera whatever the layer.
-                            if (GameBackDrops[u].LockYAxis) temp__Backdrop_Dif.X = 1;
-                            if (GameBackDrops[u].LockXAxis) temp__Backdrop_Dif.Y = 1;
+                            if (GameBackDrops[u].LockYAxis) parallax.X = 1;
+                            if (GameBackDrops[u].LockXAxis) parallax.Y = 1;
                             
                             // Layer is a parallax factor on camera movement: 1 scrolls with the
                             // world, 0.5 at half speed, 0 stays fixed on screen.
-                            gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[u].imgid], GameBackDrops[u].Pos - (camera.pos * temp__Backdrop_Dif), Color.White);
+                            gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[u].imgid], GameBackDrops[u].Pos - (camera.pos * parallax), Color.White);
                             if (GameBackDrops[u].imgid == 11)
                             {
-                                TexturePack.Game_Flag_Animations.Draw(time, gameBatch, GameBackDrops[u].Pos - (camera.pos * temp__Backdrop_Dif) + new Vector2(0f, -1f), Color.White);
+                                TexturePack.Game_Flag_Animations.Draw(time, gameBatch, GameBackDrops[u].Pos - (camera.pos * parallax) + new Vector2(0f, -1f), Color.White);
                             }
                         }
                     }
@@ -248,13 +248,13 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     {
                         if (GameBackDrops[u].Layer <= 1)
                         {
-                            temp__Backdrop_Dif.X = GameBackDrops[u].Layer;
-                            temp__Backdrop_Dif.Y = GameBackDrops[u].Layer;
+                            parallax.X = GameBackDrops[u].Layer;
+                            parallax.Y = GameBackDrops[u].Layer;
                             
-                            if (GameBackDrops[u].LockYAxis) temp__Backdrop_Dif.X = 1;
-                            if (GameBackDrops[u].LockXAxis) temp__Backdrop_Dif.Y = 1;
+                            if (GameBackDrops[u].LockYAxis) parallax.X = 1;
+                            if (GameBackDrops[u].LockXAxis) parallax.Y = 1;
                             
-                            gameBatch.Draw(TexturePack.Fan_Center_Texture, GameBackDrops[u].Pos - (camera.pos * temp__Backdrop_Dif) + new Vector2(0f, -1f), Color.White);
+                            gameBatch.Draw(TexturePack.Fan_Center_Texture, GameBackDrops[u].Pos - (camera.pos * parallax) + new Vector2(0f, -1f), Color.White);
                         }
                     }
                 }
@@ -455,15 +455,15 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     //way of locking one axis
                     if (GameBackDrops[i9].Layer > 1 || (GameBackDrops[i9].imgid >= 29 && GameBackDrops[i9].imgid < 34))
                     {
-                        temp__Backdrop_Dif.X = GameBackDrops[i9].Layer;
-                        temp__Backdrop_Dif.Y = GameBackDrops[i9].Layer;
+                        parallax.X = GameBackDrops[i9].Layer;
+                        parallax.Y = GameBackDrops[i9].Layer;
                         
-                        if (GameBackDrops[i9].LockYAxis) temp__Backdrop_Dif.X = 1;
-                        if (GameBackDrops[i9].LockXAxis) temp__Backdrop_Dif.Y = 1;
+                        if (GameBackDrops[i9].LockYAxis) parallax.X = 1;
+                        if (GameBackDrops[i9].LockXAxis) parallax.Y = 1;
                         
                         // Unlike the background pass, the whole screen offset is scaled here, so
                         // layers above 1 move faster than the world.
-                        gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[i9].imgid], (GameBackDrops[i9].Pos - camera.pos) * temp__Backdrop_Dif, Color.White);
+                        gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[i9].imgid], (GameBackDrops[i9].Pos - camera.pos) * parallax, Color.White);
                     }
                 }
             }
