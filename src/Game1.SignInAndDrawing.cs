@@ -378,7 +378,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                 // At most 10 rectangular fields get particles per frame; any
                                 // further visible ones are drawn without effects but still
                                 // scanned.
-                                if (gravityfieldemitterpointer < 10)
+                                if (gravityfieldemitterpointer < MaxGravityFieldEmitters)
                                 {
                                     // Particle gravity is the field's gravity plus world gravity,
                                     // scaled by 5 so the drift is visible.
@@ -410,7 +410,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                 circulorGravityFieldEmitterPointer++;
                                 // The circular pool also holds 10 emitters; once full, the loop
                                 // stops, skipping any remaining fields, rectangular ones included.
-                                if (circulorGravityFieldEmitterPointer >= 10) break;
+                                if (circulorGravityFieldEmitterPointer >= MaxGravityFieldEmitters) break;
                             }
                         }
                 }
