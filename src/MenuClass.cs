@@ -649,7 +649,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             Int32 kept = 0;
             // A fresh 50-slot array, so unused slots are null entries with a null Gamer. The draw
             // and rank loops skip those.
-            Parent.Top50 = new Highscores.Highscore[50];
+            Parent.Top50 = new Highscores.Highscore[Game1.MaxRecordedTimes];
 
             for (Int32 i = 0; i < numberoftimeruns; i++)
             {
