@@ -100,27 +100,27 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
             // 1 score, 2 level.
             if (adminmodecounter == 0)
             {
-                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(MaxBackDrops, MaxObjects, 200, 40), Color.Green);
+                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(250, 300, 200, 40), Color.Green);
             }
             else
             {
-                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(MaxBackDrops, MaxObjects, 200, 40), Color.White);
+                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(250, 300, 200, 40), Color.White);
             }
             if (adminmodecounter == 1)
             {
-                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(500, MaxObjects, 200, 40), Color.Green);
+                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(500, 300, 200, 40), Color.Green);
             }
             else
             {
-                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(500, MaxObjects, 200, 40), Color.White);
+                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(500, 300, 200, 40), Color.White);
             }
             if (adminmodecounter == 2)
             {
-                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(750, MaxObjects, 200, 40), Color.Green);
+                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(750, 300, 200, 40), Color.Green);
             }
             else
             {
-                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(750, MaxObjects, 200, 40), Color.White);
+                guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(750, 300, 200, 40), Color.White);
             }
             // Each value is drawn inside its matching box with a 5 px inset.
             guiBatch.DrawString(FontPack.DebugFont, GamerTagToRemove, new Vector2(255, 305), Color.Black);
@@ -131,8 +131,8 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
         public void LevelEditorMenuDraw()
         {
             guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(0, 0, 1280, 110), Color.Black);
-            guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(0, MaxEnginePlatformPresets, 1280, 450), Color.Black);
-            guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(0, 650, 1280, MaxEnginePlatformPresets), Color.Black);
+            guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(0, 150, 1280, 450), Color.Black);
+            guiBatch.Draw(ButtonHandler.TaskBar, new Rectangle(0, 650, 1280, 150), Color.Black);
             guiBatch.DrawString(FontPack.DebugFontExtraLarge, "Level Editor", new Vector2(150, 50), Color.White);
             if (InGameMenuOpt == 0)
             {
@@ -217,7 +217,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 gameBatch.Draw(TexturePack.Night_Sky, Vector2.Zero, new Color((byte)255, (byte)255, (byte)255, (byte)_night_amout));
                 gameBatch.Draw(Game_Sun_Texture, Game_Sun_Pos, Color.White);
             }
-            Vector2 temp__Backdrop_Dif = Vector2.Zero;
+            Vector2 parallax = Vector2.Zero;
             for (ushort u = 0; u < BackdropPointer; u++)
             {
                 //Locks both x and y
@@ -227,20 +227,20 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     {
                         if (GameBackDrops[u].Layer <= 1)
                         {
-                            temp__Backdrop_Dif.X = GameBackDrops[u].Layer;
-                            temp__Backdrop_Dif.Y = GameBackDrops[u].Layer;
+                            parallax.X = GameBackDrops[u].Layer;
+                            parallax.Y = GameBackDrops[u].Layer;
                             
                             // A locked axis forces its factor to 1, so that axis scrolls fully
                             // with the camera whatever the layer.
-                            if (GameBackDrops[u].LockYAxis) temp__Backdrop_Dif.X = 1;
-                            if (GameBackDrops[u].LockXAxis) temp__Backdrop_Dif.Y = 1;
+                            if (GameBackDrops[u].LockYAxis) parallax.X = 1;
+                            if (GameBackDrops[u].LockXAxis) parallax.Y = 1;
                             
                             // Layer is a parallax factor on camera movement: 1 scrolls with the
                             // world, 0.5 at half speed, 0 stays fixed on screen.
-                            gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[u].imgid], GameBackDrops[u].Pos - (camera.pos * temp__Backdrop_Dif), Color.White);
+                            gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[u].imgid], GameBackDrops[u].Pos - (camera.pos * parallax), Color.White);
                             if (GameBackDrops[u].imgid == 11)
                             {
-                                TexturePack.Game_Flag_Animations.Draw(time, gameBatch, GameBackDrops[u].Pos - (camera.pos * temp__Backdrop_Dif) + new Vector2(0f, -1f), Color.White);
+                                TexturePack.Game_Flag_Animations.Draw(time, gameBatch, GameBackDrops[u].Pos - (camera.pos * parallax) + new Vector2(0f, -1f), Color.White);
                             }
                         }
                     }
@@ -248,26 +248,26 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     {
                         if (GameBackDrops[u].Layer <= 1)
                         {
-                            temp__Backdrop_Dif.X = GameBackDrops[u].Layer;
-                            temp__Backdrop_Dif.Y = GameBackDrops[u].Layer;
+                            parallax.X = GameBackDrops[u].Layer;
+                            parallax.Y = GameBackDrops[u].Layer;
                             
-                            if (GameBackDrops[u].LockYAxis) temp__Backdrop_Dif.X = 1;
-                            if (GameBackDrops[u].LockXAxis) temp__Backdrop_Dif.Y = 1;
+                            if (GameBackDrops[u].LockYAxis) parallax.X = 1;
+                            if (GameBackDrops[u].LockXAxis) parallax.Y = 1;
                             
-                            gameBatch.Draw(TexturePack.Fan_Center_Texture, GameBackDrops[u].Pos - (camera.pos * temp__Backdrop_Dif) + new Vector2(0f, -1f), Color.White);
+                            gameBatch.Draw(TexturePack.Fan_Center_Texture, GameBackDrops[u].Pos - (camera.pos * parallax) + new Vector2(0f, -1f), Color.White);
                         }
                     }
                 }
             }
-            Vector2 copy = camera.pos;
+            Vector2 viewCentre = camera.pos;
             // Culling below measures from the screen centre in world space, camera offset plus
             // (640, 400), not from the camera's top-left corner.
-            copy += new Vector2(640, 400); //View point in Center of screen
+            viewCentre += new Vector2(640, 400); //View point in Center of screen
             for (ushort i = 0; i < ObjectPointer; i++)
             {
                 // Platforms within 1000 px of the view centre on both axes are drawn; the wider
                 // window keeps large multi-tile platforms from popping in at the edge.
-                if (GameObjects[i] != null && MathHelper.Distance(copy.X, GameObjects[i].body.Position.X) < 1000f && MathHelper.Distance(copy.Y, GameObjects[i].body.Position.Y) < 1000f)
+                if (GameObjects[i] != null && MathHelper.Distance(viewCentre.X, GameObjects[i].body.Position.X) < 1000f && MathHelper.Distance(viewCentre.Y, GameObjects[i].body.Position.Y) < 1000f)
                 {
                     for (byte k = 0; k < GameObjects[i]._Tiles_X; k++)
                     {
@@ -294,7 +294,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
             for (ushort j3 = 0; j3 < SwitchPointer; j3++)
             {
-                if (GameSwitchs[j3] != null && MathHelper.Distance(copy.X, GameSwitchs[j3].body.Position.X) < 700f && MathHelper.Distance(copy.Y, GameSwitchs[j3].body.Position.Y) < 700f)
+                if (GameSwitchs[j3] != null && MathHelper.Distance(viewCentre.X, GameSwitchs[j3].body.Position.X) < 700f && MathHelper.Distance(viewCentre.Y, GameSwitchs[j3].body.Position.Y) < 700f)
                 {
                     if (GameSwitchs[j3].Activated == true) gameBatch.Draw(SwitchTextureOn, GameSwitchs[j3].body.Position - camera.pos, null, Color.White, GameSwitchs[j3].body.Rotation, GameSwitchs[j3].center, 1, SpriteEffects.None, 1);
                     else gameBatch.Draw(SwitchTexture, GameSwitchs[j3].body.Position - camera.pos, null, Color.White, GameSwitchs[j3].body.Rotation, GameSwitchs[j3].center, 1, SpriteEffects.None, 1);
@@ -318,7 +318,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     }
                     // Past a quarter turn (pi/2) the gun sprite is flipped vertically so it does
                     // not render upside down when aiming the other way.
-                    if (GameTurrets[j4].TurretGunBody.Rotation < 1.5707964f)
+                    if (GameTurrets[j4].TurretGunBody.Rotation < MathHelper.PiOver2)
                         TexturePack.TurretGun.Draw(time, gameBatch, GameTurrets[j4].TurretGunBody.Position - camera.pos, Color.White, 1, GameTurrets[j4].TurretGunBody.Rotation, SpriteEffects.None);
                     else
                         TexturePack.TurretGun.Draw(time, gameBatch, GameTurrets[j4].TurretGunBody.Position - camera.pos, Color.White, 1, GameTurrets[j4].TurretGunBody.Rotation, SpriteEffects.FlipVertically);
@@ -328,10 +328,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
 
             for (ushort h = 0; h < rollingstonepointer; h++)
             {
-                if (GameRollingStones[h] != null && MathHelper.Distance(copy.X, GameRollingStones[h].body.Position.X) < 700f && MathHelper.Distance(copy.Y, GameRollingStones[h].body.Position.Y) < 700f)
+                if (GameRollingStones[h] != null && MathHelper.Distance(viewCentre.X, GameRollingStones[h].body.Position.X) < 700f && MathHelper.Distance(viewCentre.Y, GameRollingStones[h].body.Position.Y) < 700f)
                 {
                     gameBatch.Draw(TexturePack.RollingStonesTexture, GameRollingStones[h].body.Position - camera.pos, null, Color.White, GameRollingStones[h].body.Rotation, GameRollingStones[h].center, 1, SpriteEffects.None, 0);
-                    if (MathHelper.Distance(copy.X, GameRollingStones[h].body.Position.X) < 300f && MathHelper.Distance(copy.Y, GameRollingStones[h].body.Position.Y) < 300f)
+                    if (MathHelper.Distance(viewCentre.X, GameRollingStones[h].body.Position.X) < 300f && MathHelper.Distance(viewCentre.Y, GameRollingStones[h].body.Position.Y) < 300f)
                     {
                         TexturePack.RsEyeAnimated.Draw(time , gameBatch, GameRollingStones[h].body.Position - camera.pos - new Vector2(3, 3), Color.White);
                     }
@@ -357,7 +357,7 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     {
                         // Checkpoint sparkles show only on type 0 regions not yet activated, 50 px
                         // in from the region's corner.
-                        CheckPointEmitter.Trigger(new Vector2((float)GameRegions[g].Rect.X, (float)GameRegions[g].Rect.Y) + new Vector2(50f, 50f));
+                        CheckPointEmitter.Trigger(new Vector2(GameRegions[g].Rect.X, GameRegions[g].Rect.Y) + new Vector2(50f, 50f));
                     }
                 }
             }
@@ -371,14 +371,14 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                 {
                         if (GameGravityFields[f].RectField)
                         {
-                            Rectangle tempCof = new Rectangle(GameGravityFields[f].rect.X - (int)camera.pos.X, GameGravityFields[f].rect.Y - (int)camera.pos.Y
+                            Rectangle fieldOnScreen = new Rectangle(GameGravityFields[f].rect.X - (int)camera.pos.X, GameGravityFields[f].rect.Y - (int)camera.pos.Y
                                 , GameGravityFields[f].rect.Width, GameGravityFields[f].rect.Height);
-                            if (ViewPort.Intersects(tempCof))
+                            if (ViewPort.Intersects(fieldOnScreen))
                             {
                                 // At most 10 rectangular fields get particles per frame; any
                                 // further visible ones are drawn without effects but still
                                 // scanned.
-                                if (gravityfieldemitterpointer < 10)
+                                if (gravityfieldemitterpointer < MaxGravityFieldEmitters)
                                 {
                                     // Particle gravity is the field's gravity plus world gravity,
                                     // scaled by 5 so the drift is visible.
@@ -387,10 +387,10 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                                     // Release angle is the gravity direction plus a quarter turn
                                     // (pi/2), so particles spawn across the direction of pull.
                                     BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].ReleaseRotation =
-                                        (float)Math.Atan2(GravMod[gravityfieldemitterpointer].Gravity.Y, GravMod[gravityfieldemitterpointer].Gravity.X) + 1.57079632679f;
-                                    BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].Width = (float)tempCof.Width;
-                                    BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].Height = (float)tempCof.Height;
-                                    BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].Trigger(new Vector2((float)(GameGravityFields[f].rect.X + (tempCof.Width / 2)), (float)(GameGravityFields[f].rect.Y + (tempCof.Height / 2))));
+                                        (float)Math.Atan2(GravMod[gravityfieldemitterpointer].Gravity.Y, GravMod[gravityfieldemitterpointer].Gravity.X) + MathHelper.PiOver2;
+                                    BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].Width = fieldOnScreen.Width;
+                                    BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].Height = fieldOnScreen.Height;
+                                    BuildEmiters.GravityFieldEmiters[gravityfieldemitterpointer].Trigger(new Vector2(GameGravityFields[f].rect.X + (fieldOnScreen.Width / 2), GameGravityFields[f].rect.Y + (fieldOnScreen.Height / 2)));
                                     gravityfieldemitterpointer++;
                                 }
                             }
@@ -399,18 +399,18 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                         {
                             // The circle's bounding square uses rect.Width as the diameter and is
                             // centred on CirPos in screen space for the visibility test.
-                            Rectangle tempCo = new Rectangle(
+                            Rectangle circleOnScreen = new Rectangle(
                                 (int)(GameGravityFields[f].CirPos.X - camera.pos.X) - GameGravityFields[f].rect.Width / 2,
                                 (int)(GameGravityFields[f].CirPos.Y - camera.pos.Y) - GameGravityFields[f].rect.Width / 2,
                                 GameGravityFields[f].rect.Width , GameGravityFields[f].rect.Width);
-                            if (ViewPort.Intersects(tempCo))
+                            if (ViewPort.Intersects(circleOnScreen))
                             {
-                                BuildEmiters.CircleGravityFieldEmitters[circulorGravityFieldEmitterPointer].Radius = (float)(GameGravityFields[f].rect.Width / 2);
-                                BuildEmiters.CircleGravityFieldEmitters[circulorGravityFieldEmitterPointer].Trigger(new Vector2((float)GameGravityFields[f].rect.X, (float)GameGravityFields[f].rect.Y));
+                                BuildEmiters.CircleGravityFieldEmitters[circulorGravityFieldEmitterPointer].Radius = GameGravityFields[f].rect.Width / 2;
+                                BuildEmiters.CircleGravityFieldEmitters[circulorGravityFieldEmitterPointer].Trigger(new Vector2(GameGravityFields[f].rect.X, GameGravityFields[f].rect.Y));
                                 circulorGravityFieldEmitterPointer++;
                                 // The circular pool also holds 10 emitters; once full, the loop
                                 // stops, skipping any remaining fields, rectangular ones included.
-                                if (circulorGravityFieldEmitterPointer >= 10) break;
+                                if (circulorGravityFieldEmitterPointer >= MaxGravityFieldEmitters) break;
                             }
                         }
                 }
@@ -455,15 +455,15 @@ namespace The_Gravity_Effect_2_The_Rise_Of_The
                     //way of locking one axis
                     if (GameBackDrops[i9].Layer > 1 || (GameBackDrops[i9].imgid >= 29 && GameBackDrops[i9].imgid < 34))
                     {
-                        temp__Backdrop_Dif.X = GameBackDrops[i9].Layer;
-                        temp__Backdrop_Dif.Y = GameBackDrops[i9].Layer;
+                        parallax.X = GameBackDrops[i9].Layer;
+                        parallax.Y = GameBackDrops[i9].Layer;
                         
-                        if (GameBackDrops[i9].LockYAxis) temp__Backdrop_Dif.X = 1;
-                        if (GameBackDrops[i9].LockXAxis) temp__Backdrop_Dif.Y = 1;
+                        if (GameBackDrops[i9].LockYAxis) parallax.X = 1;
+                        if (GameBackDrops[i9].LockXAxis) parallax.Y = 1;
                         
                         // Unlike the background pass, the whole screen offset is scaled here, so
                         // layers above 1 move faster than the world.
-                        gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[i9].imgid], (GameBackDrops[i9].Pos - camera.pos) * temp__Backdrop_Dif, Color.White);
+                        gameBatch.Draw(TexturePack.BackDropTextures[GameBackDrops[i9].imgid], (GameBackDrops[i9].Pos - camera.pos) * parallax, Color.White);
                     }
                 }
             }
